@@ -1,0 +1,30 @@
+using Prism.Events;
+using System;
+
+namespace iWatermarkPro.Core
+{
+    /// <summary>
+    /// Published and subscribed through the shared aggregator; the payload type carries severity
+    /// and text.
+    /// </summary>
+    public class ApplicationMessageEvent : PubSubEvent<ApplicationMessageEventPayload>
+    {
+    }
+
+    public class ApplicationMessageEventPayload
+    {
+        /// <summary>
+        /// Severity level, one of INFO, DEBUG, ERROR or CRITICAL.
+        /// </summary>
+        public ApplicationMessageTypes Type { get; set; }
+        public string Message { get; set; }
+    }
+
+    public enum ApplicationMessageTypes
+    {
+        INFO,
+        DEBUG,
+        ERROR,
+        CRITICAL
+    }
+}

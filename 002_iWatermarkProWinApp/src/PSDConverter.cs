@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Resources;
+using System.Threading;
+using System.Windows;
+using iWatermarkPro;
+using iWatermarkPro.Core;
+using iWatermarkPro.Properties;
+using iWatermarkProWinApp.Models;
+
+namespace iWatermarkProWinApp
+{
+    public class PSDConverter
+    {
+        #region structData
+
+        private class StructData
+        {
+            public string watermarkImagePath;
+            public int X;
+            public int Y;
+
+            public StructData(string path, int x, int y)
+            {
+                watermarkImagePath = path;
+                X = x;
+                Y = y;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Static and shared by all calls; every entry adds one composite step to each command
+        /// built afterwards.
+        /// </summary>
+        private static List<StructData> imageInfoList = new List<StructData>();
+
+        public PSDConverter() { }
+
+        public static string ConvertWatermarkLayersToPSD(string baseLayerPath, string outputImagePath, Size outputImageSize, double resolution)
+        {
+            // A non-PSD base is laid over a white canvas of the output size; a PSD base supplies
+            // its own layers.
+            string imageAddType = " xc:white ";
+
+            if (Path.GetExtension(baseLayerPath).ToLower() == ".psd")
+                imageAddType = string.Empty;
+
+            // Create 1st layer - base layer 
+            string powerShellScript = string.Empty;
+            // For example a size of 800x600 with resolution 300 gives "convert -size 800x600
+            // -density 300.0 xc:white "base" -geometry +0+0 -composite". Note that "N1" formatting
+            // follows the current culture.
+            powerShellScript = "convert -size " + outputImageSize.Width.ToString() + "x" + outputImageSize.Height.ToString() + " -density " + resolution.ToString("N1") + imageAddType + " \"" + baseLayerPath + "\"" + " -geometry +0+0 -composite ";
+
+            // Loop for each individual watermarks and ultimately they are output image components for final output image
+            for (int i = 0; i < imageInfoList.Count; i++)
+            {
+                powerShellScript += " \"" + imageInfoList[i].watermarkImagePath + "\""
+                           + " -geometry +" + imageInfoList[i].X.ToString() + "+" + imageInfoList[i].Y.ToString() + " -composite ";
+            }
+
+            powerShellScript += " \"" + outputImagePath + "\"";
+
+            LogManager.GetInstance().GoLogMessage("PSD Convert Command:\n\t" + powerShellScript, 4, true);
+            return powerShellScript;
+        }
+
+        public static void CreateOutputFile(string command)
+        {
+            try
+            {
+                Process myProcess = new Process();
+                myProcess.StartInfo.FileName = System.IO.Path.Combine(globalDefines.CurrentWorkingDirectory, globalDefines.GetConvertExe);
+                myProcess.StartInfo.Arguments = command;
+                myProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                myProcess.Start();
+                // WaitForExit blocks with no time limit, so once it returns the loop below finds
+                // HasExited true and never runs.
+                myProcess.WaitForExit();
+
+                // Timeout tracker
+                int timetracker = 0;
+
+                // Loop until process is ended
+                while (!myProcess.HasExited)
+                {
+                    // If the process is still running, just wait for some time.
+                    if (myProcess.Responding)
+                    {
+                        timetracker += 100;
+                        // Wait for process to end
+                        Thread.Sleep(100);
+                    }
+                    else
+                    {
+                        // If its not responding i.e. looks like it is hanged,
+                        // end the process.
+                        myProcess.Kill();
+                    }
+                }
+
+            }
+            catch (System.Exception e)
+            {
+                System.Console.WriteLine(e.Message);
+            }
+        }
+
+        public static string CreatePSDtoJPGCommand(string psdPath, string outputPath)
+        {
+            string powerShellScript = string.Empty;
+            // "[0]" selects only the first layer or frame of the PSD.
+            powerShellScript = "convert " + " \"" + psdPath + "[0]" + "\""
+                            + " \"" + outputPath + "\"";
+
+            return powerShellScript;
+        }
+
+        public static string CreateAnyImageToPSDThumbnailCommand(string inputPath, string outputPath)
+        {
+            string psScript = string.Empty;
+
+            psScript = "convert " + " \"" + inputPath + "\"";
+            // The size comes from the saved thumbnail width and height, for example "-thumbnail
+            // 120x90"; ImageMagick keeps the aspect ratio within that box.
+            psScript += " -thumbnail " + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailWidth.ToString() + "x" + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailHeight.ToString();
+            psScript += " \"" + outputPath + "\"";
+
+            return psScript;
+        }
+    }
+}

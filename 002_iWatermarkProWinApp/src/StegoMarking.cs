@@ -1,0 +1,126 @@
+using System;
+using iWatermarkPro.Stegomark;
+using System.Windows;
+using iWatermarkProWinApp.Utilities;
+using System.IO;
+using System.Drawing;
+
+namespace iWatermarkProWinApp
+{
+    /// <summary>
+    /// Holds no resources, so Dispose does nothing and exists only so callers can use a using
+    /// block.
+    /// </summary>
+    class StegoMarking : IDisposable
+    {
+        /// <summary>
+        /// Apply Stegomark to image file.
+        /// </summary>
+        /// <param name="imageReader">Image reader used to resolve watermark tag values</param>
+        /// <param name="stegoMarkText">Text for Stegwo Marking</param>
+        public StegoMarkingState ApplyStegoMark(ImageReader imageReader, String stegoMarkText,
+            String stegoMarkPassword, String _imageSourcePath, String _outputImagePath, 
+            Boolean _onlyStegoMark)
+        {
+            StegoMarkingState stegoMarkingState = StegoMarkingState.nothing_happened;
+
+            // Exceptions are swallowed; callers only see nothing_happened, and logging happens
+            // only when file logging is enabled.
+            try
+            {
+                // Get text
+                String txt = WatermarkTagValues.GetWatermarkTextString(imageReader, stegoMarkText, _imageSourcePath);
+
+                // Password
+                String password = stegoMarkPassword;
+                // Strength
+                int _stegoMarkStrength = 100;
+
+                // An empty text after tag resolution is rejected before the native library is
+                // called.
+                if (String.IsNullOrEmpty(txt))
+                {
+                    return StegoMarkingState.empty_content;
+                }
+
+                // Default password
+                if (String.IsNullOrEmpty(password)) password = "DEFAULT_STEGO_PASSWORD_PLACEHOLDER";
+
+                // Initialize Stegomark Objct
+                Stegomark _stegoMark = new Stegomark();
+
+                // Check image for stegomark capabelitites
+                int messageLength = (int)_stegoMark.AnalyzeImageForMaxMsgLength(_imageSourcePath);
+
+                // not enough message length
+                if (messageLength < txt.Length) return StegoMarkingState.text_length_exceed;
+
+                // File name
+                String fileName = Path.GetFileName(_outputImagePath);
+                // DIR
+                String dir = Path.GetDirectoryName(_outputImagePath);
+                // EXTENSION
+                String ext = Path.GetExtension(_outputImagePath);
+
+                
+                // Embeds into a temporary file in the output folder, keeping the output extension,
+                // so a failed embed never touches an existing output file.
+                messageLength = _stegoMark.EmbedText(password, txt, _imageSourcePath, dir + "\\" + "tempImage" + ext, (UInt16)(_stegoMarkStrength));
+
+                // End of Process
+                switch (messageLength)
+                {
+                    // Successful embedded
+                    case 0:
+                        stegoMarkingState = StegoMarkingState.successful;
+                        // File.Move throws if the target exists, so any previous output is deleted
+                        // first.
+                        if (File.Exists(_outputImagePath))
+                        {
+                            File.Delete(_outputImagePath);
+                        }
+                        // Only a zero result promotes the temporary file; on other codes it stays
+                        // on disk and is reused by the next run into the same folder.
+                        File.Move(dir + "\\" + "tempImage" + ext, _outputImagePath);
+                        break;
+                    // Password size to short
+                    case 1:
+                        stegoMarkingState = StegoMarkingState.short_password;
+                        break;
+                    // Format error
+                    case 2:
+                        stegoMarkingState = StegoMarkingState.corrupt_image_format;
+                        break;
+                    // Message length to long
+                    case 3:
+                        stegoMarkingState = StegoMarkingState.text_length_exceed;
+                        break;
+                    // Unknown return codes fall through and report nothing_happened.
+                    default:
+                        break;
+                }
+
+                return stegoMarkingState;
+            }
+            catch (Exception e)
+            {
+                if (Properties.iWatermarkProWinApp.Default.IsWritingFilesLog)
+                {
+                    LogManager.GetInstance().GoLogMessage(e.Message +
+                        "Aborted stegomark processing: Source File =" + _imageSourcePath +
+                        "OutPut File = " + _outputImagePath, 4, true);
+
+                }
+            }
+            return StegoMarkingState.nothing_happened;
+        }
+
+        /// <summary>
+        /// Nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using iWatermarkProWinApp.ViewModels;
+
+namespace iWatermarkProWinApp.Views
+{
+    /// <summary>
+    /// ArcTextWatermarkPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class ArcTextWatermarkPage : Page
+    {
+        public ArcTextWatermarkPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Runs InitializeComponent first, then sets the given view model as the DataContext,
+        /// replacing any set in markup.
+        /// </summary>
+        public ArcTextWatermarkPage(ArcTextWatermarkViewModel vm)
+            :this()
+        {
+            DataContext = vm;
+        }
+
+    }
+}

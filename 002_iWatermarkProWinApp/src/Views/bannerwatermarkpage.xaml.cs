@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using iWatermarkProWinApp.ViewModels;
+using iWatermarkProS;
+using System.Windows.MessageBoxEx;
+
+namespace iWatermarkProWinApp.Views
+{
+    /// <summary>
+    /// BannerWatermarkPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class BannerWatermarkPage : Page
+    {
+        public BannerWatermarkPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Runs InitializeComponent first, then sets the given view model as the DataContext,
+        /// replacing any set in markup.
+        /// </summary>
+        public BannerWatermarkPage(BannerWatermarkViewModel vm)
+            :this()
+        {
+            DataContext = vm;
+        }
+
+    }
+}

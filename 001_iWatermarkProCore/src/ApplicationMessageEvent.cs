@@ -14,7 +14,7 @@ namespace iWatermarkPro.Core
     public class ApplicationMessageEventPayload
     {
         /// <summary>
-        /// Severity level, one of INFO, DEBUG, ERROR or CRITICAL.
+        /// Severity level (INFO, DEBUG, ERROR, CRITICAL) or the kind of app message.
         /// </summary>
         public ApplicationMessageTypes Type { get; set; }
         public string Message { get; set; }
@@ -25,6 +25,10 @@ namespace iWatermarkPro.Core
         INFO,
         DEBUG,
         ERROR,
-        CRITICAL
+        CRITICAL,
+        Info,
+        None,
+        BackgroundProcessing,
+        UpdateRegisterLabel
     }
 }

@@ -10,7 +10,6 @@ using System.IO;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
 using System.Windows.Media;
-using Prism.Events;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Effects;
 using System.Runtime.InteropServices;

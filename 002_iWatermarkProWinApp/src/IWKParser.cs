@@ -1,10 +1,4 @@
-using GongSolutions.Wpf.DragDrop.Utilities;
 using iWatermarkPro.Core;
-using iWatermarkPro.Core.Entities;
-using iWatermarkPro.Core.Model;
-using iWatermarkPro.Core.Utilities;
-using iWatermarkPro.Core.Watermarks.iWaterMark;
-using iWatermarkProS.Core.Watermarks.iWaterMark;
 using iWatermarkProWinApp.Models;
 using System;
 using System.Collections.Generic;

@@ -26,9 +26,8 @@ namespace iWatermarkProWinApp
         /// </summary>
         private static void StartProcessing(List<DragDropImageInfo> imageListToProcess, CancellationToken token, string date, string time)
         {
-            // The overwrite choice is reset for every batch, so a ReplaceAll or NoReplaceAll from
-            // an earlier run is never carried over.
-            _overwriteOutput = OverwriteOutputChoice.Unknown;
+            // The overwrite choice is reset once per batch by StartWatermarkProcessing, so an
+            // answer given in one of the parallel tasks holds for the others.
             var passedParamsAreValid = false;
             // If the thumbnail size is invalid, only thumbnail creation is turned off. The batch
             // still runs after the message is shown.
@@ -259,12 +258,12 @@ namespace iWatermarkProWinApp
 
                                 if (watermarkIndex == 0)
                                 {
-                                    bmpSrc = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(bmpSrc, extendedWatermarkedImageOffsetValue + 0);
+                                    bmpSrc = ExtendProcessingImagebyHeightNew(bmpSrc, (int)extendedWatermarkedImageOffsetValue + 0);
                                 }
                                 else
                                 {
                                     // Watermarks after the first add one extra unit of extension.
-                                    bmpSrc = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(bmpSrc, extendedWatermarkedImageOffsetValue + 1);
+                                    bmpSrc = ExtendProcessingImagebyHeightNew(bmpSrc, (int)extendedWatermarkedImageOffsetValue + 1);
                                 }
                             }
 

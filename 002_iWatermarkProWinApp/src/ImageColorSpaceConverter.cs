@@ -84,7 +84,7 @@ namespace iWatermarkProWinApp
                 {
                     // sRGB is set first so the source profile that follows has a defined profile
                     // to convert from.
-                    converted.SetProfile(ColorProfile.SRGB);
+                    converted.SetProfile(ImageMagick.ColorProfile.SRGB);
                     if (sourceImageColorProfile != null)
                     {
                         converted.SetProfile(sourceImageColorProfile);
@@ -96,7 +96,7 @@ namespace iWatermarkProWinApp
                 }
                 else
                 {
-                    converted.SetProfile(ColorProfile.SRGB);
+                    converted.SetProfile(ImageMagick.ColorProfile.SRGB);
                     if (sourceImageColorProfile != null)
                         converted.SetProfile(sourceImageColorProfile);
                     // For non-RGB sources the colour space is switched back after the profiles,
@@ -192,7 +192,7 @@ namespace iWatermarkProWinApp
                         string userselectedCMYKpath = getprofileByName(PersistentProps.ICCProfileCMYK, globalDefines._profilesCMYK);
                         if (!userselectedCMYKpath.IsNullOrWhiteSpace())
                         {
-                            var profile = new ColorProfile(userselectedCMYKpath);
+                            var profile = new ImageMagick.ColorProfile(userselectedCMYKpath);
                             image.ColorSpace = sourceImageColorSpace;
                             // The source profile is applied before the chosen one so the
                             // conversion to the chosen profile starts from the image's real
@@ -208,7 +208,7 @@ namespace iWatermarkProWinApp
                     {
                         if (!userselectedRGBpath.IsNullOrWhiteSpace())
                         {
-                            var profile = new ColorProfile(userselectedRGBpath);
+                            var profile = new ImageMagick.ColorProfile(userselectedRGBpath);
                             image.ColorSpace = sourceImageColorSpace;
                             image.SetProfile(profile);
                         }
@@ -218,7 +218,7 @@ namespace iWatermarkProWinApp
                         string userselectedGRAYpath = getprofileByName(PersistentProps.ICCProfileGray, globalDefines._profilesGRAY);
                         if (!userselectedGRAYpath.IsNullOrWhiteSpace())
                         {
-                            var profile = new ColorProfile(userselectedGRAYpath);
+                            var profile = new ImageMagick.ColorProfile(userselectedGRAYpath);
                             image.ColorSpace = sourceImageColorSpace;
                             if (sourceImageColorProfile != null)
                             {

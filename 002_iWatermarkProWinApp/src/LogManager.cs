@@ -133,6 +133,20 @@ namespace iWatermarkProWinApp
             return returnCode;
         }
 
+        /// <summary>
+        /// Takes any of the level enums the callers pass (declared at the end of this file); the
+        /// value of each level is the log category it is written under. The popup shows the
+        /// message to the user whether or not it is logged.
+        /// </summary>
+        public ReturnCodeenum GoLogMessage(String strMessage, Enum logLevel, bool isLog = true, bool isDisplayPopupMessage = false)
+        {
+            if (isDisplayPopupMessage)
+            {
+                System.Windows.MessageBox.Show(strMessage, globalDefines.iWatermarkProMessageBoxTitle, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
+            return GoLogMessage(strMessage, Convert.ToInt32(logLevel), isLog);
+        }
+
 
         ReturnCodeenum InitLogManagerResources()
         {
@@ -182,8 +196,97 @@ namespace iWatermarkProWinApp
             ABSOLUTE_EXESUCCESS = 1,
         };
 
+        public enum LOG_ACTION_CODE
+        {
+            MODIFICATION_NOTIFICATION = (int)logCategory.General,
+        };
+
+        public enum LogLevel
+        {
+            INFORMATION = (int)logCategory.General,
+        };
+
+        public enum WarningLevel
+        {
+            Verbose = (int)logCategory.WatermarkLayout,
+        };
+
         public void WriteLoadedAssemblies()
         {
         }
+    }
+
+    /// <summary>
+    /// Log categories; the values are those of globalDefines.pLogStatus.
+    /// </summary>
+    public enum logCategory
+    {
+        Filters = globalDefines.pLogStatus.WRITE_FILTERING_LOG,
+        Scanning = globalDefines.pLogStatus.WRITE_SCANNING_LOG,
+        IPTC = globalDefines.pLogStatus.WRITE_IPTC_LOG,
+        WriteFile = globalDefines.pLogStatus.WRITE_WRITEFILE_LOG,
+        ImportV3 = globalDefines.pLogStatus.WRITE_IMPORTV3PREFERENCES_LOG,
+        LoadingPreferences = globalDefines.pLogStatus.WRITE_LOADINGPREFERENCES_LOG,
+        WritingPreferences = globalDefines.pLogStatus.WRITE_WRITINGPREFERENCES_LOG,
+        Editor = globalDefines.pLogStatus.WRITE_EDITOR_LOG,
+        General = globalDefines.pLogStatus.WRITE_GENERAL_LOG,
+        WatermarkLayout = globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG,
+        Profiling = globalDefines.pLogStatus.WRITE_PROFILING_LOG,
+        Performance = globalDefines.pLogStatus.WRITE_DEBUGINFO_LOG,
+    };
+
+    // The level names the callers pass to GoLogMessage. Each value is the category the message
+    // goes to: messages about the output files to WriteFile, debug traces to Performance (not
+    // written), everything else to General.
+
+    public enum LogLevels
+    {
+        LOG_INFO = (int)logCategory.WriteFile,
+        LOG_ERROR = (int)logCategory.WriteFile,
+    };
+
+    public enum LogMessageTypes
+    {
+        Warning = (int)logCategory.WriteFile,
+        Debug = (int)logCategory.Performance,
+        Fatal = (int)logCategory.General,
+    };
+
+    public enum EventType
+    {
+        ERROR = (int)logCategory.WriteFile,
+        EXCEPTION = (int)logCategory.WriteFile,
+    };
+
+    public enum LogLevel
+    {
+        Critical = (int)logCategory.General,
+    };
+
+    public enum DebugLevels
+    {
+        Error = (int)logCategory.General,
+    };
+
+    public enum enumLogType
+    {
+        logERROR = (int)logCategory.General,
+    };
+
+    public interface ILogManager
+    {
+        enum LogLevels
+        {
+            Error = (int)logCategory.General,
+            Warning = (int)logCategory.WriteFile,
+        };
+    }
+
+    public static class LogItem
+    {
+        public enum LogTypes
+        {
+            Info = (int)logCategory.WriteFile,
+        };
     }
 }

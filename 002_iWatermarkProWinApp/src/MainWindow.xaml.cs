@@ -1,20 +1,12 @@
 using iWatermarkProWinApp;
-using Freshdesk;
-using GongSolutions.Wpf.DragDrop;
 using iWatermarkPro.Core;
 using iWatermarkPro.Stegomark;
 using iWatermarkProRegisteration;
-using iWatermarkProRegisteration.Registration;
-using iWatermarkProS;
-using iWatermarkProS.Stegomark;
-using iWatermarkProWinApp.Controls;
 using iWatermarkProWinApp.Models;
 using iWatermarkProWinApp.Properties;
 using iWatermarkProWinApp.ViewModels;
 using ImageMagick;
-using MahApps.Metro.Controls;
 using Microsoft.Win32;
-using NetSparkle;
 using Prism.Events;
 using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;
@@ -74,9 +66,7 @@ namespace iWatermarkProWinApp
                 // below.
                 if (imageHeightoffset > 0)
                 {
-                    ((BitmapImage)returnedImage).DecodePixelHeight = (int)returnedImage.Height + imageHeightoffset;
-                    ((BitmapImage)returnedImage).DecodePixelWidth = (int)returnedImage.Width;
-                    _resultImage = (BitmapImage)returnedImage;
+                    _resultImage = DecodeAtPixelSize(returnedImage, returnedImage.PixelHeight + imageHeightoffset, returnedImage.PixelWidth);
                 }
                 if (_resultImage == null) return (underProcessImage);
                 else return (_resultImage);
@@ -124,9 +114,7 @@ namespace iWatermarkProWinApp
                 if (imageHeightoffset > 0 && imageHeightoffset > prevWaterMarkoffset)
                 {
                     imageHeightoffset -= prevWaterMarkoffset;
-                    ((BitmapImage)returnedImage).DecodePixelHeight = (int)returnedImage.Height + imageHeightoffset;
-                    ((BitmapImage)returnedImage).DecodePixelWidth = (int)returnedImage.Width;
-                    _resultImage = (BitmapImage)returnedImage;
+                    _resultImage = DecodeAtPixelSize(returnedImage, returnedImage.PixelHeight + imageHeightoffset, returnedImage.PixelWidth);
                 }
                 if (_resultImage == null) return (underProcessImage);
                 else return (_resultImage);
@@ -135,6 +123,23 @@ namespace iWatermarkProWinApp
             {
                 return (underProcessImage);
             }
+        }
+
+        /// <summary>
+        /// A decode size only takes effect between BeginInit and EndInit, so the image is decoded
+        /// again from its encoded bytes at the new pixel size. Frozen for the run's worker threads.
+        /// </summary>
+        private static BitmapImage DecodeAtPixelSize(BitmapSource image, int pixelHeight, int pixelWidth)
+        {
+            BitmapImage resultImage = new BitmapImage();
+            resultImage.BeginInit();
+            resultImage.CacheOption = BitmapCacheOption.OnLoad;
+            resultImage.StreamSource = new MemoryStream(image.ToByteArray());
+            resultImage.DecodePixelHeight = pixelHeight;
+            resultImage.DecodePixelWidth = pixelWidth;
+            resultImage.EndInit();
+            resultImage.Freeze();
+            return resultImage;
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 using iWatermarkPro;
 using iWatermarkPro.Core;
-using iWatermarkPro.Properties;
 using iWatermarkProWinApp.Models;
 
 namespace iWatermarkProWinApp

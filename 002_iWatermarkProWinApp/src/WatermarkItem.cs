@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using System.Windows;
-using GongSolutions.Wpf.DragDrop.Utilities;
 using iWatermarkProWinApp.ViewModels;
 using iWatermarkProWinApp.Models;
 

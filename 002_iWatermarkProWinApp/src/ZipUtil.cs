@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 
-using System.Windows.MessageBoxEx;
 
 ///all following zip functions are only for MetroTheme folder zip and unzip on Windows
 namespace iWatermarkProWinApp

@@ -301,7 +301,7 @@ namespace iWatermarkProWinApp
                     //START: Resize processing image if enabled and applies
                     if (PersistentProps.IsResizeImagesEnabled)
                     {
-                        UnderProcessImage = ResizeImageBasedOnAspectRatio(UnderProcessImage);
+                        UnderProcessImage = (PersistentProps.comboBoxSizingOptionSelectedIndex <= 2) ? ResizeImageBasedOnAspectRatio(UnderProcessImage) : ResizeImageBasedOnPercentage(UnderProcessImage);
                     }
                     //END: Resize processing image if enabled and applies
 
@@ -392,13 +392,13 @@ namespace iWatermarkProWinApp
                                 // first watermark, can do as is
                                 if (watermarkIdx == 0)
                                 {
-                                    UnderProcessImage = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(UnderProcessImage, watermarkTopBottomPaddingAmount + 0);
+                                    UnderProcessImage = ExtendProcessingImagebyHeightNew(UnderProcessImage, (int)watermarkTopBottomPaddingAmount + 0);
                                 }
                                 else    // otherwise we might need to account for additional padding
                                 {
                                     // Later watermarks extend by one extra unit on top of the
                                     // amount; the first watermark extends by the amount alone.
-                                    UnderProcessImage = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(UnderProcessImage, watermarkTopBottomPaddingAmount + 1);
+                                    UnderProcessImage = ExtendProcessingImagebyHeightNew(UnderProcessImage, (int)watermarkTopBottomPaddingAmount + 1);
                                 }
                             }
 
@@ -500,6 +500,10 @@ namespace iWatermarkProWinApp
                     }
                     ////////////////////////////
                     //END: SAVING
+
+                    // Each written image moves the counter on, so a [Counter] pattern gives every
+                    // output its own name.
+                    processedImageCount = ++fileCount;
                 }
                 catch (Exception ex)
                 {
@@ -751,11 +755,14 @@ namespace iWatermarkProWinApp
             //end: to handle file renaming
 
             //start: to handle extension setting
-            if (PersistentProps.LowercaseExtension != string.Empty)
+            // "Keep original format" keeps the source's extension, whatever custom extension an
+            // earlier format left behind.
+            if (PersistentProps.LowercaseExtension != string.Empty &&
+                PersistentProps.outputImageFormat != (int)OutputImageFormat.Formats.Orignal)
             {
-                // A custom extension overrides the case option; it is trimmed and gets a leading
-                // dot.
-                fileExt = "." + PersistentProps.LowercaseExtension.Trim();
+                // A custom extension overrides the case option; it is trimmed and gets one leading
+                // dot, so ".jpg" and "jpg" both give ".jpg".
+                fileExt = "." + PersistentProps.LowercaseExtension.Trim().TrimStart('.');
             }
             else
             {
@@ -808,6 +815,32 @@ namespace iWatermarkProWinApp
             return tempImage;
         }
         //end: to handle resize of processing image for all watermarks
+
+        /// <summary>
+        /// The percentage sizing options: the width and height settings are percentages of the
+        /// image's own size, and the image is fitted into that box with its aspect ratio kept.
+        /// "Percentage of width" and "of height" leave the other side free.
+        /// </summary>
+        static private BitmapSource ResizeImageBasedOnPercentage(BitmapSource img)
+        {
+            Size watermarkedOutputFileSize = new Size(
+                img.PixelWidth * PersistentProps.ResizeImageWithinWidth / 100.0,
+                img.PixelHeight * PersistentProps.ResizeImageWithinHeight / 100.0);
+
+            if (PersistentProps.comboBoxSizingOption == globalDefines.sizingOptionPercentageofWidth)
+            {
+                watermarkedOutputFileSize.Height = Int16.MaxValue;
+            }
+            else if (PersistentProps.comboBoxSizingOption == globalDefines.sizingOptionPercentageofHeight)
+            {
+                watermarkedOutputFileSize.Width = Int16.MaxValue;
+            }
+
+            double resamleResulitionOfresizedFile = PersistentProps.ResizingResampleResolution;
+            return utilFileIOAndImage.ResizeImageBasedOnAspectRatio(img, watermarkedOutputFileSize,
+                ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiX),
+                ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiY));
+        }
 
         private static Task<BitmapSource> ResizeImageBasedOnAspectRatioAsync(BitmapSource img)
         {

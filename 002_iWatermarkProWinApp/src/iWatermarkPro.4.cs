@@ -50,12 +50,12 @@ namespace iWatermarkProWinApp
                     {
                         xmlFilename = string.Empty;
                         xmlFilename = Path.GetFullPath(dlg.FileName);
-                        if (dlg.FilterIndex == 1 || dlg.FilterIndex == 2)
+                        if (Path.GetExtension(xmlFilename).Equals(globalDefines.IWMKMetaSetExtension, StringComparison.OrdinalIgnoreCase))
                         {
                             LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + xmlFilename, 3, PersistentProps.IsIPTCLog);
-                            // FilterIndex is 1-based, so 1 ("All") and 2 (*.iwmkMetaSet) both take
-                            // this XML route. The result replaces tempList, and that is what the
-                            // caller gets back.
+                            // A metadata set file takes this XML route, any other file is read as
+                            // an image. The result replaces tempList, and that is what the caller
+                            // gets back.
                             tempList = IWKMetadataImportExport.Instance.ImportMetadataFromXML(xmlFilename, PersistentProps.IPTCXMPMetadataRange, tempList);         
                         }
                         else if (xmlFilename.IsValidExistingFile())
@@ -65,7 +65,8 @@ namespace iWatermarkProWinApp
                             LogManager.GetInstance().GoLogMessage("Successfully imported IPTC/EXIF metadata information from file: " + xmlFilename, 3, PersistentProps.IsIPTCLog);
                         }
                         // Runs on whichever branch was taken, including when neither branch ran,
-                        // so the values held in tempList are kept either way.
+                        // so the values held in tempList are kept either way. Its rows are the
+                        // container's own, so an image's values are in them too.
                         IPTCListContainer.PrserveAllIPTCValues(tempList);
                     }
                     catch (Exception e)

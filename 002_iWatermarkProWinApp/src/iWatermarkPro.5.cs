@@ -1,11 +1,7 @@
 using iWatermarkProWinApp.Models;
-using iWatermarkProWinApp.Pages;
 using iWatermarkProWinApp.ViewModels;
-using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using MetadataExtractor;
 using Microsoft.Win32;
-using Prism.Events;
 using System.Collections.ObjectModel;
 using System.Net.NetworkInformation;
 using System.Resources;
@@ -194,8 +190,6 @@ namespace iWatermarkProWinApp
             {
                 photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("Software", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.software));
             }
-            // The subject-location field is checked here and again further down. Each check that
-            // passes adds its own row.
             if (mainViewModel.MainImageReader.subjectlocation != null && mainViewModel.MainImageReader.subjectlocation != string.Empty)
             {
                 photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("SubjectLocation", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.subjectlocation));
@@ -317,12 +311,6 @@ namespace iWatermarkProWinApp
             if (mainViewModel.MainImageReader.subjectdistancerange != null && mainViewModel.MainImageReader.subjectdistancerange != string.Empty)
             {
                 photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("SubjectDistanceRange", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.subjectdistancerange));
-            }
-            // This repeats the subject-location check made earlier. When the value is present, the
-            // list holds two rows with the same label and value.
-            if (mainViewModel.MainImageReader.subjectlocation != null && mainViewModel.MainImageReader.subjectlocation != string.Empty)
-            {
-                photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("SubjectLocation", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.subjectlocation));
             }
             // The three sub-second fields are each listed on their own. A photo may show any mix
             // of them depending on which ones the reader filled.

@@ -7,7 +7,6 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
-using PubSubEvent = Prism.Events.PubSubEvent;
 using IEventAggregator = Prism.Events.IEventAggregator;
 using System.Resources;
 using System.Windows.Controls;

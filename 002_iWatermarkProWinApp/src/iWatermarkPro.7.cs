@@ -19,14 +19,11 @@ namespace iWatermarkProWinApp
     using iWatermarkProWinApp.ViewModels;
     using ImageMagick;
     using iWatermarkPro.Stegomark;
-    using Prism.Commands;
     using iWatermarkProWinApp.Models;
-    using MahApps.Metro.Controls;
     using System.Text;
     using System.Globalization;
     using System.Drawing.Drawing2D;
     using Stream = System.IO.Stream;
-    using Freshdesk;
     using System.Resources;
 
     public partial class iWatermarkPro

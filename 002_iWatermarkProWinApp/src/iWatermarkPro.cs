@@ -111,7 +111,20 @@ namespace iWatermarkProWinApp
         public static void LoadApplicationSettings()
         {
             SuscribeFilterPagePropertyChangeEvent();
+            _eventAgreegator.GetEvent<SetOutputFolderEvent>().Subscribe(OnSetOutputFolder);
             PublishChangeImageListEvents();
+            PublishCanExecuteWatermarkJob();
+        }
+
+        /// <summary>
+        /// The folder chosen from the main window's menu becomes the output folder, as on the
+        /// output page.
+        /// </summary>
+        private static void OnSetOutputFolder(string folderPath)
+        {
+            PersistentProps.outputFolderPath = folderPath;
+            PersistentProps.Save();
+            SaveSettingsforShellExtension();
             PublishCanExecuteWatermarkJob();
         }
 
@@ -391,13 +404,13 @@ namespace iWatermarkProWinApp
                             ReplaceDuplicateFileDlg.Show(MainWindow.main, newFileName));
                     }
 
-                    // NoReplace only logs. Processing continues to the save below, which writes
-                    // over the existing file path.
+                    // NoReplace and NoReplaceAll leave the existing file and skip this image.
                     if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                     {
                         LogManager.GetInstance()
                             .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFilepath, newFileName),
                                 LogMessageTypes.Warning, PersistentProps.IsWritingFilesLog);
+                        return;
                     }
 
                     if (_overwriteOutput == OverwriteOutputChoice.Stop)
@@ -413,6 +426,7 @@ namespace iWatermarkProWinApp
                         LogManager.GetInstance()
                             .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFilepath, newFileName),
                                 LogMessageTypes.Warning, PersistentProps.IsWritingFilesLog);
+                        return;
                     }
                     else if (_overwriteOutput == OverwriteOutputChoice.Replace ||
                              _overwriteOutput == OverwriteOutputChoice.ReplaceAll)
@@ -488,13 +502,13 @@ namespace iWatermarkProWinApp
                             // it.
                             if (i == 0)
                             {
-                                source = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(source,
-                                    verticalOffset + 0);
+                                source = ExtendProcessingImagebyHeightNew(source,
+                                    (int)verticalOffset + 0);
                             }
                             else
                             {
-                                source = utilFileIOAndImage.ExtendProcessingImagebyHeightNew(source,
-                                    verticalOffset + 1);
+                                source = ExtendProcessingImagebyHeightNew(source,
+                                    (int)verticalOffset + 1);
                             }
                         }
 
@@ -659,9 +673,12 @@ namespace iWatermarkProWinApp
             try
             {
                 // Resize settings are validated on the UI thread before any work starts. A
-                // cancelled prompt aborts the whole run.
+                // cancelled prompt aborts the whole run, and the process buttons go back to idle.
                 if (PersistentProps.IsResizeImagesEnabled == true && ProcessWithDefaultResizingOptions() == false)
+                {
+                    PublishCanExecuteWatermarkJob();
                     return;
+                }
 
                 _eventAgreegator.GetEvent<ApplicationMessageEvent>().Publish(
                     new ApplicationMessageEventPayload
@@ -695,6 +712,8 @@ namespace iWatermarkProWinApp
                 // The counter is reset only here. The single-file path keeps incrementing it and
                 // adding to _processImageTime across calls.
                 _processImageCount = 0;
+                // A ReplaceAll or NoReplaceAll from an earlier run is never carried over.
+                _overwriteOutput = OverwriteOutputChoice.Unknown;
 
                 // If there are more than two Input Files, then let the processing be spread evenly
                 // accross three parallel tasks.
@@ -765,6 +784,7 @@ namespace iWatermarkProWinApp
                 // The cursor is restored on failure in case a wait cursor was left set.
                 System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
                 LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, LogMessageTypes.Fatal, true);
+                PublishCanExecuteWatermarkJob();
             }
         }
     }

@@ -1,4 +1,3 @@
-using ThoughtWorks.QRCode.Codec;
 
 namespace iWatermarkProWinApp.Models
 {

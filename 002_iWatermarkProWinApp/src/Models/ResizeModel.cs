@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using GongSolutions.Wpf.DragDrop;
-using iWatermarkPro.Models;
 
 namespace iWatermarkProWinApp.Models
 {
@@ -149,9 +147,13 @@ namespace iWatermarkProWinApp.Models
                 _selectedResizingOption = value;
                 OnPropertyChanged(PropertyNames.SelectedResizingOption);
 
-                if (!string.Equals(PersistentProps.comboBoxSizingOption, _selectedResizingOption, StringComparison.Ordinal))
+                // The run picks the resize kind by the option's position in ResizingOptions, so the
+                // position is kept with the text.
+                if (!string.Equals(PersistentProps.comboBoxSizingOption, _selectedResizingOption, StringComparison.Ordinal) ||
+                    PersistentProps.comboBoxSizingOptionSelectedIndex != ResizingOptions.IndexOf(_selectedResizingOption))
                 {
                     PersistentProps.comboBoxSizingOption = _selectedResizingOption;
+                    PersistentProps.comboBoxSizingOptionSelectedIndex = ResizingOptions.IndexOf(_selectedResizingOption);
                     PersistentProps.Save();
                 }
 

@@ -1,5 +1,4 @@
 using System;
-using GongSolutions.Wpf.DragDrop;
 
 namespace iWatermarkProWinApp.Models
 {

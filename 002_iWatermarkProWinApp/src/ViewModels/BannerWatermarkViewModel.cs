@@ -1,4 +1,3 @@
-using GongSolutions.Wpf.DragDrop;
 using iWatermarkPro;
 using iWatermarkPro.Core;
 using iWatermarkProWinApp.BL;

@@ -50,6 +50,7 @@ namespace iWatermarkProWinApp.ViewModels
         private static SubscriptionToken _removeThumbnailsSubscriptionToken = null;
         static SubscriptionToken _filterEnableDisableEventToken = null;
         static SubscriptionToken _filterPropertyChangeEventToken = null;
+        static SubscriptionToken _filterImagesMessageEventToken = null;
 
         private ICommand nextImageCommand;
         private ICommand prevImageCommand;
@@ -71,6 +72,10 @@ namespace iWatermarkProWinApp.ViewModels
         private ICommand onImageClickCommand;
 
         #region Properties
+        /// <summary>
+        /// How many input images the filter left out, e.g. "(3 File(s) Filtered)"; empty when none.
+        /// </summary>
+        public string FilterMessage { get; set; }
         public ObservableCollection<BitmapSource> ImageList
         {
             get
@@ -930,6 +935,12 @@ namespace iWatermarkProWinApp.ViewModels
             }
             _filterPropertyChangeEventToken = _eventAgreegator.GetEvent<FilterPagePropertyChangeEvent>().Subscribe(OnFilterPagePropertyChange);
 
+            if (_filterImagesMessageEventToken != null)
+            {
+                _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Unsubscribe(_filterImagesMessageEventToken);
+            }
+            _filterImagesMessageEventToken = _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Subscribe(message => FilterMessage = message);
+
             SetImagesToBottomPanel();
         }
 
@@ -1201,9 +1212,9 @@ namespace iWatermarkProWinApp.ViewModels
                 // is turned on. Without a category, the dropped files would all be filtered out.
                 if (PersistentProps.IsFilterOnImageFilesEnabled)
                 {
-                    if (!PersistentProps.checkBoxJPEGFiles && !PersistentProps.isOtherFilterEnabled && !PersistentProps.isRAWFilterEnabled && 
+                    if (!PersistentProps.isJPEGFilterEnabled && !PersistentProps.isOtherFilterEnabled && !PersistentProps.isRAWFilterEnabled && 
                         !PersistentProps.isGIFFilterEnabled && !PersistentProps.isPSDFilterEnabled && !PersistentProps.isPNGFilterEnabled &&
-                        !PersistentProps.isTIFFFilterEnabled)
+                        !PersistentProps.isTIFFFilterEnabled && !PersistentProps.isHEICFilterEnabled && !PersistentProps.isWebPFilterEnabled)
                     {
                         MessageBox.Show(MainWindow.main.gResx.GetString($"InputImageFilter", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                         //If no filter choice available, select JPEG as default

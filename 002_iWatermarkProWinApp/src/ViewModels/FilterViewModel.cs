@@ -175,7 +175,7 @@ namespace iWatermarkProWinApp.ViewModels
             Filter = new FilterModel()
             {
                 IsFilerImagesEnabled = BaseViewModel.PersistentProps.IsFilterOnImageFilesEnabled,
-                IsFilesNameEnabled = BaseViewModel.PersistentProps.isLargerFilesEnabled,
+                IsFilesNameEnabled = BaseViewModel.PersistentProps.isFileNameContains,
                 FilesNameContains = BaseViewModel.PersistentProps.filesNameContains,
                 IsFilesLargerEnabled = BaseViewModel.PersistentProps.isLargerFilesEnabled,
                 SelectedSizeOption = (FilterFileSize.Sizes)BaseViewModel.PersistentProps.filterFileSize,

@@ -1,5 +1,4 @@
 namespace iWatermarkProWinApp.ViewModels {
-    using GongSolutions.Wpf.DragDrop;
     using iWatermarkProWinApp.Models;
     using iWatermarkProWinApp.Views;
     using System;

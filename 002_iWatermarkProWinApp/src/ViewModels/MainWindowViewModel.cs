@@ -7,14 +7,12 @@ namespace iWatermarkProWinApp.ViewModels
     using System.Windows.Controls;
     using System.Windows.Input;
     using System.Windows.Media;
-    using global::Freshdesk.Api;
     using global::iWatermarkPro.Core;
     using System.Windows.Media.Imaging;
     using System.IO;
     using System.Diagnostics;
     using iWatermarkProWinApp.Utilities;
     using Prism.Events;
-    using global::iWatermarkPro.Core.Utils;
     using iWatermarkProWinApp.Models;
     using iWatermarkProWinApp.Views;
     using ImageMagick;
@@ -39,6 +37,12 @@ namespace iWatermarkProWinApp.ViewModels
         private bool _isResizeEnabled = false;
         private bool _isThumbnailsEnabled = false;
         private bool _isRenameEnabled = false;
+
+        // The image helper that strips EXIF data, the temp folder (ending in a separator, as file
+        // names are appended to it) and the editor's preview file in that folder.
+        public NativeProcessor nativeProcessor = new NativeProcessor();
+        public string tempPath = globalDefines.GetTempFolderFullyQualifiedPath() + Path.DirectorySeparatorChar;
+        public string tempFileName_WMIOPreview = Path.Combine(globalDefines.GetTempFolderFullyQualifiedPath(), "WMIOPreview.png");
 
         #region Commands
         private ICommand _watermarkCommand;

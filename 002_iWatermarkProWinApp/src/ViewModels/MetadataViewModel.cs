@@ -174,7 +174,7 @@ namespace iWatermarkProWinApp.ViewModels
                 IsRemoveInputGPSData = PersistentProps.IsRemoveGPSData,
                 IsAppendKeywords = PersistentProps.IsAppendKeywords,
                 IsAddIPTCandXMpData = PersistentProps.IsAddIPTCandXMPMetadataInformation,
-                IPTCXMPList = new System.Collections.ObjectModel.ObservableCollection<IPTCModel>(new IPTCListContainer().IPTCList)
+                IPTCXMPList = new System.Collections.ObjectModel.ObservableCollection<IPTCModel>(new IPTCListContainer().IPTCList.GetRange(0, IPTCListContainer.GetRangeCount(PersistentProps.IPTCXMPMetadataRange)))
             };
 
             Metadata.MetadataRangeOptions = new System.Collections.ObjectModel.ObservableCollection<Models.MetadataRange>()
@@ -211,10 +211,8 @@ namespace iWatermarkProWinApp.ViewModels
                 try
                 {
                     var sourceList = new IPTCListContainer();
-                    // Takes the first N entries of the full list, where N is the persisted range
-                    // value, so that value doubles as an entry count. If it exceeds the list
-                    // length, GetRange throws, the catch swallows it and the list stays unchanged.
-                    Metadata.IPTCXMPList = new System.Collections.ObjectModel.ObservableCollection<IPTCModel>(sourceList.IPTCList.GetRange(0, PersistentProps.IPTCXMPMetadataRange));
+                    // Takes the first rows of the full list that the persisted range shows.
+                    Metadata.IPTCXMPList = new System.Collections.ObjectModel.ObservableCollection<IPTCModel>(sourceList.IPTCList.GetRange(0, IPTCListContainer.GetRangeCount(PersistentProps.IPTCXMPMetadataRange)));
 
                 }
                 catch
@@ -310,8 +308,7 @@ namespace iWatermarkProWinApp.ViewModels
         // For Reset to Default command from the hamburger menu window
         private void OnResetToDefault(bool reset)
         {
-            // Restores defaults only in the view model; the IPTC list and persisted values are not
-            // touched here.
+            // The model's setters save each default; the IPTC list is not touched here.
             Metadata.IsCopyInputCreationDate = true;
             Metadata.IsCopyInputMetadata = true;
             Metadata.IsRemoveInputGPSData = true;

@@ -8,7 +8,6 @@ using System.Windows.Shapes;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using iWatermarkProWinApp.ViewModels;
-using iWatermarkProS;
 
 namespace iWatermarkProWinApp.ViewModels
 {

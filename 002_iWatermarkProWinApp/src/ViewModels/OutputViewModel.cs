@@ -235,8 +235,7 @@ namespace iWatermarkProWinApp.ViewModels
         // For Reset to Default command from the hamburger menu window
         private void OnResetToDefault(bool reset)
         {
-            // These defaults are set only on the view model; nothing here calls
-            // PersistentProps.Save.
+            // The model's setters save each default.
             Output.FileExtension = "JPEG";
             Output.IsLowerCaseExtension = true;
             Output.IsUseJPEGProgressive = true;

@@ -217,9 +217,10 @@ namespace iWatermarkProWinApp.ViewModels
 
             if (_eventSubscriptionToken != null)
             {
-                _eventAgreegator.GetEvent<EnableFilterEvent>().Unsubscribe(_eventSubscriptionToken);
+                _eventAgreegator.GetEvent<EnableRenameEvent>().Unsubscribe(_eventSubscriptionToken);
             }
-            _eventAgreegator.GetEvent<EnableRenameEvent>().Subscribe(OnToggleEnableRename);
+            // The token is kept so the next instance can remove this subscription.
+            _eventSubscriptionToken = _eventAgreegator.GetEvent<EnableRenameEvent>().Subscribe(OnToggleEnableRename);
 
             if (_changeOutputFormatEventToken != null)
             {

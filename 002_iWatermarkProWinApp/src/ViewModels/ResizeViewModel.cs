@@ -191,10 +191,10 @@ namespace iWatermarkProWinApp.ViewModels
 
             if (_eventSubscriptionToken != null)
             {
-                _eventAgreegator.GetEvent<EnableFilterEvent>().Unsubscribe(_eventSubscriptionToken);
+                _eventAgreegator.GetEvent<EnableResizeEvent>().Unsubscribe(_eventSubscriptionToken);
             }
-            // The returned token is not kept.
-            _eventAgreegator.GetEvent<EnableResizeEvent>().Subscribe(OnToggleEnableResize);
+            // The token is kept so the next instance can remove this subscription.
+            _eventSubscriptionToken = _eventAgreegator.GetEvent<EnableResizeEvent>().Subscribe(OnToggleEnableResize);
 
             if (_resetAllEventSubscriptionToken != null)
             {

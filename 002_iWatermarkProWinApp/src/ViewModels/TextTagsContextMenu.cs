@@ -1,4 +1,3 @@
-using iWatermarkPro.Models;
 using System;
 using System.Linq;
 using System.Windows.Controls;

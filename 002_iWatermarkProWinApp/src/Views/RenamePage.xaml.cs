@@ -9,7 +9,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
 using iWatermarkPro.Core;
-using iWatermarkProWinApp.Controllers;
+using iWatermarkProWinApp.ViewModels;
 
 namespace iWatermarkProWinApp.Views
 {
@@ -432,6 +432,22 @@ namespace iWatermarkProWinApp.Views
     {
       // All key input is swallowed, so the pattern can only change by dragging.
       e.Handled = true;
+    }
+
+    /// <summary>
+    /// Lets the view model refresh its preview text whenever the shown pattern changes.
+    /// </summary>
+    private void NamePreview_TextChanged(object sender, TextChangedEventArgs e)
+    {
+      ((RenameViewModel)DataContext).PreviewTextChangedCommand.Execute(null);
+    }
+
+    /// <summary>
+    /// Publishes the chosen output format so the output settings follow it.
+    /// </summary>
+    private void Format_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    {
+      ((RenameViewModel)DataContext).SelectionChangeCommand.Execute(null);
     }
   }
 }

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using MahApps.Metro.Controls;
 using iWatermarkProWinApp.ViewModels;
-using iWatermarkProS;
-using RemoteImageOperators;
 
 namespace iWatermarkProWinApp.Views
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using iWatermarkProWinApp.ViewModels;
-using iWatermarkProS;
-using System.Windows.MessageBoxEx;
 
 namespace iWatermarkProWinApp.Views
 {

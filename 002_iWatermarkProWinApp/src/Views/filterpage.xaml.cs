@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using MahApps.Metro.Controls;
 using iWatermarkProWinApp.ViewModels;
-using System.Windows.MessageBoxEx;
 
 namespace iWatermarkProWinApp.Views
 {

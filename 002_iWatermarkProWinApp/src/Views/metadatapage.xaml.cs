@@ -1,8 +1,8 @@
 using System.Diagnostics;
 using System.Windows;
+using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using iWatermarkProWinApp.ViewModels;
-using System.Windows.MessageBoxEx;
 
 namespace iWatermarkProWinApp.Views
 {
@@ -46,6 +46,14 @@ namespace iWatermarkProWinApp.Views
             _instance.Focus();
 
             return _instance;
+        }
+
+        /// <summary>
+        /// Reloads the IPTC grid for the chosen range of fields.
+        /// </summary>
+        private void Range_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((MetadataViewModel)DataContext).MetadataRangeChangeCommand.Execute(null);
         }
     }
 }

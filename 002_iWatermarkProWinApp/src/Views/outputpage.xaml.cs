@@ -1,8 +1,8 @@
 using System.Diagnostics;
 using System.Windows;
+using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using iWatermarkProWinApp.ViewModels;
-using System.Windows.MessageBoxEx;
 
 namespace iWatermarkProWinApp.Views
 {
@@ -45,6 +45,14 @@ namespace iWatermarkProWinApp.Views
             _instance.Focus();
 
             return _instance;
+        }
+
+        /// <summary>
+        /// Publishes the chosen output format so the rename settings follow it.
+        /// </summary>
+        private void Format_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((OutputViewModel)DataContext).SelectionChangeCommand.Execute(null);
         }
 
     }

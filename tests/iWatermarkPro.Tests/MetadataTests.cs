@@ -1,0 +1,195 @@
+using ImageMagick;
+using iWatermarkProWinApp;
+using iWatermarkProWinApp.Models;
+using iWatermarkProWinApp.Utilities;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
+
+namespace iWatermarkPro.Tests
+{
+    /// <summary>
+    /// Image metadata: reading it, writing the selected set into an output, the metadata set file
+    /// and the ICC profile catalogue. Settings are changed in memory only and put back afterwards;
+    /// files go to a temporary folder.
+    /// </summary>
+    [Collection("Settings")]
+    public class MetadataTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "MetadataTests" + Guid.NewGuid().ToString("N"));
+        private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
+
+        public MetadataTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            foreach (var setting in _savedSettings)
+                Settings.Default[setting.Key] = setting.Value;
+            Directory.Delete(_folder, true);
+        }
+
+        private void Set(string name, object value)
+        {
+            if (!_savedSettings.ContainsKey(name))
+                _savedSettings[name] = Settings.Default[name];
+            Settings.Default[name] = value;
+        }
+
+        /// <summary>
+        /// A small JPEG with camera EXIF, a GPS position and, when given, IPTC values.
+        /// </summary>
+        private string NewPhoto(string name, params (IptcTag Tag, string Value)[] iptcValues)
+        {
+            string path = Path.Combine(_folder, name);
+            using (var image = new MagickImage(MagickColors.SkyBlue, 40, 30))
+            {
+                var exif = new ExifProfile();
+                exif.SetValue(ExifTag.Make, "TestCam");
+                exif.SetValue(ExifTag.Model, "X100");
+                exif.SetValue(ExifTag.GPSLatitudeRef, "N");
+                image.SetProfile(exif);
+                if (iptcValues.Length > 0)
+                {
+                    var iptc = new IptcProfile();
+                    foreach (var item in iptcValues)
+                        iptc.SetValue(item.Tag, item.Value);
+                    image.SetProfile(iptc);
+                }
+                image.SetProfile(ImageMagick.ColorProfile.SRGB);
+                image.Write(path, MagickFormat.Jpeg);
+            }
+            return path;
+        }
+
+        private static IPTCModel Row(List<IPTCModel> rows, string coreKey)
+        {
+            return rows.Single(row => row.IPTCcoreKey == coreKey);
+        }
+
+        [Fact]
+        public void LoadedImageFillsTheReadersExifIptcGpsAndProfileFields()
+        {
+            var reader = new ImageReader(NewPhoto("in.jpg", (IptcTag.Title, "Harbour"), (IptcTag.City, "Oslo")));
+
+            using (var image = reader.LoadImage())
+                Assert.NotNull(image);
+
+            Assert.Equal("TestCam", reader.make);
+            Assert.Equal("X100", reader.model);
+            Assert.Equal("Harbour", reader.objectName);
+            Assert.Equal("Oslo", reader.city);
+            Assert.Equal("N", reader.latituderef);
+            Assert.Equal("", reader.headline);
+            Assert.Equal("40", reader.imgWidth);
+            Assert.Contains("RGB", reader.ColorSpaceDescription);
+            Assert.Contains("sRGB", reader.ProfileDescription);
+        }
+
+        [Fact]
+        public void MissingOrUnreadableFilesLoadAsNullAndImageWithoutIptcIsNoMetadataSet()
+        {
+            string garbage = Path.Combine(_folder, "broken.jpg");
+            File.WriteAllText(garbage, "not an image");
+            string noIptc = NewPhoto("plain.jpg");
+
+            Assert.Null(new ImageReader(Path.Combine(_folder, "missing.jpg")).LoadImage());
+            Assert.Null(new ImageReader(garbage).LoadImage());
+            Assert.Throws<InvalidDataException>(() => IWKMetadataImportExport.Instance.populateImageInformation(noIptc, (int)MetadataRange.Ranges.Corporate));
+        }
+
+        [Fact]
+        public void OutputGetsTheSelectedSetOverTheInputsMetadataWithoutGps()
+        {
+            Set("IsCopyMetadataFromInputtoOutputFiles", true);
+            Set("IsRemoveGPSData", true);
+            Set("IsAppendKeywords", true);
+            var reader = new ImageReader(NewPhoto("in.jpg", (IptcTag.Keyword, "boat"), (IptcTag.Title, "Old title")));
+            string output = Path.Combine(_folder, "out.jpg");
+            var selected = new Dictionary<string, string>
+            {
+                { "ObjectName", "Sunset" },
+                { "Keywords", "sea, sky" },
+                { "Software Used", "iWatermark Pro 2" }
+            };
+
+            using (var image = reader.updateMetaDataOutput(new MagickImage(MagickColors.Red, 10, 10), selected, MagickFormat.Jpeg))
+                image.Write(output, MagickFormat.Jpeg);
+
+            var written = new ImageReader(output);
+            written.loadMetadataWithMetadataExtractor();
+            Assert.Equal("Sunset", written.objectName);
+            Assert.Equal(new[] { "boat", "sea", "sky" }, written.keywords.Split(';'));
+            Assert.Equal("TestCam", written.make);
+            Assert.Equal("iWatermark Pro 2", written.software);
+            Assert.Equal("", written.latituderef);
+        }
+
+        [Fact]
+        public void MetadataSetIsExportedForItsRangeAndImportedBack()
+        {
+            string setFile = Path.Combine(_folder, "set" + globalDefines.IWMKMetaSetExtension);
+            string[] values = Enumerable.Range(0, 39).Select(i => "value " + i).ToArray();
+            var rows = new IPTCListContainer().IPTCList.Select(row => new IPTCModel { IPTCcoreKey = row.IPTCcoreKey }).ToList();
+
+            IWKMetadataImportExport.Instance.exportToXML(setFile, (int)MetadataRange.Ranges.Basic, values);
+            IWKMetadataImportExport.Instance.ImportMetadataFromXML(setFile, (int)MetadataRange.Ranges.Corporate, rows);
+
+            Assert.Equal(values.Take(13), rows.Take(13).Select(row => row.IPTCvalue));
+            Assert.All(rows.Skip(13), row => Assert.Equal("", row.IPTCvalue));
+            File.WriteAllText(setFile, "<plist><dict/></plist>");
+            Assert.Throws<InvalidDataException>(() => IWKMetadataImportExport.Instance.ImportMetadataFromXML(setFile, 0, rows));
+        }
+
+        [Fact]
+        public void SetTakenFromAnImageFillsTheRowsOfTheRange()
+        {
+            string photo = NewPhoto("in.jpg", (IptcTag.Title, "Harbour"), (IptcTag.CreatedDate, "20240131"), (IptcTag.Contact, "Desk"));
+            List<IPTCModel> rows = new IPTCListContainer().IPTCList;
+            var before = rows.Select(row => row.IPTCvalue).ToList();
+            string contact = Row(rows, "Contact").IPTCvalue;
+            try
+            {
+                IWKMetadataImportExport.Instance.populateImageInformation(photo, (int)MetadataRange.Ranges.Basic);
+
+                Assert.Equal("Harbour", Row(rows, "ObjectName").IPTCvalue);
+                Assert.Equal(new DateTime(2024, 1, 31).ToShortDateString(), Row(rows, "DateCreated").IPTCvalue);
+                Assert.Equal("", Row(rows, "Headline").IPTCvalue);
+                Assert.Equal(contact, Row(rows, "Contact").IPTCvalue);
+            }
+            finally
+            {
+                for (int i = 0; i < rows.Count; i++)
+                    rows[i].IPTCvalue = before[i];
+            }
+        }
+
+        [Fact]
+        public void ProfileCatalogueKeepsTheIccFilesOfTheAskedColourSpace()
+        {
+            File.WriteAllBytes(Path.Combine(_folder, "web.icc"), ImageMagick.ColorProfile.SRGB.ToByteArray());
+            File.WriteAllBytes(Path.Combine(_folder, "press.icm"), ImageMagick.ColorProfile.USWebCoatedSWOP.ToByteArray());
+            var gray = new byte[132];
+            System.Text.Encoding.ASCII.GetBytes("GRAY").CopyTo(gray, 16);
+            System.Text.Encoding.ASCII.GetBytes("acsp").CopyTo(gray, 36);
+            File.WriteAllBytes(Path.Combine(_folder, "mono.icc"), gray);
+            File.WriteAllBytes(Path.Combine(_folder, "copy.txt"), gray);
+            File.WriteAllBytes(Path.Combine(_folder, "short.icc"), new byte[20]);
+            var catalogue = new iWatermarkProWinApp.ColorProfile();
+
+            Func<iWatermarkProWinApp.ColorProfile.ColorSpaces, string[]> names = space =>
+                catalogue.GetProfiles(space, _folder).Select(profile => profile.Name).ToArray();
+
+            Assert.Equal(new[] { "web" }, names(iWatermarkProWinApp.ColorProfile.ColorSpaces.SPACE_RGB));
+            Assert.Equal(new[] { "press" }, names(iWatermarkProWinApp.ColorProfile.ColorSpaces.SPACE_CMYK));
+            Assert.Equal(new[] { "mono" }, names(iWatermarkProWinApp.ColorProfile.ColorSpaces.SPACE_GRAY));
+            Assert.Equal(Path.Combine(_folder, "web.icc"), catalogue.GetProfiles(iWatermarkProWinApp.ColorProfile.ColorSpaces.SPACE_RGB, _folder)[0].FilePath);
+            Assert.Empty(catalogue.GetProfiles(iWatermarkProWinApp.ColorProfile.ColorSpaces.SPACE_RGB, Path.Combine(_folder, "none")));
+        }
+    }
+}

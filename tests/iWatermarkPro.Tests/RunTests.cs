@@ -1,0 +1,208 @@
+using ImageMagick;
+using iWatermarkProWinApp;
+using iWatermarkProWinApp.Models;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Xunit;
+using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
+
+namespace iWatermarkPro.Tests
+{
+    /// <summary>
+    /// The parts of the batch and one-by-one runs that load no WPF type: output names, output
+    /// folders, input filters and the resize box. Settings are changed in memory only and put
+    /// back afterwards; files go to a temporary folder.
+    /// </summary>
+    [Collection("Settings")]
+    public class RunTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "RunTests" + Guid.NewGuid().ToString("N"));
+        private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
+
+        public RunTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            foreach (var setting in _savedSettings)
+                Settings.Default[setting.Key] = setting.Value;
+            Directory.Delete(_folder, true);
+        }
+
+        private void Set(string name, object value)
+        {
+            if (!_savedSettings.ContainsKey(name))
+                _savedSettings[name] = Settings.Default[name];
+            Settings.Default[name] = value;
+        }
+
+        private static T Run<T>(string method, params object[] args)
+        {
+            return (T)typeof(iWatermarkProWinApp.iWatermarkPro)
+                .GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private string NewFile(string relativePath, int length = 100)
+        {
+            string path = Path.Combine(_folder, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[length]);
+            return path;
+        }
+
+        private string NewImage(string name, uint width, uint height, string keyword = null)
+        {
+            string path = Path.Combine(_folder, name);
+            using (var image = new MagickImage(MagickColors.White, width, height))
+            {
+                if (keyword != null)
+                {
+                    var iptc = new IptcProfile();
+                    iptc.SetValue(IptcTag.Keyword, keyword);
+                    image.SetProfile(iptc);
+                }
+                image.Write(path, MagickFormat.Jpeg);
+            }
+            return path;
+        }
+
+        private string OutputName(string source, int index)
+        {
+            return Run<string>("MakeOutputFileName", source, index, 10, "", "72");
+        }
+
+        [Fact]
+        public void RenamePatternNamesEachOutputWithTheNextCounter()
+        {
+            Set("IsRenameImagesEnabled", true);
+            Set("FileNamePattern", "[Prefix][Counter][-][File_Name].[FileExt]");
+            Set("Prefix", "wm_");
+            Set("CounterStart", 5);
+            Set("LowercaseExtension", "");
+            Set("IsLowerCaseExtension", true);
+            string source = NewFile("Beach.JPG");
+
+            Assert.Equal("wm_5-Beach.jpg", OutputName(source, 0));
+            Assert.Equal("wm_6-Beach.jpg", OutputName(source, 1));
+        }
+
+        [Fact]
+        public void DateTagsTakeTheSourceFilesModificationTime()
+        {
+            Set("IsRenameImagesEnabled", true);
+            Set("FileNamePattern", "[ModDate][Space][ModTime][-][Month][MonthAbr][MonthNo][Day][Year].[FileExt]");
+            Set("LowercaseExtension", "");
+            Set("IsLowerCaseExtension", true);
+            string source = NewFile("a.jpg");
+            File.SetLastWriteTime(source, new DateTime(2021, 3, 4, 5, 6, 7));
+
+            Assert.Equal("2021-03-04 05-06-07-MarchMar03042021.jpg", OutputName(source, 0));
+        }
+
+        [Fact]
+        public void ExtensionFollowsTheCaseOptionTheCustomExtensionAndTheKeptFormat()
+        {
+            string source = NewFile("Photo.Jpg");
+            Set("IsRenameImagesEnabled", false);
+            Set("outputImageFormat", (int)OutputImageFormat.Formats.JPEG);
+            Set("LowercaseExtension", "");
+            Set("IsLowerCaseExtension", false);
+            Assert.Equal("Photo.JPG", OutputName(source, 0));
+
+            // A custom extension saved with its dot gets no second one.
+            Set("LowercaseExtension", ".jpeg");
+            Assert.Equal("Photo.jpeg", OutputName(source, 0));
+
+            // "Keep original format" keeps the source's extension over one left by PNG.
+            Set("LowercaseExtension", "png");
+            Set("outputImageFormat", (int)OutputImageFormat.Formats.Orignal);
+            Set("IsLowerCaseExtension", true);
+            Assert.Equal("Photo.jpg", OutputName(source, 0));
+        }
+
+        private string OutputFolder(DragDropImageInfo image, OutputFolderStructure.Structures structure, string date = "", string time = "")
+        {
+            Set("outputFolderStructure", (int)structure);
+            return Run<string>("GetOutputFileLocation", image, "Logo", "EOS 5D", "Canon", "", date, time, false);
+        }
+
+        [Fact]
+        public void OutputFolderFollowsTheChosenStructure()
+        {
+            string output = Path.Combine(_folder, "out");
+            Set("IsOutputAutomatic", false);
+            Set("outputFolderPath", output);
+            string input = Path.Combine(_folder, "in");
+            string tall = NewImage("tall.jpg", 20, 40);
+            var image = new DragDropImageInfo(_folder, tall);
+            var nested = new DragDropImageInfo(input, NewFile(Path.Combine("in", "2020", "b.jpg")));
+
+            Assert.Equal(output, OutputFolder(image, OutputFolderStructure.Structures.flat));
+            Assert.Equal(output + "\\Logo", OutputFolder(image, OutputFolderStructure.Structures.watermarkName));
+            Assert.Equal(output + "\\Canon", OutputFolder(image, OutputFolderStructure.Structures.cameraMake));
+            Assert.Equal(output + "\\Portrait", OutputFolder(image, OutputFolderStructure.Structures.portraitLanscape));
+            Assert.Equal(output + "\\2020", OutputFolder(nested, OutputFolderStructure.Structures.mirrorInput));
+            Assert.Equal(output, OutputFolder(image, OutputFolderStructure.Structures.mirrorInput));
+            Assert.Equal(output + "\\" + Path.Combine("2024-01-02", "10-11-12"),
+                OutputFolder(image, OutputFolderStructure.Structures.dateAndTime, "2024-01-02", "10-11-12"));
+            Assert.True(Directory.Exists(output + "\\Logo"));
+        }
+
+        [Fact]
+        public void TypeFilterPassesOnlyTheChosenImageKinds()
+        {
+            Set("isJPEGFilterEnabled", true);
+            Set("isPNGFilterEnabled", false);
+
+            Assert.True(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/IMG_1.JPG"));
+            Assert.False(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/IMG_2.png"));
+            Assert.False(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/notes.txt"));
+        }
+
+        [Fact]
+        public void NameAndSizeFiltersTestTheFileNameAndItsSizeInTheChosenUnit()
+        {
+            Set("IsFilterOnImageFilesEnabled", true);
+            Set("isFileNameContains", true);
+            Set("filesNameContains", "dsc");
+            Set("isLargerFilesEnabled", true);
+            Set("largerFilesSize", 1);
+            Set("filterFileSize", (int)FilterFileSize.Sizes.KB);
+            Set("isSmallerFilesEnabled", false);
+
+            Assert.True(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("DSC_0001.jpg", 2048)));
+            Assert.False(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("DSC_0002.jpg", 500)));
+            Assert.False(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("IMG_0003.jpg", 2048)));
+        }
+
+        [Fact]
+        public void KeywordFilterMatchesTheImagesKeywordsAndRejectsAFileThatIsNoImage()
+        {
+            Set("isKeywordFilterEnabled", true);
+            string portrait = NewImage("portrait.jpg", 10, 10, "Portrait");
+
+            // Spaces and letter case in the typed list do not matter.
+            Set("keywords", "People, portrait ");
+            Assert.True(Run<bool>("IsKeyWordFilterTestPassed", portrait));
+            Assert.False(Run<bool>("IsKeyWordFilterTestPassed", NewFile("renamed.jpg")));
+
+            Set("keywords", "Landscape");
+            Assert.False(Run<bool>("IsKeyWordFilterTestPassed", portrait));
+        }
+
+        [Fact]
+        public void ResizeFitsTheImageIntoTheBoxKeepingItsShape()
+        {
+            Assert.Equal((1024, 768), utilFileIOAndImage.FitInBox(4000, 3000, 1024, 768));
+            Assert.Equal((576, 768), utilFileIOAndImage.FitInBox(3000, 4000, 1024, 768));
+            // "Fit to height" leaves the width free.
+            Assert.Equal((800, 600), utilFileIOAndImage.FitInBox(4000, 3000, Int16.MaxValue, 600));
+            // A smaller image is enlarged to the box.
+            Assert.Equal((200, 100), utilFileIOAndImage.FitInBox(100, 50, 200, 200));
+        }
+    }
+}

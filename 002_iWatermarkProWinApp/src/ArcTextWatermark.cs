@@ -223,7 +223,7 @@ namespace iWatermarkProWinApp
                 // In percent mode the size is a share of the shorter image side: 10 on a 2000x1500
                 // image gives 150.
                 var fFontSize = _model.IsPixelMode ? FontSize : (FontSize / 100.0) * Math.Min(SourceImage.Width, SourceImage.Height);
-                if (_model.SelectedScaling != ScalingMode.Options.None)
+                if (_model.SelectedScaling != WatermarkScaling.Options.Actual)
                 {
                     // A scaling mode replaces the percent result and works from the clamped size.
                     fFontSize = FontSize * GetScaleFactor();

@@ -600,6 +600,14 @@ namespace iWatermarkProWinApp
         {
             return GetPathInUserRoamaingDataDirectory(GetImageFolderRelativePath());
         }
+        /// <summary>
+        /// The folder of the pictures a watermark embeds (the Images folder), ending in a
+        /// separator so that a file name can be appended.
+        /// </summary>
+        public static string GetWatermarkChildContentImageFolder()
+        {
+            return GetImageFolderFullyQualifiedPath() + Path.DirectorySeparatorChar;
+        }
         public static string GetQRCodeFolderFullyQualifiedPath()
         {
             return GetPathInUserRoamaingDataDirectory(GetQRCodeFolderRelativePath());

@@ -78,7 +78,7 @@ namespace iWatermarkProWinApp {
         protected void DrawGraphics(DrawingContext dc, BitmapSource watermarkImage) {
             try {
                 // A scale size below 1 draws nothing at all, not even the frame.
-                if (_model.SelectedScaling != WatermarkScaling.Options.None) {
+                if (_model.SelectedScaling != WatermarkScaling.Options.Actual) {
                     if (_model.ScaleSize < 1)  // if scaling is selected but the scale size is below 1 then return.
                     {
                         return;
@@ -97,7 +97,7 @@ namespace iWatermarkProWinApp {
                 // Factor is worked out from the already scaled image, so padding and border scale
                 // with a second factor, not the first.
                 double resizefactor = GetScaleFactor(watermarkImage);
-                if (_model.SelectedScaling != WatermarkScaling.Options.None) {
+                if (_model.SelectedScaling != WatermarkScaling.Options.Actual) {
                     // When scaled, padding and border grow with the logo, rounded to whole pixels.
                     borderrectangleoffset = Math.Round(padding * resizefactor);
                     borderrectanglethickness = Math.Round(borderthickness * resizefactor);
@@ -111,7 +111,7 @@ namespace iWatermarkProWinApp {
                     Watermarkwidth = Watermarkwidth + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
                 }
                 else {
-                    if (_model.SelectedScaling == WatermarkScaling.Options.None) {
+                    if (_model.SelectedScaling == WatermarkScaling.Options.Actual) {
                         // In percent mode without scaling, padding is a share of the shorter logo
                         // side, e.g. 10 on a 200x100 logo gives 10. Border thickness stays in
                         // pixels.
@@ -159,10 +159,10 @@ namespace iWatermarkProWinApp {
                 if (_model.IsFlipHorizontaly) {
                     brush.RelativeTransform = new ScaleTransform(-1, 1, 0.5, 0.5);
                 }
-                // Set after the horizontal flip and replaces it, so when both flips are chosen
-                // only the vertical one applies.
+                // Set after the horizontal flip and replaces it, keeping that flip when both
+                // flips are chosen.
                 if (_model.IsFlipVertically) {
-                    brush.RelativeTransform = new ScaleTransform(1, -1, 0.5, 0.5);
+                    brush.RelativeTransform = new ScaleTransform(_model.IsFlipHorizontaly ? -1 : 1, -1, 0.5, 0.5);
                 }
                 // The logo is painted as a rounded rectangle filled by an image brush, so the
                 // corner radius clips the logo too.

@@ -59,9 +59,9 @@ namespace iWatermarkProWinApp
                 {
                     try
                     {
-                        // Items of type none are skipped before their dict opens, so they leave no
+                        // Items of type ios_INVALID are skipped before their dict opens, so they leave no
                         // empty dict in the array.
-                        if (item.Type == WatermarkTypes.none) { continue;}
+                        if (item.Type == WatermarkTypes.ios_INVALID) { continue;}
 
                         xmlWriter.WriteWhitespace("\r\n");
                         xmlWriter.WriteStartElement("dict");
@@ -167,14 +167,15 @@ namespace iWatermarkProWinApp
         /// <summary>
         /// Copies an item's graphic into the watermark content image folder and points
         /// EmbeddedGraphicsRelativePath at the copy. Text types and missing source files are left
-        /// untouched.
+        /// untouched, and so is an item from a model: its FileFullyQualifiedName is the .iwk4 file
+        /// being written, while its picture is already in the content folder.
         /// </summary>
         void SaveWatermarkFileandGenerateRelativePath(WatermarkItem wmitem)
         {
             string wmkFileName = System.IO.Path.GetFileName(wmitem.FileFullyQualifiedName);
 
             if (System.IO.File.Exists(wmitem.FileFullyQualifiedName) && !(wmitem.Type == WatermarkTypes.ios_TEXT || wmitem.Type == WatermarkTypes.ios_BANNER_TEXT ||
-                 wmitem.Type == WatermarkTypes.ios_ARC_TEXT))
+                 wmitem.Type == WatermarkTypes.ios_ARC_TEXT) && System.IO.Path.GetExtension(wmitem.FileFullyQualifiedName) != globalDefines.IWKFileExtension)
             {
                 // When the path yields no file name, the image gets a GUID name and is re-encoded
                 // as PNG.
@@ -345,9 +346,9 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "Enabled");
             xmlWriter.WriteWhitespace("\r\n");
-            // A plist boolean is an empty element named true or false. ToLower turns "True" into
-            // "true".
-            xmlWriter.WriteElementString(wmModel.IsReadOnly.ToString().ToLower(), "");
+            // A plist boolean is an empty element named true or false. A saved watermark is
+            // enabled, as in UpdateMetadatInformation.
+            xmlWriter.WriteElementString("true", "");
 
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "ID");
@@ -388,7 +389,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("string", AssemblyData.Product);
 
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("key", AssemblyData.Product);
+            xmlWriter.WriteElementString("key", "SoftwareOS");
             xmlWriter.WriteWhitespace("\r\n");
 
             xmlWriter.WriteElementString("string", globalDefines.SoftwareOS);
@@ -943,6 +944,8 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("real", element.LineWidth.ToString());
 
+            // The line renderer applies the opacity, so it is saved like the other kinds'.
+            AddOpacity(xmlWriter, element);
             AddLocationUnits(xmlWriter, element);
           
         }
@@ -1205,8 +1208,8 @@ namespace iWatermarkProWinApp
                     {
                         // Hidden marks are skipped here because SaveStegomarkWatermarktoFile has
                         // already written the first one as a root-level "stegomark" dict. Items of
-                        // type none produce nothing at all.
-                        if (item.Type == WatermarkTypes.ios_HIDDENStego || item.Type == WatermarkTypes.none) { continue;}
+                        // type ios_INVALID produce nothing at all.
+                        if (item.Type == WatermarkTypes.ios_HIDDENStego || item.Type == WatermarkTypes.ios_INVALID) { continue;}
 
                         xmlWriter.WriteWhitespace("\r\n");
                         xmlWriter.WriteStartElement("dict");

@@ -811,12 +811,13 @@ namespace iWatermarkProWinApp
         private System.Windows.Media.Color GetColor(string colorString)
         {
             // Watermarks have colors listed in a normalized sense. The following lines convert them back to usable colors.
-            byte red = (byte)(((float.Parse((colorString.Substring(5, 8)), System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) * 255));
-            // Each component is a fraction from 0 to 1, scaled to a byte and truncated rather than
-            // rounded. For example 0.500000 * 255 = 127.5, which becomes 127.
-            byte green = (byte)(float.Parse(((colorString)).Substring(14, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
-            byte blue = (byte)(float.Parse(((colorString)).Substring(23, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
-            byte alpha = (byte)(float.Parse(((colorString)).Substring(32, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte red = (byte)Math.Round(((float.Parse((colorString.Substring(5, 8)), System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) * 255));
+            // Each component is a fraction from 0 to 1, scaled to a byte and rounded, so a colour
+            // saved with six decimals comes back as it was: 2/255 is written 0.007843, and
+            // 0.007843 * 255 = 1.99997 gives 2 again.
+            byte green = (byte)Math.Round(float.Parse(((colorString)).Substring(14, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte blue = (byte)Math.Round(float.Parse(((colorString)).Substring(23, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte alpha = (byte)Math.Round(float.Parse(((colorString)).Substring(32, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
             // FromArgb takes alpha first, although the file stores alpha last.
             return System.Windows.Media.Color.FromArgb(alpha, red, green, blue);
         }

@@ -172,7 +172,7 @@ namespace iWatermarkProWinApp
                         // The dialog is shown again while the choice is still Unknown (0), Replace
                         // or NoReplace, because those apply to a single file. ReplaceAll and
                         // NoReplaceAll persist for the rest of the batch.
-                        if (_overwriteOutput == 0 || _overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.NoReplace)
+                        if (_overwriteOutput == OverwriteOutputChoice.Unknown || _overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.NoReplace)
                         {
                             Application.Current.Dispatcher.Invoke(() =>
                             {

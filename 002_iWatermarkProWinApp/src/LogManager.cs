@@ -80,11 +80,15 @@ namespace iWatermarkProWinApp
             {
                 switch (logOption)
                 {
+                    // The categories that have a switch on the advanced panel are written only
+                    // while it is on, as the editor's are below.
                     case (int)logCategory.Filters:
-                        WriteGenericLog(strMessage, "Filtering");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsFilteringLog)
+                            WriteGenericLog(strMessage, "Filtering");
                         break;
                     case (int)logCategory.Scanning:
-                        WriteGenericLog(strMessage, "Scanning");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsScanningLog)
+                            WriteGenericLog(strMessage, "Scanning");
                         break;
                     case (int)logCategory.IPTC:
                         WriteGenericLog(strMessage, "IPTC");
@@ -96,10 +100,12 @@ namespace iWatermarkProWinApp
                         WriteGenericLog(strMessage, "Import V3 Preferences");
                         break;
                     case (int)logCategory.LoadingPreferences:
-                        WriteGenericLog(strMessage, "Loading Preferences");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsLoadPreferenceLog)
+                            WriteGenericLog(strMessage, "Loading Preferences");
                         break;
                     case (int)logCategory.WritingPreferences:
-                        WriteGenericLog(strMessage, "Writing Preferences");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsWritingPreferenceLog)
+                            WriteGenericLog(strMessage, "Writing Preferences");
                         break;
                     case (int)logCategory.Editor:
                         // Editor messages are written only when the IsEditorsLog setting is on.
@@ -113,10 +119,12 @@ namespace iWatermarkProWinApp
                         WriteGenericLog(strMessage, "General");
                         break;
                     case (int)logCategory.WatermarkLayout:
-                        WriteGenericLog(strMessage, "Watermark Layout");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsWatermarkLayoutLog)
+                            WriteGenericLog(strMessage, "Watermark Layout");
                         break;
                     case (int)logCategory.Profiling:
-                        WriteGenericLog(strMessage, "Profiling");
+                        if (iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsProfilingLog)
+                            WriteGenericLog(strMessage, "Profiling");
                         break;
                     // Performance messages and unknown categories are silently dropped.
                     case (int)logCategory.Performance:

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.IO.MemoryMappedFiles;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Text;
@@ -59,15 +60,7 @@ namespace iWatermarkProWinApp
             InitializeComponent();
             this.TitleCharacterCasing = CharacterCasing.Normal;
 
-            globalDefines.isRegistered = false;
-            // Reset first so a stale flag can never survive; the corporate file check runs before
-            // the personal key check and may be overridden by it below.
-            globalDefines.isRegistered = IsCorporateLicensePurchased();
-
-            // The && binds tighter than ||, so a build that is not for the NorbeTor site always
-            // counts as registered, whatever key is stored.
-            if (IsLicensePurchased() && IsLicenseValid() || (!iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsForNorbeTorSite))
-                globalDefines.isRegistered = true;
+            CheckRegistration();
             Title = PersistentProps.AppName.ToString();
             main = this;
             /// Resource manager to be used by WPF controls.
@@ -85,6 +78,22 @@ namespace iWatermarkProWinApp
             LoadLemonSqueezyDetails();
         }
 
+        /// <summary>
+        /// Sets globalDefines.isRegistered for this run. The window calls it when built; a quiet
+        /// mode start, which opens no window, calls it before watermarking.
+        /// </summary>
+        internal static void CheckRegistration()
+        {
+            globalDefines.isRegistered = false;
+            // Reset first so a stale flag can never survive; the corporate file check runs before
+            // the personal key check and may be overridden by it below.
+            globalDefines.isRegistered = IsCorporateLicensePurchased();
+
+            // The && binds tighter than ||, so a build that is not for the NorbeTor site always
+            // counts as registered, whatever key is stored.
+            if (IsLicensePurchased() && IsLicenseValid() || (!iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsForNorbeTorSite))
+                globalDefines.isRegistered = true;
+        }
 
         /// <summary>
         /// Decrypts the key file to a plain copy, reads it, then deletes the copy. Any failure,
@@ -95,15 +104,15 @@ namespace iWatermarkProWinApp
             try
             {
                 byte[] encryptionKey = Utilities.CryptoHelper.Base64ToBytes(globalDefines.LemonSqueezy_Key);
-                await global::iWatermarkProWinApp.Utilities.CryptoHelper.DecryptFileAsync(Path.Combine(global::iWatermarkPro.globalDefines.GetTextFilesRelativePath(), global::iWatermarkPro.globalDefines.LemonSqueezy_BaseFileName), Path.Combine(global::iWatermarkPro.globalDefines.GetTextFilesRelativePath(), global::iWatermarkPro.globalDefines.LemonSqueezy_ActualFileName), encryptionKey);
+                await global::iWatermarkProWinApp.Utilities.CryptoHelper.DecryptFileAsync(Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_BaseFileName), Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_ActualFileName), encryptionKey);
 
-                if (File.Exists(Path.Combine(global::iWatermarkPro.globalDefines.GetTextFilesRelativePath(), global::iWatermarkPro.globalDefines.LemonSqueezy_ActualFileName)))
-                    LSK = File.ReadAllText(Path.Combine(global::iWatermarkPro.globalDefines.GetTextFilesRelativePath(), global::iWatermarkPro.globalDefines.LemonSqueezy_ActualFileName));
+                if (File.Exists(Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_ActualFileName)))
+                    LSK = File.ReadAllText(Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_ActualFileName));
 
                 // If the decrypted file did not appear, LSK stays null and the client is still
                 // built with it.
                 lemonSqueezyClient = new LemonSqueezyClient(LSK);
-                File.Delete(Path.Combine(global::iWatermarkPro.globalDefines.GetTextFilesRelativePath(), global::iWatermarkPro.globalDefines.LemonSqueezy_ActualFileName));
+                File.Delete(Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_ActualFileName));
 
                 // Only an install already marked activated gets an immediate check plus the
                 // recurring timer.
@@ -127,7 +136,7 @@ namespace iWatermarkProWinApp
                 // The second instance passes its process id in wParam; the shared map name is the
                 // base name with that id appended, for example base name plus "4120".
                 int processId = (int)wParam;
-                string memoryMappedFileName = global::iWatermarkPro.globalDefines.MemoryMappedFileName;
+                string memoryMappedFileName = globalDefines.MemoryMappedFileName;
                 memoryMappedFileName = memoryMappedFileName + processId.ToString();
                 bool createdNew = false;
                 // Named semaphore shared with the other instance, initial count 0, maximum 4. If
@@ -198,10 +207,12 @@ namespace iWatermarkProWinApp
         }
 
         /// <summary>
-        /// Route the parsed commad line arguments to decide where they should go
+        /// Route the parsed commad line arguments to decide where they should go. Called with the
+        /// program's own command line at start and with a second instance's from WndProc. Returns
+        /// true when the arguments were watermarked in quiet mode, which needs no window.
         /// </summary>
         /// <param name="args"></param>
-        private void HandleCommandLineArguments(string[] args)
+        internal static bool HandleCommandLineArguments(string[] args)
         {
             // args[0] is skipped as a payload: at least two entries are needed, and the
             // registration link or files start at index 1.
@@ -209,26 +220,16 @@ namespace iWatermarkProWinApp
             {
                 var filesList = new List<string>();
 
-                if (args[1].StartsWith(globalDefines.RegistrationProtocolScheme, StringComparison.OrdinalIgnoreCase))
+                var urlArgs = CommandLineArguments.GetRegistrationLink(args);
+                if (urlArgs != null)
                 {
-                    var commandLineArgs = string.Empty;
-
-                    // A link split across several arguments is rejoined with spaces before
-                    // parsing.
-                    for (int i = 1; i < args.Length; i++)
-                        commandLineArgs += args[i] + " ";
-
-
-                    var urlArgs = System.Web.HttpUtility.ParseQueryString(commandLineArgs.Substring(globalDefines.RegistrationProtocolScheme.Length).Trim(new char[] { ' ', '\t', '\n', '\\', '/' }));
-
-
                     // Exactly three parameters are expected: name, email and register. Any other
                     // count is ignored without a message.
                     if (urlArgs.Count == 3)
                     {
                         if (RegisterLicense(urlArgs["name"], urlArgs["email"], urlArgs["register"]))
                         {
-                            MessageBox.Show(this, globalDefines.RegisteredLabelMessage, globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show(main, globalDefines.RegisteredLabelMessage, globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                             // The display name and email are only replaced when empty or still
                             // holding the "Please register" placeholder.
                             if (string.IsNullOrEmpty(PersistentProps.Name) || PersistentProps.Name.Contains("Please register"))
@@ -239,7 +240,7 @@ namespace iWatermarkProWinApp
                             _eventAgreegator.GetEvent<ApplicationMessageEvent>().Publish(new ApplicationMessageEventPayload { Type = ApplicationMessageTypes.None, Message = string.Empty });
                         }
                         else
-                            MessageBox.Show(this, gResx.GetString("InvalidRegistration", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
+                            MessageBox.Show(main, main.gResx.GetString("InvalidRegistration", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
 
                 }
@@ -247,19 +248,22 @@ namespace iWatermarkProWinApp
                 {
                     // Only arguments ending in the watermark file extension are collected;
                     // everything else is skipped.
-                    foreach (string arg in args)
+                    filesList = CommandLineArguments.GetWatermarkFiles(args);
+
+                    // With images the first watermark file is applied to them in quiet mode;
+                    // alone, watermark files are imported into the library.
+                    if (CommandLineArguments.IsQuietMode(args))
                     {
-                        var fileExt = System.IO.Path.GetExtension(arg);
-                        if (fileExt == globalDefines.IWKFileExtension)
-                        {
-                            filesList.Add(arg);
-                            continue;
-                        }
+                        int processedImageCount;
+                        var sourceImageFilesList = CommandLineArguments.GetImageFiles(args).Select(file => new DragDropImageInfo(Path.GetDirectoryName(file), file)).ToList();
+                        iWatermarkPro.StartProcessingQuietMode(filesList[0], sourceImageFilesList, out processedImageCount, DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("HH-mm-ss"));
+                        return true;
                     }
-
-
+                    foreach (string file in filesList)
+                        iWatermarkPro.ImportWatermark(file);
                 }
             }
+            return false;
         }
 
         public static void StartLemonSqueezyValidateTimer()
@@ -320,7 +324,7 @@ namespace iWatermarkProWinApp
             ValidateLemonSqueezyLicense();           
         }
 
-        private bool RegisterLicense(string fullName, string email, string registrationKey)
+        private static bool RegisterLicense(string fullName, string email, string registrationKey)
         {
             // A failed check also clears isRegistered, so a bad link un-registers the current
             // session.

@@ -14,6 +14,12 @@ namespace iWatermarkProWinApp
     class StegoMarking : IDisposable
     {
         /// <summary>
+        /// The password used when none is given, both to embed a stegomark and to reveal one
+        /// (StegoViewerViewModel), so a mark made without a password reads back without one.
+        /// </summary>
+        public const String DefaultPassword = "DEFAULT_STEGO_PASSWORD_PLACEHOLDER";
+
+        /// <summary>
         /// Apply Stegomark to image file.
         /// </summary>
         /// <param name="imageReader">Image reader used to resolve watermark tag values</param>
@@ -44,7 +50,7 @@ namespace iWatermarkProWinApp
                 }
 
                 // Default password
-                if (String.IsNullOrEmpty(password)) password = "DEFAULT_STEGO_PASSWORD_PLACEHOLDER";
+                if (String.IsNullOrEmpty(password)) password = DefaultPassword;
 
                 // Initialize Stegomark Objct
                 Stegomark _stegoMark = new Stegomark();

@@ -72,10 +72,10 @@ namespace iWatermarkProWinApp
             // 1500 image gives 150.
             double tempFontSize = _model.IsPixelMode ? FontSize : ((FontSize / 100) * Math.Min((double)SourceImage.Width, (double)SourceImage.Height));
             double multipleToApplyToDimensions = 1;
-            if (_model.SelectedScaling!= WatermarkScaling.Options.ActualSize)
+            if (_model.SelectedScaling!= WatermarkScaling.Options.Actual)
             {
                 multipleToApplyToDimensions = GetScaleFactor();
-                // Any scaling other than ActualSize replaces the value above with FontSize times
+                // Any scaling other than Actual replaces the value above with FontSize times
                 // the scale factor.
                 tempFontSize = FontSize * multipleToApplyToDimensions;
             }
@@ -84,9 +84,9 @@ namespace iWatermarkProWinApp
             var string_size = MeasureString(_model.WatermarkActualText);
 
             double rectWidth, rectHeight;
-            var actualPadding = _model.Padding;
-            var actualBorderThickness = _model.BorderThickness;
-            if (_model.SelectedScaling!= WatermarkScaling.Options.ActualSize)
+            double actualPadding = _model.Padding;
+            double actualBorderThickness = _model.BorderThickness;
+            if (_model.SelectedScaling!= WatermarkScaling.Options.Actual)
             {
                 actualPadding = Math.Round(_model.Padding* multipleToApplyToDimensions);
                 actualBorderThickness = Math.Round(actualBorderThickness * multipleToApplyToDimensions);
@@ -98,7 +98,7 @@ namespace iWatermarkProWinApp
             }
             else
             {
-                if (_model.SelectedScaling== WatermarkScaling.Options.ActualSize)
+                if (_model.SelectedScaling== WatermarkScaling.Options.Actual)
                 {
                     // Unscaled percent mode treats padding as a percentage of the shorter text
                     // side: text 300 x 60 with padding 10 gives 6.

@@ -1,7 +1,9 @@
 using iWatermarkProWinApp.Models;
+using iWatermarkProWinApp.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows;
 using System.Windows.Media.Imaging;
@@ -13,9 +15,13 @@ namespace iWatermarkProWinApp
     /// <summary>
     /// Static helpers that expand the tags in the watermark text.
     /// </summary>
-    public class WaterMarking
+    public static class WatermarkTagValues
     {
-        private static String FillWatermarkTextStringWithMetadataTags(String watermarkText, String srcImgPath)
+        /// <summary>
+        /// The watermark text with each &lt;tag&gt; replaced by its value for the image at
+        /// srcImgPath, whose metadata the reader has loaded.
+        /// </summary>
+        public static String GetWatermarkTextString(ImageReader reader, String watermarkText, String srcImgPath)
         {
             StringBuilder sb = new StringBuilder();
             List<String> metadataTagsEntered = new List<String>();
@@ -33,7 +39,7 @@ namespace iWatermarkProWinApp
                 {
                     strMetadataStarted = false;
                     metadataTagsEntered.Add(sb_MetadataTagString.ToString());
-                    sb.Append(GetMetadataTagValue(sb_MetadataTagString.ToString(), srcImgPath));
+                    sb.Append(GetMetadataTagValue(reader, sb_MetadataTagString.ToString(), srcImgPath));
                     sb_MetadataTagString.Clear();
                     continue;
                 }
@@ -50,10 +56,20 @@ namespace iWatermarkProWinApp
 
             return sb.ToString();
         }
-        private static String GetMetadataTagValue(String tag, String srcImgPath)
+        /// <summary>
+        /// The value the user entered in row index of the IPTC grid.
+        /// </summary>
+        public static string GetValuesOfIPTCGridCellValue(int index)
         {
-            // Tag matching ignores case. Any tag not listed, including an empty "<>", gets the
-            // IPTC grid cell value.
+            return new IPTCListContainer().IPTCList[index].IPTCvalue;
+        }
+
+        private static String GetMetadataTagValue(ImageReader reader, String tag, String srcImgPath)
+        {
+            // Tag matching ignores case. A tag named after one of the reader's metadata fields,
+            // spaces left out ("<Date Time Original>" is datetimeoriginal), gets this image's
+            // value. Any other tag not listed, including an empty "<>", gets the IPTC grid cell
+            // value.
             switch (tag.ToLower())
             {
                 case "me":
@@ -95,12 +111,18 @@ namespace iWatermarkProWinApp
                     var sz = utilFileIOAndImage.GetImageDimensions(srcImgPath);
                     return sz.Width.ToString() + " x " + sz.Height.ToString();
                 default:
+                    FieldInfo readerField = reader == null ? null : typeof(ImageReader).GetField(tag.Replace(" ", ""), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                    if (readerField != null)
+                    {
+                        return readerField.GetValue(reader) as String;
+                    }
                     return WatermarkTagValues.GetValuesOfIPTCGridCellValue(2);
             }
         }
         /// <summary>
-        /// Only "me" and the four tags listed below return licensee details. Other address book
-        /// tags are logged and become empty.
+        /// The tags below return the contact card (Advanced settings), which registration also
+        /// fills with the licensee's name and e-mail. Other address book tags are logged and
+        /// become empty.
         /// </summary>
         private static String GetAddressBookMetadata(String tag)
         {
@@ -112,12 +134,19 @@ namespace iWatermarkProWinApp
             switch (tag.ToLower())
             {
                 case "me":
-                    return Properties.iWatermarkProWinApp.Default.LicenseeFullName;
+                    return Properties.iWatermarkProWinApp.Default.Name;
+                case "url":
+                case "ab.url":
+                case "ab.hompage":
+                    return Properties.iWatermarkProWinApp.Default.URL;
                 case "email":
-                case "ab.company":
                 case "ab.email1":
                 case "ab.email":
-                    return Properties.iWatermarkProWinApp.Default.LicenseeEmail;
+                    return Properties.iWatermarkProWinApp.Default.Email;
+                case "ab.company":
+                    return Properties.iWatermarkProWinApp.Default.Company;
+                case "ab.phone1":
+                    return Properties.iWatermarkProWinApp.Default.Phone;
                 default:
                     LogManager.GetInstance().GoLogMessage("AddressBook metadata support is not implemented. Returning blank text for tag " + tag, 3, true);
                     return String.Empty;

@@ -314,9 +314,9 @@ namespace iWatermarkProWinApp
                     if (File.Exists(Path.Combine(outputFileLocation, watermarkedFileName)))
                     {
                         // The duplicate dialog is shown again for each conflict while the stored
-                        // choice is NotDefined, Replace or NoReplace. Any other choice is kept in
+                        // choice is Unknown, Replace or NoReplace. Any other choice is kept in
                         // the static field and applies to the rest of the batch without asking.
-                        if (_overwriteOutput == OverwriteOutputChoice.NotDefined ||
+                        if (_overwriteOutput == OverwriteOutputChoice.Unknown ||
                             _overwriteOutput == OverwriteOutputChoice.Replace || 
                             _overwriteOutput == OverwriteOutputChoice.NoReplace)
                         {
@@ -440,7 +440,7 @@ namespace iWatermarkProWinApp
                         {
                             tempFilePath = outputFileName;
                             // The enum member name, lowercased, becomes the new extension.
-                            if (PersistentProps.outputImageFormat != (int)OutputImageFormat.Formats.SourceFormat)
+                            if (PersistentProps.outputImageFormat != (int)OutputImageFormat.Formats.Orignal)
                             {
                                 //change the extension of the outputfile
                                 tempFilePath = Path.ChangeExtension(tempFilePath, null) + "." + ((OutputImageFormat.Formats)PersistentProps.outputImageFormat).ToString().ToLower();
@@ -632,7 +632,7 @@ namespace iWatermarkProWinApp
                 string outputFileLocation = string.Empty;
 
                 //start to create output folder check
-                if (PersistentProps.outputFolderStructure == (int)OutputFolderStructure.yyyy_MM_dd)                     // 11 --yyyy/ MM/dd: month in name and detail is time folder
+                if (PersistentProps.outputFolderStructure == (int)OutputFolderStructure.Structures.dateAndTime2)                     // 11 --yyyy/ MM/dd: month in name and detail is time folder
                 {
                     // if month still can not delect. use below 2 lines 
                     System.Globalization.CultureInfo ci = new CultureInfo("en-US");
@@ -642,7 +642,7 @@ namespace iWatermarkProWinApp
                         DateTime.Now.ToString("MMMM dd, yyyy", ci), 
                         time);
                 }
-                else if (PersistentProps.outputFolderStructure == (int)OutputFolderStructure.year_month_day_AS_Folder_HourMinSec_AS_DocName)                           // 10--yyyy/ MM/dd: detail is time folder
+                else if (PersistentProps.outputFolderStructure == (int)OutputFolderStructure.Structures.dateAndTime)                           // 10--yyyy/ MM/dd: detail is time folder
                 {
                     // The date and time values passed by the caller become two nested folder
                     // levels.
@@ -805,9 +805,10 @@ namespace iWatermarkProWinApp
             }
 
             //START: to changed dpi of saving file
-            double resamleResulitionOfresizedFile = PersistentProps.ResizingResampleResolution;
+            double resamleResulitionOfresizedFile = PersistentProps.IsResampleImagesResolutionEnabled ? PersistentProps.ResizingResampleResolution : 0;
 
-            // A resample resolution of 0 means the image keeps its own DPI on each axis.
+            // A resample resolution of 0 (or resampling switched off) means the image keeps its
+            // own DPI on each axis.
             var tempImage = utilFileIOAndImage.ResizeImageBasedOnAspectRatio(img, watermarkedOutputFileSize,
                 ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiX),
                 ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiY));
@@ -836,7 +837,7 @@ namespace iWatermarkProWinApp
                 watermarkedOutputFileSize.Width = Int16.MaxValue;
             }
 
-            double resamleResulitionOfresizedFile = PersistentProps.ResizingResampleResolution;
+            double resamleResulitionOfresizedFile = PersistentProps.IsResampleImagesResolutionEnabled ? PersistentProps.ResizingResampleResolution : 0;
             return utilFileIOAndImage.ResizeImageBasedOnAspectRatio(img, watermarkedOutputFileSize,
                 ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiX),
                 ((resamleResulitionOfresizedFile != 0) ? (resamleResulitionOfresizedFile) : img.DpiY));

@@ -376,7 +376,9 @@ namespace iWatermarkProWinApp
             {
                 string _RTFHeader = @"{\rtf1\ansi\ansicpg1252\cocoartf1561\cocoasubrtf400 {\fonttbl\f0\fswiss\fcharset0 Helvetica;\f1\fswiss\fcharset0 ArialMT;} {\colortbl;\red255\green255\blue255;\red217\green11\blue5;} {*\expandedcolortbl;;\cssrgb\c0\c0\c0;} \margl1440\margr1440\vieww10800\viewh8400\viewkind0 \deftab720 \pard\pardeftab720\partightenfactor0";
                 string _RTFBold = @"\f0\b\fs24\cf0\expnd0\expndtw0\kerning0";
-                string _bold = '\0'.ToString();
+                // Ends the bold title. A '\0' here would cut the RTF short wherever the clipboard
+                // reads it as a C string.
+                string _bold = @"\b0";
                 string _tab = '\t'.ToString();
                 string _newLine = '\n'.ToString();
                 // Resets the paragraph and sets tab stops so that the name and value columns line
@@ -406,8 +408,8 @@ namespace iWatermarkProWinApp
                 // Both formats go into one data object so that each paste target can pick RTF or
                 // plain text.
                 var dataObject = new System.Windows.DataObject();
-                // The RTF string is put on the clipboard without a closing brace being added.
-                dataObject.SetText(rtf, System.Windows.TextDataFormat.Rtf);
+                // The closing brace ends the group the header opens, so the RTF copy is complete.
+                dataObject.SetText(rtf + "}", System.Windows.TextDataFormat.Rtf);
                 dataObject.SetText(text);
                 System.Windows.Clipboard.SetDataObject(dataObject);
             }

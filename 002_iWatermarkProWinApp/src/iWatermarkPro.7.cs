@@ -18,7 +18,7 @@ namespace iWatermarkProWinApp
     using iWatermarkProWinApp.Utilities;
     using iWatermarkProWinApp.ViewModels;
     using ImageMagick;
-    using iWatermarkPro.Stegomark;
+    using global::iWatermarkPro.Stegomark;
     using iWatermarkProWinApp.Models;
     using System.Text;
     using System.Globalization;
@@ -942,10 +942,19 @@ namespace iWatermarkProWinApp
                 //Assign new ID
                 watermarkInfo.WMK_GUID = Guid.NewGuid().ToString();
                 var exporter = new IWKExporter();
+                WatermarkItem copyItem = model.ToWatermarkItem(new WatermarkItem());
+                // A picture watermark's copy gets its own copy of the picture, since deleting a
+                // picture watermark deletes its picture and editing it overwrites the picture.
+                if (!string.IsNullOrEmpty(copyItem.EmbeddedGraphicsRelativePath))
+                {
+                    string copyPicture = Path.Combine(Path.GetDirectoryName(copyItem.EmbeddedGraphicsRelativePath), Guid.NewGuid().ToString("D").ToUpper() + Path.GetExtension(copyItem.EmbeddedGraphicsRelativePath));
+                    File.Copy(globalDefines.GetWatermarkFullyQualifiedPath(copyItem.EmbeddedGraphicsRelativePath), globalDefines.GetWatermarkFullyQualifiedPath(copyPicture));
+                    copyItem.EmbeddedGraphicsRelativePath = copyPicture;
+                }
                 // The copied file is overwritten with the in-memory source model, saved under the
                 // new name.
                 exporter.SaveWatermarkToFile(destinationFileName, 
-                    new List<WatermarkItem> { model.ToWatermarkItem(new WatermarkItem()) }, 
+                    new List<WatermarkItem> { copyItem }, 
                     watermarkInfo.Name);
 
                 LogManager.GetInstance().GoLogMessage("Duplicate of watermark is created: " + Path.GetFileName(destinationFileName), 9, PersistentProps.IsGeneralLog);
@@ -988,7 +997,19 @@ namespace iWatermarkProWinApp
                     //Check whether User Selected a IWK File.
                     lastImportedWKFile = openFileDialog.FileName;
                 }
+                return ImportWatermark(lastImportedWKFile);
+            }
+            catch
+            {
+            }
+            return null;
+        }
 
+        //Import Watermark from a iwk4 file picked above or named on the command line.
+        public static IWatermarkBaseModel ImportWatermark(String lastImportedWKFile)
+        {
+            try
+            {
                 // A cancelled dialog leaves the path null, and File.Exists(null) is false, so
                 // nothing is imported.
                 if (File.Exists(lastImportedWKFile) == false)

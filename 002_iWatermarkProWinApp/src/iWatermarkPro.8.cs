@@ -175,11 +175,11 @@ namespace iWatermarkProWinApp
                     {
                         try
                         {
-                            // The split keeps any space that follows a comma. "Logo, Sign" gives
-                            // "Logo" and " Sign". The name needs at least as many comma-separated
-                            // parts as there are selected files; otherwise the indexing below
-                            // throws and the export error is shown. Files copied before that point
-                            // stay in place.
+                            // "Logo, Sign" gives "Logo" and "Sign": the space after each comma of
+                            // the suggested name is trimmed off below. The name needs at least as
+                            // many comma-separated parts as there are selected files; otherwise
+                            // the indexing below throws and the export error is shown. Files
+                            // copied before that point stay in place.
                             List<string> exportedFilesPathsList = Path.GetFileNameWithoutExtension(saveFileDialog.FileName).Split(',').ToList();
                             string exportedFilePath = Path.GetDirectoryName(saveFileDialog.FileName);
 
@@ -187,7 +187,7 @@ namespace iWatermarkProWinApp
                             {
                                 // The extension is always ".iwk4", whatever the user typed or
                                 // chose in the filter.
-                                string tmpIWKName = Path.Combine(exportedFilePath, exportedFilesPathsList[iwFileCount] + ".iwk4");
+                                string tmpIWKName = Path.Combine(exportedFilePath, exportedFilesPathsList[iwFileCount].Trim() + ".iwk4");
                                 // Existing files with the same name are overwritten without
                                 // asking.
                                 File.Copy(srcFilePaths[iwFileCount], tmpIWKName, true);
@@ -738,7 +738,8 @@ namespace iWatermarkProWinApp
         /// <summary>
         /// Builds the fixed "created with" text watermark in code, without saving it. The 0x78
         /// alpha in the background and border colours is 120/255, about 47% opaque. The text is
-        /// fully opaque (0xFF).
+        /// fully opaque (0xFF). Its drawn text is set here, since the runs resolve tags only for
+        /// the user's watermarks and the renderer draws nothing without it.
         /// </summary>
         private static TextWatermarkModel CreateUnregisteredWatermark()
         {
@@ -746,6 +747,8 @@ namespace iWatermarkProWinApp
             {
                 Type = WatermarkTypes.ios_TEXT,
                 WatermarkText = gResx.GetString("createdWith", System.Threading.Thread.CurrentThread.CurrentCulture),
+                WatermarkActualText = gResx.GetString("createdWith", System.Threading.Thread.CurrentThread.CurrentCulture),
+                IsBackgroundColor = true,
                 FontSize = 12,
                 SelectedFont = "Ariel",
                 SelectedLocation = WatermarkLocation.Options.TopCenter,
@@ -799,6 +802,12 @@ namespace iWatermarkProWinApp
         /// <param name="e"></param>
         private static void UpdateWatermarks(object sender, PropertyChangedEventArgs e)
         {
+            // The drawn text is no edit: it is set below and by LoadSelectedWatermark, which both
+            // redraw the preview themselves.
+            if (e.PropertyName == nameof(TextWatermarkModel.WatermarkActualText))
+            {
+                return;
+            }
             // This is set before the early return, so edits count as unsaved even when no preview
             // is drawn.
             _unSavedChanges = true;
@@ -846,9 +855,16 @@ namespace iWatermarkProWinApp
 
                             }
 
-                            resultImage = ExtendProcessingImagebyHeightNew(resultImage, offset);
+                            resultImage = ExtendProcessingImagebyHeightNew(resultImage, (int)offset);
 
 
+                        }
+
+                        // An edited text is drawn from its tags resolved for the previewed image,
+                        // as the runs do before ApplyWaterMark.
+                        if (tmpIWATERMARKS[i] is TextWatermarkModel textModel)
+                        {
+                            textModel.WatermarkActualText = WatermarkTagValues.GetWatermarkTextString(mainViewModel.MainImageReader, textModel.WatermarkText, sourceImageRelativePath);
                         }
 
                         // Each watermark draws on the result of the previous one, so the sort

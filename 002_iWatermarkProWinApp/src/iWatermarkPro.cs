@@ -27,8 +27,12 @@ namespace iWatermarkProWinApp
     public partial class iWatermarkPro
     {
         public static MainWindowViewModel mainViewModel;
-        public static OverwriteOutputChoice _overwriteOutput = OverwriteOutputChoice.Undefined;
-        public static ObservableCollection<IWatermarkBaseModel> SelectedWatermarks;
+        public static OverwriteOutputChoice _overwriteOutput = OverwriteOutputChoice.Unknown;
+        /// <summary>
+        /// The watermarks selected in the library (WatermarksListingPage keeps this in step with
+        /// its grid); the runs apply these, and the last one is open in the editor.
+        /// </summary>
+        public static ObservableCollection<IWatermarkBaseModel> SelectedWatermarks = new ObservableCollection<IWatermarkBaseModel>();
         private static iWatermarkProWinApp.Properties.iWatermarkProWinApp PersistentProps
         {
             get
@@ -395,7 +399,7 @@ namespace iWatermarkProWinApp
                 // calls until it is reset elsewhere.
                 if (File.Exists(Path.Combine(outputFilepath, newFileName)))
                 {
-                    if (_overwriteOutput == OverwriteOutputChoice.Undefined ||             // First Time Duplicate Found
+                    if (_overwriteOutput == OverwriteOutputChoice.Unknown ||             // First Time Duplicate Found
                         _overwriteOutput == OverwriteOutputChoice.Replace ||               // You selected Replace on previous prompt
                         _overwriteOutput == OverwriteOutputChoice.NoReplace)               // You selected NoReplace on previous prompt
                     {

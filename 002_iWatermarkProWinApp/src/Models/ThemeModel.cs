@@ -82,10 +82,11 @@ namespace iWatermarkProWinApp.Models
 
         /// <summary>
         /// async void, so callers cannot await completion and exceptions are not returned to them.
+        /// Runs on the UI thread, which owns the application's resources the theme and fonts change.
         /// </summary>
         public async void ApplyThemeAsync(bool force = false)
         {
-                await Task.Run(() =>
+                await System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
                 {   
                     // Without force, a step is skipped when its stored value already matches, so
                     // passing force re-applies settings that were loaded at startup.
@@ -124,7 +125,7 @@ namespace iWatermarkProWinApp.Models
 
         public async void ApplyThemeColorAsync()
         {
-            await Task.Run(() =>
+            await System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 ThemeManager.Current.ChangeThemeColorScheme(System.Windows.Application.Current,
                     PersistentProps.ThemeBase == AppThemeBase.Default.ToString() ? "Blue" : SelectedThemeColor);

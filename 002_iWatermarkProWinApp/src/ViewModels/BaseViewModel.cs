@@ -54,6 +54,8 @@ namespace iWatermarkProWinApp.ViewModels
             OnPropertyChanged(propertyName);
         }
 
+        // Fody reads the misspelt name as an On<Name>Changed handler and would warn about it.
+        [PropertyChanged.SuppressPropertyChangedWarnings]
         protected void OnProperyChanged(string propertyName)
         {
             OnPropertyChanged(propertyName);

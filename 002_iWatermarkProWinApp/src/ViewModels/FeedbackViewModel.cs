@@ -113,10 +113,11 @@ namespace iWatermarkProWinApp.ViewModels
                 }
                 );
 
+            // Sending also needs a comment: a ticket without one would carry no feedback.
             OpenTicketsCommand = new BaseCommand(ExecuteOpenTicketsCommand,
                 (obj) =>
                 {
-                    if (String.IsNullOrWhiteSpace(Feedback.UserName) || !Feedback.EMail.Contains('@') || !Feedback.EMail.Contains('.'))
+                    if (String.IsNullOrWhiteSpace(Feedback.UserName) || !Feedback.EMail.Contains('@') || !Feedback.EMail.Contains('.') || String.IsNullOrWhiteSpace(Feedback.Comments))
                     {
                         return false;
                     }

@@ -409,7 +409,7 @@ namespace iWatermarkProWinApp.ViewModels
                 // Overwrites any existing file with that name.
                 File.Copy(default_embedded_path, Path.Combine(globalDefines.GetImageFolderFullyQualifiedPath(), Path.GetFileName(graphicsModel.EmbeddedGraphicsRelativePath)), true);
 
-                ImageReader imageReader = new ImageReader(graphicsModel.EmbeddedGraphicsRelativePath);
+                ImageReader imageReader = new ImageReader(globalDefines.GetWatermarkFullyQualifiedPath(graphicsModel.EmbeddedGraphicsRelativePath));
                 graphicsModel.WatermarkImage = imageReader.getImage().ToBitmapSource();
                 graphicsModel.GraphicsText = globalDefines.GraphicsPictureBoxText;
                 graphicsModel.GraphicsSize = string.Empty;

@@ -20,7 +20,11 @@ namespace iWatermarkProWinApp.ViewModels
     {
         #region Properties
 
-        private SubscriptionToken _loadImageEventToken = null;
+        /// <summary>
+        /// Static, as in RegisterViewModel, so a new instance finds and drops the subscription of
+        /// the window opened before it.
+        /// </summary>
+        private static SubscriptionToken _loadImageEventToken = null;
 
         private PhotoInfoModel _photoInfo;
         public PhotoInfoModel PhotoInfo
@@ -102,8 +106,7 @@ namespace iWatermarkProWinApp.ViewModels
                                              Process.Start(globalDefines.WindowsExplorerApp, "\"" + Path.GetDirectoryName(iWatermarkPro.mainViewModel.MainImageReader.sourceImagePath) + "\"");
                                          }, m => true);
 
-            // The token is an instance field and still null in a fresh instance, so this branch
-            // never runs from the constructor and each new instance adds its own subscription.
+            // Only the newest instance stays subscribed.
             if (_loadImageEventToken is not null)
             {
                 _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Unsubscribe(_loadImageEventToken);

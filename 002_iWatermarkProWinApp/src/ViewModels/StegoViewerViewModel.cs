@@ -156,15 +156,16 @@ namespace iWatermarkProWinApp.ViewModels
                 {
                     Stegomark s = new Stegomark();
 
-                    // An empty password is replaced by a fixed fallback. It is written back into
-                    // the model, so it also fills the field for later reveals.
+                    // An empty password is replaced by the fallback the embedding uses. It is
+                    // written back into the model, so it also fills the field for later reveals.
                     if (string.IsNullOrEmpty(StegoViewer.InputPassword))
                     {
-                        StegoViewer.InputPassword = "IBM - HA CMEX BCEM!";
+                        StegoViewer.InputPassword = StegoMarking.DefaultPassword;
                     }
 
-                    // recover text within picture
-                    var hiddenText = s.RecoverText(StegoViewer.InputPassword, StegoViewer.InputPath).ToString();
+                    // recover text within picture; null when the image holds no text for this
+                    // password
+                    var hiddenText = s.RecoverText(StegoViewer.InputPassword, StegoViewer.InputPath);
                     if (hiddenText == null)
                     {
                         MessageBox.Show(globalDefines.gResx.GetString("BadPassword", Thread.CurrentThread.CurrentCulture),

@@ -43,7 +43,7 @@ namespace iWatermarkProWinApp.Views
     private Point _point;
 
     // Create an instance of the EventAggregator
-    private static IEventAggregator _eventAgreegator = iWatermarkPro.Core.EventAggregatorManager.Get();
+    private static IEventAggregator _eventAgreegator = global::iWatermarkPro.Core.EventAggregatorManager.Get();
     /// <summary>
     /// Static so a new window can drop the previous window's subscription before adding its own,
     /// keeping at most one handler live.

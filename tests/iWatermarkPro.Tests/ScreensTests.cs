@@ -1,0 +1,90 @@
+using ImageMagick;
+using iWatermarkProWinApp;
+using iWatermarkProWinApp.Models;
+using iWatermarkProWinApp.ViewModels;
+using System;
+using System.IO;
+using System.Reflection;
+using Xunit;
+
+namespace iWatermarkPro.Tests
+{
+    /// <summary>
+    /// The parts of the registration, stego viewer and feedback screens that load no WPF type.
+    /// Files go to a temporary folder.
+    /// </summary>
+    public class ScreensTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "ScreensTests" + Guid.NewGuid().ToString("N"));
+
+        public ScreensTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void RegisterButtonTakesOnlyAKeyOfTheRegistrationKeyShape()
+        {
+            // The key's setter also asks WPF to re-query the commands, which cannot run here, so
+            // the key is put where the binding leaves it.
+            var register = new RegisterModel();
+            FieldInfo key = typeof(RegisterModel).GetField("_registrationKey", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            key.SetValue(register, "iw-abcde-fghij-rm");
+            Assert.True(register.IsRegisterationKeyFormatValid());
+
+            foreach (string malformed in new[] { "iw_abcde_fghij_rm", "iw-abcde-fghij", "iwabcdefghijklmnop" })
+            {
+                key.SetValue(register, malformed);
+                Assert.False(register.IsRegisterationKeyFormatValid());
+            }
+        }
+
+        [Fact]
+        public void StegomarkMadeWithoutPasswordIsRevealedWithTheViewersFallbackOnly()
+        {
+            string source = Path.Combine(_folder, "source.jpg");
+            using (var image = new MagickImage(MagickColors.SkyBlue, 400, 300))
+            {
+                image.Write(source, MagickFormat.Jpeg);
+            }
+            string output = Path.Combine(_folder, "output.jpg");
+
+            using (var stegoMarking = new StegoMarking())
+            {
+                Assert.Equal(StegoMarkingState.successful, stegoMarking.ApplyStegoMark(null, "Shot by Ann", "", source, output, true));
+                Assert.Equal(StegoMarkingState.short_password, stegoMarking.ApplyStegoMark(null, "Shot by Ann", "abc", source, Path.Combine(_folder, "short.jpg"), true));
+            }
+
+            // The viewer reveals with the typed password, or the fallback when none is typed.
+            Assert.Equal("Shot by Ann", new iWatermarkPro.Stegomark.Stegomark().RecoverText(StegoMarking.DefaultPassword, output));
+            Assert.Null(new iWatermarkPro.Stegomark.Stegomark().RecoverText("not the password", output));
+        }
+
+        [Fact]
+        public void FeedbackIsSentOnlyWithANameAnEmailAndAComment()
+        {
+            var form = new FeedbackViewModel();
+            Assert.False(form.OpenTicketsCommand.CanExecute(null));
+
+            form.Feedback.UserName = "Ann";
+            form.Feedback.EMail = "ann@example.com";
+            form.Feedback.Comments = "The arc text is lovely.";
+            Assert.True(form.OpenTicketsCommand.CanExecute(null));
+
+            form.Feedback.EMail = "ann.example.com";
+            Assert.False(form.OpenTicketsCommand.CanExecute(null));
+            form.Feedback.EMail = "ann@example.com";
+            form.Feedback.UserName = " ";
+            Assert.False(form.OpenTicketsCommand.CanExecute(null));
+            form.Feedback.UserName = "Ann";
+            form.Feedback.Comments = "";
+            Assert.False(form.OpenTicketsCommand.CanExecute(null));
+        }
+    }
+}

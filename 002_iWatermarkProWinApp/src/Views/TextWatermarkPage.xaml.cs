@@ -1,4 +1,5 @@
 using iWatermarkProWinApp.ViewModels;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace iWatermarkProWinApp.Views
@@ -22,6 +23,18 @@ namespace iWatermarkProWinApp.Views
             // Assigned after InitializeComponent so the text and direction controls bind to this
             // view model.
             DataContext = vm;
+        }
+
+        /// <summary>
+        /// TextBox.CaretIndex cannot be bound, so the view model's insert position for symbols and
+        /// tags follows the caret here.
+        /// </summary>
+        private void WatermarkText_SelectionChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is TextWatermarkViewModel vm)
+            {
+                vm.CaretIndex = (sender as TextBox).CaretIndex;
+            }
         }
     }
 }

@@ -24,5 +24,17 @@ namespace iWatermarkProWinApp.Views
             DataContext = vm;
         }
 
+        /// <summary>
+        /// TextBox.CaretIndex cannot be bound, so the view model's insert position for symbols and
+        /// tags follows the caret here.
+        /// </summary>
+        private void WatermarkText_SelectionChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is TextWatermarkViewModel vm)
+            {
+                vm.CaretIndex = (sender as TextBox).CaretIndex;
+            }
+        }
+
     }
 }

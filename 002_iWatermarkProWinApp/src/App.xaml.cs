@@ -33,7 +33,7 @@ namespace iWatermarkProWinApp
             {
                 // With no main window, closing one of the run's dialogs must not end the program.
                 ShutdownMode = ShutdownMode.OnExplicitShutdown;
-                iWatermarkProWinApp.MainWindow.CheckRegistration();
+                LicenseCheck.CheckRegistration();
             }
             else
             {

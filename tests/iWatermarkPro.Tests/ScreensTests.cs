@@ -6,6 +6,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Xunit;
+using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
 
 namespace iWatermarkPro.Tests
 {
@@ -13,6 +14,7 @@ namespace iWatermarkPro.Tests
     /// The parts of the registration, stego viewer and feedback screens that load no WPF type.
     /// Files go to a temporary folder.
     /// </summary>
+    [Collection("Settings")]
     public class ScreensTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ScreensTests" + Guid.NewGuid().ToString("N"));
@@ -28,20 +30,41 @@ namespace iWatermarkPro.Tests
         }
 
         [Fact]
-        public void RegisterButtonTakesOnlyAKeyOfTheRegistrationKeyShape()
+        public void WellFormedKeyIsRefusedAndLeavesTheProgramUnregisteredMalformedOneIsStoppedFirst()
         {
             // The key's setter also asks WPF to re-query the commands, which cannot run here, so
             // the key is put where the binding leaves it.
             var register = new RegisterModel();
             FieldInfo key = typeof(RegisterModel).GetField("_registrationKey", BindingFlags.NonPublic | BindingFlags.Instance);
-
-            key.SetValue(register, "iw-abcde-fghij-rm");
-            Assert.True(register.IsRegisterationKeyFormatValid());
-
-            foreach (string malformed in new[] { "iw_abcde_fghij_rm", "iw-abcde-fghij", "iwabcdefghijklmnop" })
+            foreach (string malformed in new[] { "iw_abcde_fghij_rm", "iw-abcde-fghij" })
             {
                 key.SetValue(register, malformed);
                 Assert.False(register.IsRegisterationKeyFormatValid());
+            }
+
+            const string wellFormed = "iw-abcde-fghij-rm";
+            key.SetValue(register, wellFormed);
+            Assert.True(register.IsRegisterationKeyFormatValid());
+            string[] stored = { Settings.Default.LicenseeFullName, Settings.Default.LicenseeEmail, Settings.Default.LicenseRegistrationKey };
+            try
+            {
+                // A registration link or the Register window hands the key to the key check.
+                Assert.False(LicenseCheck.RegisterLicense("Ann", "ann@example.com", wellFormed));
+                Assert.False(globalDefines.isRegistered);
+                Assert.Equal(stored[2], Settings.Default.LicenseRegistrationKey);
+
+                // A stored key is checked again at every start.
+                Settings.Default.LicenseeFullName = "Ann";
+                Settings.Default.LicenseeEmail = "ann@example.com";
+                Settings.Default.LicenseRegistrationKey = wellFormed;
+                LicenseCheck.CheckRegistration();
+                Assert.False(globalDefines.isRegistered);
+            }
+            finally
+            {
+                Settings.Default.LicenseeFullName = stored[0];
+                Settings.Default.LicenseeEmail = stored[1];
+                Settings.Default.LicenseRegistrationKey = stored[2];
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows;
 using iWatermarkProWinApp.Models;
 
@@ -27,6 +28,8 @@ namespace iWatermarkProWinApp
             globalDefines.ExtractLibraryFiles();
             globalDefines.ExtractDemoWatermarks(false);
             globalDefines.ExtractColorProfileFiles();
+            // The runs and the editor write their intermediate images into the temp folder.
+            Directory.CreateDirectory(globalDefines.GetTempFolderFullyQualifiedPath());
             iWatermarkPro.loadColorProfiles();
 
             if (CommandLineArguments.IsQuietMode(args))
@@ -34,6 +37,8 @@ namespace iWatermarkProWinApp
                 // With no main window, closing one of the run's dialogs must not end the program.
                 ShutdownMode = ShutdownMode.OnExplicitShutdown;
                 LicenseCheck.CheckRegistration();
+                // A stored activation is asked of the licence server, as the window does when built.
+                iWatermarkProWinApp.MainWindow.LoadLemonSqueezyDetails();
             }
             else
             {

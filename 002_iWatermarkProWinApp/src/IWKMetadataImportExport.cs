@@ -69,7 +69,7 @@ namespace iWatermarkProWinApp
         {
             List<IPTCModel> rows = new IPTCListContainer().IPTCList.Take(IPTCListContainer.GetRangeCount(range)).ToList();
             new XElement("IPTCXMPMetadata", new XAttribute("range", range),
-                rows.Select((row, i) => new XElement("IPTC", new XAttribute("key", row.IPTCcoreKey), new XAttribute("enabled", row.IPTCenabled), i < values.Length ? values[i] : row.IPTCvalue)))
+                rows.Select((row, i) => new XElement("IPTC", new XAttribute("key", row.IPTCcoreKey), new XAttribute("enabled", row.IPTCenabled), values[i])))
                 .Save(file);
         }
     }

@@ -130,8 +130,6 @@ namespace iWatermarkProWinApp
                 if ((addNonDefinedProfile && sourceImageColorProfile == null) ||
                     (sourceImageColorProfile != null && removeOldAddNewProfile != false ))
                 {
-                    // AddUserSelectedColorProfile returns null after a Magick error, so callers
-                    // can receive null here.
                     magickImage = AddUserSelectedColorProfile(magickImage);
                 }
                 else if (sourceImageColorProfile != null)
@@ -234,8 +232,7 @@ namespace iWatermarkProWinApp
             {
                 LogManager.GetInstance().GoLogMessage("Error: Adding Color Profile to Image" + ex.Message, 4, true);
             }
-            // Null, not the input image, is returned on failure.
-            return null;
+            return image;
         }
         
         public void Dispose()

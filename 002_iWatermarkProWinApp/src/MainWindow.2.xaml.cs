@@ -98,11 +98,12 @@ namespace iWatermarkProWinApp
                 File.Delete(Path.Combine(globalDefines.GetTextFilesRelativePath(), globalDefines.LemonSqueezy_ActualFileName));
 
                 // Only an install already marked activated gets an immediate check plus the
-                // recurring timer.
+                // recurring timer. The timer starts first, so a refusal that comes back at once
+                // stops it again.
                 if (PersistentProps.IsActivated)
                 {
-                    ValidateLemonSqueezyLicense();
                     StartLemonSqueezyValidateTimer();
+                    ValidateLemonSqueezyLicense();
                 }
             }
             catch

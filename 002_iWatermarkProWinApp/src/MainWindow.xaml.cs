@@ -61,12 +61,12 @@ namespace iWatermarkProWinApp
                 // The percentage is of the current height. For example, a 600 px image with
                 // yAbsoluteOffset 10 gives 60 px.
                 int imageHeightoffset = (int)(((double)underProcessImage.Height) * ((yAbsoluteOffset) / 100f));
-                BitmapImage _resultImage = null;
+                BitmapSource _resultImage = null;
                 // A zero or negative offset leaves _resultImage null, and the input is returned
                 // below.
                 if (imageHeightoffset > 0)
                 {
-                    _resultImage = DecodeAtPixelSize(returnedImage, returnedImage.PixelHeight + imageHeightoffset, returnedImage.PixelWidth);
+                    _resultImage = returnedImage.CopyToCanvas(returnedImage.PixelHeight + imageHeightoffset, returnedImage.DpiX, returnedImage.DpiY);
                 }
                 if (_resultImage == null) return (underProcessImage);
                 else return (_resultImage);
@@ -92,7 +92,7 @@ namespace iWatermarkProWinApp
                 // The float is truncated to int before negating, so -10.7 becomes 10, not 10.7.
                 yAbsoluteOffset = (int)yOffset + (int)yOffset * -2;
                 int imageHeightoffset = (int)(((double)underProcessImage.Height) * ((yAbsoluteOffset) / 100f));
-                BitmapImage _resultImage = null;
+                BitmapSource _resultImage = null;
                 int prevWaterMarkoffset = 0;
                 // When the offset is more than 1% upward, that part of the height is treated as
                 // already available and is subtracted further down.
@@ -114,7 +114,7 @@ namespace iWatermarkProWinApp
                 if (imageHeightoffset > 0 && imageHeightoffset > prevWaterMarkoffset)
                 {
                     imageHeightoffset -= prevWaterMarkoffset;
-                    _resultImage = DecodeAtPixelSize(returnedImage, returnedImage.PixelHeight + imageHeightoffset, returnedImage.PixelWidth);
+                    _resultImage = returnedImage.CopyToCanvas(returnedImage.PixelHeight + imageHeightoffset, returnedImage.DpiX, returnedImage.DpiY);
                 }
                 if (_resultImage == null) return (underProcessImage);
                 else return (_resultImage);
@@ -123,23 +123,6 @@ namespace iWatermarkProWinApp
             {
                 return (underProcessImage);
             }
-        }
-
-        /// <summary>
-        /// A decode size only takes effect between BeginInit and EndInit, so the image is decoded
-        /// again from its encoded bytes at the new pixel size. Frozen for the run's worker threads.
-        /// </summary>
-        private static BitmapImage DecodeAtPixelSize(BitmapSource image, int pixelHeight, int pixelWidth)
-        {
-            BitmapImage resultImage = new BitmapImage();
-            resultImage.BeginInit();
-            resultImage.CacheOption = BitmapCacheOption.OnLoad;
-            resultImage.StreamSource = new MemoryStream(image.ToByteArray());
-            resultImage.DecodePixelHeight = pixelHeight;
-            resultImage.DecodePixelWidth = pixelWidth;
-            resultImage.EndInit();
-            resultImage.Freeze();
-            return resultImage;
         }
 
         /// <summary>

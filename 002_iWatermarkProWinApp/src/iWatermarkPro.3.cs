@@ -332,8 +332,8 @@ namespace iWatermarkProWinApp
 
                         if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                         {
-                            // fileCount is advanced for skipped files, but processedImageCount
-                            // only takes its value on Stop or after a hidden-mark save.
+                            // fileCount is advanced for skipped files; processedImageCount takes
+                            // its value after the next written image.
                             fileCount += 1; // Increament the number of processed iamges counter
                             LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFileLocation, watermarkedFileName), LogLevels.LOG_INFO, PersistentProps.IsWritingFilesLog);
                             continue; // To the next loop of foreach
@@ -622,7 +622,7 @@ namespace iWatermarkProWinApp
         }
 
         //start: *********************SAVING Images to local folder***************************
-        static string GetOutputFileLocation(DragDropImageInfo sourceFileInfo, string watermarkName,
+        internal static string GetOutputFileLocation(DragDropImageInfo sourceFileInfo, string watermarkName,
             string model, string make, string lensModel, string date, string time,
             bool appendFileName = false)
         {
@@ -707,7 +707,7 @@ namespace iWatermarkProWinApp
 
         //end: handling for save in folder structures
 
-        static string MakeOutputFileName(string sourceFilePath, int imgIdx, int totalImgCount, string model, string dpi)
+        internal static string MakeOutputFileName(string sourceFilePath, int imgIdx, int totalImgCount, string model, string dpi)
         {
             string retVal = Path.GetFileName(sourceFilePath);
             string fileNameOnly = string.Empty;

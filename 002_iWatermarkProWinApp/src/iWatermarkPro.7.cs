@@ -310,13 +310,13 @@ namespace iWatermarkProWinApp
             return MainWindow._sourceImageFilesList.Count;
         }
 
-        private static bool IsImageFileFormatFilterTestPassed(string filePath)
+        internal static bool IsImageFileFormatFilterTestPassed(string filePath)
         {
             // Allow only the image files selected under imports filter.
             return GetSelectedImageExtensionsForFilter().Contains(Path.GetExtension(filePath).ToLower());
         }
 
-        private static bool IsImageNameAndSizeFilterTestPassed(string filePath)
+        internal static bool IsImageNameAndSizeFilterTestPassed(string filePath)
         {
             bool isTestPassed = true;
 
@@ -338,7 +338,7 @@ namespace iWatermarkProWinApp
             return IsMetadataFilterTestPassedImpl(filePath);
         }
 
-        private static bool IsKeyWordFilterTestPassed(string filePath)
+        internal static bool IsKeyWordFilterTestPassed(string filePath)
         {
             if (PersistentProps.isKeywordFilterEnabled == false)
             {

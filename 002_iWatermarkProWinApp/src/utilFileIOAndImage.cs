@@ -168,19 +168,28 @@ namespace iWatermarkProWinApp
 
         /// <summary>
         /// Scales the image to exactly the given pixel size and gives it the given resolution.
-        /// The result is frozen, so the run's worker threads and the UI thread can share it.
         /// </summary>
         public static BitmapSource ResizeImage(this BitmapSource source, Size size, double dpiX, double dpiY)
         {
             var scaled = new TransformedBitmap(source,
                 new ScaleTransform(size.Width / source.PixelWidth, size.Height / source.PixelHeight));
-            int stride = (scaled.PixelWidth * scaled.Format.BitsPerPixel + 7) / 8;
-            var pixels = new byte[stride * scaled.PixelHeight];
-            scaled.CopyPixels(pixels, stride, 0);
-            var resized = BitmapSource.Create(scaled.PixelWidth, scaled.PixelHeight, dpiX, dpiY, scaled.Format,
-                scaled.Palette, pixels, stride);
-            resized.Freeze();
-            return resized;
+            return scaled.CopyToCanvas(scaled.PixelHeight, dpiX, dpiY);
+        }
+
+        /// <summary>
+        /// A copy of the image, with the given resolution, at the top of a canvas pixelHeight high;
+        /// rows below the image stay empty (transparent). The copy is frozen, so the run's worker
+        /// threads and the UI thread can share it.
+        /// </summary>
+        public static BitmapSource CopyToCanvas(this BitmapSource source, int pixelHeight, double dpiX, double dpiY)
+        {
+            int stride = (source.PixelWidth * source.Format.BitsPerPixel + 7) / 8;
+            var pixels = new byte[stride * pixelHeight];
+            source.CopyPixels(pixels, stride, 0);
+            var copy = BitmapSource.Create(source.PixelWidth, pixelHeight, dpiX, dpiY, source.Format,
+                source.Palette, pixels, stride);
+            copy.Freeze();
+            return copy;
         }
 
         /// <summary>
@@ -209,12 +218,12 @@ namespace iWatermarkProWinApp
         }
 
         /// <summary>
-        /// The IPTC rows switched on in the metadata panel, with a value, by their IPTC key; they
-        /// are written into each output image.
+        /// The IPTC rows of the selected range switched on in the metadata panel, with a value, by
+        /// their IPTC key; they are written into each output image.
         /// </summary>
         public static Dictionary<string, string> GetSelectedEXIFItemsList()
         {
-            return new IPTCListContainer().IPTCList
+            return new IPTCListContainer().IPTCList.Take(IPTCListContainer.GetRangeCount(PersistentProps.IPTCXMPMetadataRange))
                 .Where(item => item.IPTCenabled && !string.IsNullOrEmpty(item.IPTCvalue))
                 .ToDictionary(item => item.IPTCcoreKey, item => item.IPTCvalue);
         }

@@ -1,18 +1,12 @@
 // Stand-in for ControlzEx.Theming.ThemeManager: it keeps the theme base ("Light", "Dark") and the
 // accent the program asks for. The program loads no theme resources, so nothing is swapped.
-using System;
 using System.Windows;
 
 namespace ControlzEx.Theming
 {
-    [Flags]
     public enum ThemeSyncMode
     {
-        DoNotSync = 0,
-        SyncWithAppMode = 2,
-        SyncWithAccent = 4,
-        SyncWithHighContrast = 8,
-        SyncAll = SyncWithAppMode | SyncWithAccent | SyncWithHighContrast
+        SyncAll
     }
 
     public class ThemeManager

@@ -9,8 +9,6 @@ namespace NetSparkle.Enums
 {
     public enum SecurityMode
     {
-        Unsafe,
-        UseIfPossible,
         Strict,
         OnlyVerifySoftwareDownloads
     }

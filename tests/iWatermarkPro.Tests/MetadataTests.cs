@@ -104,27 +104,40 @@ namespace iWatermarkPro.Tests
         }
 
         [Fact]
-        public void OutputGetsTheSelectedSetOverTheInputsMetadataWithoutGps()
+        public void OutputGetsTheSelectedRangesSetOverTheInputsMetadataWithoutGps()
         {
             Set("IsCopyMetadataFromInputtoOutputFiles", true);
             Set("IsRemoveGPSData", true);
             Set("IsAppendKeywords", true);
+            Set("IPTCXMPMetadataRange", (int)MetadataRange.Ranges.Basic);
             var reader = new ImageReader(NewPhoto("in.jpg", (IptcTag.Keyword, "boat"), (IptcTag.Title, "Old title")));
             string output = Path.Combine(_folder, "out.jpg");
-            var selected = new Dictionary<string, string>
+            List<IPTCModel> rows = new IPTCListContainer().IPTCList;
+            var before = rows.Select(row => row.IPTCvalue).ToList();
+            try
             {
-                { "ObjectName", "Sunset" },
-                { "Keywords", "sea, sky" },
-                { "Software Used", "iWatermark Pro 2" }
-            };
+                Row(rows, "ObjectName").IPTCvalue = "Sunset";
+                Row(rows, "Keywords").IPTCvalue = "sea, sky";
+                // A Professional row keeps its value but is not in the Basic range.
+                Row(rows, "Sub-location").IPTCvalue = "Pier";
+                // As the save path joins them (ImageColorSpaceConverter.ConvertImagetoOriginalColorSpaceAndSave).
+                var selected = utilFileIOAndImage.GetSelectedEXIFItemsList();
+                selected.Add("Software Used", "iWatermark Pro 2");
 
-            using (var image = reader.updateMetaDataOutput(new MagickImage(MagickColors.Red, 10, 10), selected, MagickFormat.Jpeg))
-                image.Write(output, MagickFormat.Jpeg);
+                using (var image = reader.updateMetaDataOutput(new MagickImage(MagickColors.Red, 10, 10), selected, MagickFormat.Jpeg))
+                    image.Write(output, MagickFormat.Jpeg);
+            }
+            finally
+            {
+                for (int i = 0; i < rows.Count; i++)
+                    rows[i].IPTCvalue = before[i];
+            }
 
             var written = new ImageReader(output);
             written.loadMetadataWithMetadataExtractor();
             Assert.Equal("Sunset", written.objectName);
             Assert.Equal(new[] { "boat", "sea", "sky" }, written.keywords.Split(';'));
+            Assert.Equal("", written.subLocation);
             Assert.Equal("TestCam", written.make);
             Assert.Equal("iWatermark Pro 2", written.software);
             Assert.Equal("", written.latituderef);

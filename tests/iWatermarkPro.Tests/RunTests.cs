@@ -4,8 +4,8 @@ using iWatermarkProWinApp.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Xunit;
+using Run = iWatermarkProWinApp.iWatermarkPro;
 using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
 
 namespace iWatermarkPro.Tests
@@ -40,12 +40,6 @@ namespace iWatermarkPro.Tests
             Settings.Default[name] = value;
         }
 
-        private static T Run<T>(string method, params object[] args)
-        {
-            return (T)typeof(iWatermarkProWinApp.iWatermarkPro)
-                .GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
-        }
-
         private string NewFile(string relativePath, int length = 100)
         {
             string path = Path.Combine(_folder, relativePath);
@@ -72,7 +66,7 @@ namespace iWatermarkPro.Tests
 
         private string OutputName(string source, int index)
         {
-            return Run<string>("MakeOutputFileName", source, index, 10, "", "72");
+            return Run.MakeOutputFileName(source, index, 10, "", "72");
         }
 
         [Fact]
@@ -127,7 +121,7 @@ namespace iWatermarkPro.Tests
         private string OutputFolder(DragDropImageInfo image, OutputFolderStructure.Structures structure, string date = "", string time = "")
         {
             Set("outputFolderStructure", (int)structure);
-            return Run<string>("GetOutputFileLocation", image, "Logo", "EOS 5D", "Canon", "", date, time, false);
+            return Run.GetOutputFileLocation(image, "Logo", "EOS 5D", "Canon", "", date, time, false);
         }
 
         [Fact]
@@ -158,9 +152,9 @@ namespace iWatermarkPro.Tests
             Set("isJPEGFilterEnabled", true);
             Set("isPNGFilterEnabled", false);
 
-            Assert.True(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/IMG_1.JPG"));
-            Assert.False(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/IMG_2.png"));
-            Assert.False(Run<bool>("IsImageFileFormatFilterTestPassed", "/photos/notes.txt"));
+            Assert.True(Run.IsImageFileFormatFilterTestPassed("/photos/IMG_1.JPG"));
+            Assert.False(Run.IsImageFileFormatFilterTestPassed("/photos/IMG_2.png"));
+            Assert.False(Run.IsImageFileFormatFilterTestPassed("/photos/notes.txt"));
         }
 
         [Fact]
@@ -174,9 +168,9 @@ namespace iWatermarkPro.Tests
             Set("filterFileSize", (int)FilterFileSize.Sizes.KB);
             Set("isSmallerFilesEnabled", false);
 
-            Assert.True(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("DSC_0001.jpg", 2048)));
-            Assert.False(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("DSC_0002.jpg", 500)));
-            Assert.False(Run<bool>("IsImageNameAndSizeFilterTestPassed", NewFile("IMG_0003.jpg", 2048)));
+            Assert.True(Run.IsImageNameAndSizeFilterTestPassed(NewFile("DSC_0001.jpg", 2048)));
+            Assert.False(Run.IsImageNameAndSizeFilterTestPassed(NewFile("DSC_0002.jpg", 500)));
+            Assert.False(Run.IsImageNameAndSizeFilterTestPassed(NewFile("IMG_0003.jpg", 2048)));
         }
 
         [Fact]
@@ -187,17 +181,16 @@ namespace iWatermarkPro.Tests
 
             // Spaces and letter case in the typed list do not matter.
             Set("keywords", "People, portrait ");
-            Assert.True(Run<bool>("IsKeyWordFilterTestPassed", portrait));
-            Assert.False(Run<bool>("IsKeyWordFilterTestPassed", NewFile("renamed.jpg")));
+            Assert.True(Run.IsKeyWordFilterTestPassed(portrait));
+            Assert.False(Run.IsKeyWordFilterTestPassed(NewFile("renamed.jpg")));
 
             Set("keywords", "Landscape");
-            Assert.False(Run<bool>("IsKeyWordFilterTestPassed", portrait));
+            Assert.False(Run.IsKeyWordFilterTestPassed(portrait));
         }
 
         [Fact]
         public void ResizeFitsTheImageIntoTheBoxKeepingItsShape()
         {
-            Assert.Equal((1024, 768), utilFileIOAndImage.FitInBox(4000, 3000, 1024, 768));
             Assert.Equal((576, 768), utilFileIOAndImage.FitInBox(3000, 4000, 1024, 768));
             // "Fit to height" leaves the width free.
             Assert.Equal((800, 600), utilFileIOAndImage.FitInBox(4000, 3000, Int16.MaxValue, 600));

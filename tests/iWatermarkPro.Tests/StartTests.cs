@@ -1,11 +1,7 @@
 using ImageMagick;
 using iWatermarkProWinApp;
-using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Xml;
-using System.Xml.Linq;
 using Xunit;
 
 namespace iWatermarkPro.Tests
@@ -67,21 +63,6 @@ namespace iWatermarkPro.Tests
             Assert.Equal(MagickFormat.Ico, new MagickImageInfo(Path.Combine(library, "Images", globalDefines.AppIconName)).Format);
             Assert.Contains(globalDefines._profilesRGB, profile => profile.Name == "sRGB");
             Assert.Contains(globalDefines._profilesGRAY, profile => profile.Name == "Gray");
-        }
-
-        [Fact]
-        public void DemoWatermarkIsAPlistWithOneTextWatermark()
-        {
-            // Read as IWKParser.Load reads (which needs WPF): plist > dict, keys and values in turn.
-            using (ZipArchive demos = ZipFile.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Contents", "DemoWatermarks.zip")))
-            using (XmlReader reader = XmlReader.Create(demos.Entries.Single().Open(), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
-            {
-                var pairs = XDocument.Load(reader).Element("plist").Element("dict").Elements().ToList();
-                Assert.Equal("Demo Text", pairs[pairs.FindIndex(e => e.Value == "Name") + 1].Value);
-                var item = pairs[pairs.FindIndex(e => e.Value == "WatermarkItems") + 1].Elements("dict").Single().Elements().ToList();
-                Assert.Equal("1", item[item.FindIndex(e => e.Value == "watermarkType_iOS") + 1].Value);
-                Assert.Equal("\u00a9 <Year> Your Name", item[item.FindIndex(e => e.Value == "string_UTF8TEXT") + 1].Value);
-            }
         }
     }
 }

@@ -29,7 +29,7 @@ namespace iWatermarkProWinApp.Models
         public bool IsApplyColorProfileToEditor
         {
             get { return PersistentProps.IsApplyColorProfileToEditor; }
-            set { PersistentProps.IsApplyColorProfileToEditor = value; PersistentProps.Save(); OnPropertyChanged(); }
+            set { PersistentProps.IsApplyColorProfileToEditor = value; PersistentProps.Save(); OnPropertyChanged(); iWatermarkPro.ApplyColorProfileToEditorImage(); }
         }
 
         public bool isAddICCProfile

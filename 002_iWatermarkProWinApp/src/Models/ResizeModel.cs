@@ -147,12 +147,10 @@ namespace iWatermarkProWinApp.Models
                 _selectedResizingOption = value;
                 OnPropertyChanged(PropertyNames.SelectedResizingOption);
 
-                // The run picks the resize kind by the option's position in ResizingOptions, so the
-                // position is kept with the text.
-                if (!string.Equals(PersistentProps.comboBoxSizingOption, _selectedResizingOption, StringComparison.Ordinal) ||
-                    PersistentProps.comboBoxSizingOptionSelectedIndex != ResizingOptions.IndexOf(_selectedResizingOption))
+                if (!string.Equals(PersistentProps.comboBoxSizingOption, _selectedResizingOption, StringComparison.Ordinal))
                 {
                     PersistentProps.comboBoxSizingOption = _selectedResizingOption;
+                    // The run picks the resize kind by the option's position in ResizingOptions.
                     PersistentProps.comboBoxSizingOptionSelectedIndex = ResizingOptions.IndexOf(_selectedResizingOption);
                     PersistentProps.Save();
                 }

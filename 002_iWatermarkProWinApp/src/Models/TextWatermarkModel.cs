@@ -68,7 +68,9 @@ namespace iWatermarkProWinApp.Models
             FontSize = (int)item.FontSize;
             TextColor = new SolidColorBrush(item.TextColor);
             DropshadowColor = new SolidColorBrush(item.ShadowColor);
-            BackgroundColor = new SolidColorBrush(item.BackgroundColor);
+            // A box that is off is stored fully transparent; its colour comes back opaque, so
+            // switching the box on again shows it.
+            BackgroundColor = new SolidColorBrush(item.BackgroundColor.A > 0 ? item.BackgroundColor : Color.FromRgb(item.BackgroundColor.R, item.BackgroundColor.G, item.BackgroundColor.B));
             BorderColor = new SolidColorBrush(item.BorderColor);
             DropShadowAngle = item.ShadowAngle;
             DropShadowBlur = item.ShadowBlur;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using System.Threading.Tasks;
 using ControlzEx.Theming;
 using iWatermarkProWinApp.ViewModels;
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
-using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
 
 namespace iWatermarkPro.Tests
 {
@@ -17,30 +16,8 @@ namespace iWatermarkPro.Tests
     /// files go to a temporary folder.
     /// </summary>
     [Collection("Settings")]
-    public class MetadataTests : IDisposable
+    public class MetadataTests : TemporaryFilesTest
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "MetadataTests" + Guid.NewGuid().ToString("N"));
-        private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-
-        public MetadataTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            foreach (var setting in _savedSettings)
-                Settings.Default[setting.Key] = setting.Value;
-            Directory.Delete(_folder, true);
-        }
-
-        private void Set(string name, object value)
-        {
-            if (!_savedSettings.ContainsKey(name))
-                _savedSettings[name] = Settings.Default[name];
-            Settings.Default[name] = value;
-        }
-
         /// <summary>
         /// A small JPEG with camera EXIF, a GPS position and, when given, IPTC values.
         /// </summary>

@@ -2,11 +2,9 @@ using ImageMagick;
 using iWatermarkProWinApp;
 using iWatermarkProWinApp.Models;
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Xunit;
 using Run = iWatermarkProWinApp.iWatermarkPro;
-using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
 
 namespace iWatermarkPro.Tests
 {
@@ -16,30 +14,8 @@ namespace iWatermarkPro.Tests
     /// back afterwards; files go to a temporary folder.
     /// </summary>
     [Collection("Settings")]
-    public class RunTests : IDisposable
+    public class RunTests : TemporaryFilesTest
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "RunTests" + Guid.NewGuid().ToString("N"));
-        private readonly Dictionary<string, object> _savedSettings = new Dictionary<string, object>();
-
-        public RunTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            foreach (var setting in _savedSettings)
-                Settings.Default[setting.Key] = setting.Value;
-            Directory.Delete(_folder, true);
-        }
-
-        private void Set(string name, object value)
-        {
-            if (!_savedSettings.ContainsKey(name))
-                _savedSettings[name] = Settings.Default[name];
-            Settings.Default[name] = value;
-        }
-
         private string NewFile(string relativePath, int length = 100)
         {
             string path = Path.Combine(_folder, relativePath);

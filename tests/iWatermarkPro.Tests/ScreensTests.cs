@@ -2,7 +2,6 @@ using ImageMagick;
 using iWatermarkProWinApp;
 using iWatermarkProWinApp.Models;
 using iWatermarkProWinApp.ViewModels;
-using System;
 using System.IO;
 using System.Reflection;
 using Xunit;
@@ -15,20 +14,8 @@ namespace iWatermarkPro.Tests
     /// Files go to a temporary folder.
     /// </summary>
     [Collection("Settings")]
-    public class ScreensTests : IDisposable
+    public class ScreensTests : TemporaryFilesTest
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "ScreensTests" + Guid.NewGuid().ToString("N"));
-
-        public ScreensTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public void WellFormedKeyIsRefusedAndLeavesTheProgramUnregisteredMalformedOneIsStoppedFirst()
         {
@@ -45,27 +32,19 @@ namespace iWatermarkPro.Tests
             const string wellFormed = "iw-abcde-fghij-rm";
             key.SetValue(register, wellFormed);
             Assert.True(register.IsRegisterationKeyFormatValid());
-            string[] stored = { Settings.Default.LicenseeFullName, Settings.Default.LicenseeEmail, Settings.Default.LicenseRegistrationKey };
-            try
-            {
-                // A registration link or the Register window hands the key to the key check.
-                Assert.False(LicenseCheck.RegisterLicense("Ann", "ann@example.com", wellFormed));
-                Assert.False(globalDefines.isRegistered);
-                Assert.Equal(stored[2], Settings.Default.LicenseRegistrationKey);
+            string storedKey = Settings.Default.LicenseRegistrationKey;
 
-                // A stored key is checked again at every start.
-                Settings.Default.LicenseeFullName = "Ann";
-                Settings.Default.LicenseeEmail = "ann@example.com";
-                Settings.Default.LicenseRegistrationKey = wellFormed;
-                LicenseCheck.CheckRegistration();
-                Assert.False(globalDefines.isRegistered);
-            }
-            finally
-            {
-                Settings.Default.LicenseeFullName = stored[0];
-                Settings.Default.LicenseeEmail = stored[1];
-                Settings.Default.LicenseRegistrationKey = stored[2];
-            }
+            // A registration link or the Register window hands the key to the key check.
+            Assert.False(LicenseCheck.RegisterLicense("Ann", "ann@example.com", wellFormed));
+            Assert.False(globalDefines.isRegistered);
+            Assert.Equal(storedKey, Settings.Default.LicenseRegistrationKey);
+
+            // A stored key is checked again at every start.
+            Set("LicenseeFullName", "Ann");
+            Set("LicenseeEmail", "ann@example.com");
+            Set("LicenseRegistrationKey", wellFormed);
+            LicenseCheck.CheckRegistration();
+            Assert.False(globalDefines.isRegistered);
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using ImageMagick;
 using iWatermarkProWinApp;
 using iWatermarkProWinApp.Utilities;
-using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -15,20 +14,9 @@ namespace iWatermarkPro.Tests
     /// so the exporter, the parser and the model factory cannot run here; what runs is the plist
     /// writer with its embedded picture, read the way IWKParser.Load reads, and tag resolution.
     /// </summary>
-    public class WatermarkFileTests : IDisposable
+    [Collection("Settings")]
+    public class WatermarkFileTests : TemporaryFilesTest
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "WatermarkFileTests" + Guid.NewGuid().ToString("N"));
-
-        public WatermarkFileTests()
-        {
-            Directory.CreateDirectory(_folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         private string MakePhoto(string name, int width, int height)
         {
             string path = Path.Combine(_folder, name);
@@ -97,21 +85,11 @@ namespace iWatermarkPro.Tests
         [Fact]
         public void ContactCardTagsTakeTheCardNotTheLicensee()
         {
-            var settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default;
-            string name = settings.Name, company = settings.Company, licensee = settings.LicenseeFullName;
-            settings.Name = "Ann Smith";
-            settings.Company = "Smith Photo";
-            settings.LicenseeFullName = "Someone Else";
-            try
-            {
-                Assert.Equal("© Ann Smith, Smith Photo", WatermarkTagValues.GetWatermarkTextString(null, "© <me>, <ab.company>", "x.jpg"));
-            }
-            finally
-            {
-                settings.Name = name;
-                settings.Company = company;
-                settings.LicenseeFullName = licensee;
-            }
+            Set("Name", "Ann Smith");
+            Set("Company", "Smith Photo");
+            Set("LicenseeFullName", "Someone Else");
+
+            Assert.Equal("© Ann Smith, Smith Photo", WatermarkTagValues.GetWatermarkTextString(null, "© <me>, <ab.company>", "x.jpg"));
         }
     }
 }

@@ -1028,14 +1028,15 @@ namespace iWatermarkProWinApp
 
                 bool? ret = CopyToWatermarksFolderAs(lastImportedWKFile, dstPath);
 
-                // A null result is treated as failure, and any partial destination file is
-                // deleted. Exceptions are swallowed, so any failure returns null.
+                // A failed copy (false) deletes any partial destination file; a declined
+                // replacement (null) leaves the existing watermark as it is. Exceptions are
+                // swallowed, so any failure returns null.
                 if (ret ?? false)
                 {
                     AllWatermarks.Add(model);
                     return model;
                 }
-                else
+                else if (ret == false)
                 {
                     File.Delete(dstPath);
                 }

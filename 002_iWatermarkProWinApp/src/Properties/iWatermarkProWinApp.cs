@@ -208,7 +208,7 @@ namespace iWatermarkProWinApp.Properties
         public string LicenseeFullName { get { return (string)this["LicenseeFullName"]; } set { this["LicenseeFullName"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string LicenseRegistrationKey { get { return (string)this["LicenseRegistrationKey"]; } set { this["LicenseRegistrationKey"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("JPEG")]
+        [UserScopedSetting, DefaultSettingValue("jpeg")]
         public string LowercaseExtension { get { return (string)this["LowercaseExtension"]; } set { this["LowercaseExtension"] = value; } }
         [UserScopedSetting, DefaultSettingValue("Comments")]
         public string metadata { get { return (string)this["metadata"]; } set { this["metadata"] = value; } }

@@ -72,7 +72,7 @@ namespace iWatermarkProWinApp
             bool onlyStegoMark = false;
             var stegomarkWatermarksCount = watermarksToApply.Where(x => x.Type == WatermarkTypes.ios_HIDDENStego).Count();
             // When the stegomark is the only watermark, it is embedded straight from the source
-            // file rather than from a re-encoded copy.
+            // file rather than from a re-encoded copy, unless the unregistered mark is drawn.
             if(watermarksToApply.Count == 1 && stegomarkWatermarksCount == 1)
             {
                 onlyStegoMark = true;
@@ -338,7 +338,7 @@ namespace iWatermarkProWinApp
                             Application.Current.Dispatcher.Invoke(() =>
                             {
                                 StegoMarkWatermark stegomarkWatermark = new StegoMarkWatermark(stegomarkModel);
-                                stegomarkWatermark.EmbedStegomark(imageReader, onlyStegoMark ? _sourceImagePath : tempraryOutputPath, outputFilePath);
+                                stegomarkWatermark.EmbedStegomark(imageReader, onlyStegoMark && UnregisteredWatermarkItem == null ? _sourceImagePath : tempraryOutputPath, outputFilePath);
                             });
                             globalLock.Release();
                             if (File.Exists(tempraryOutputPath))

@@ -312,7 +312,8 @@ namespace iWatermarkProWinApp
                 .Count();
 
             // "Only stegomark" means nothing is drawn. The stegomark is then embedded from the
-            // original source file rather than from the temporary output.
+            // original source file rather than from the temporary output, unless the unregistered
+            // mark is drawn.
             if (watermarksToApply.Count == 1 && steganographyCount == 1)
                 onlyStegoMark = true;
 
@@ -598,7 +599,7 @@ namespace iWatermarkProWinApp
                         {
                             var embedStegomark = new StegoMarkWatermark(steganographyRegionWatermark);
                             embedStegomark.EmbedStegomark(imageReader,
-                                onlyStegoMark ? sourceFilePath : tempraryOutputPath, outputFilePath);
+                                onlyStegoMark && unRegWatermark == null ? sourceFilePath : tempraryOutputPath, outputFilePath);
                         });
 
                         if (File.Exists(tempraryOutputPath))

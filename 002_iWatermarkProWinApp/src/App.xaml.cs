@@ -26,6 +26,8 @@ namespace iWatermarkProWinApp
             }
 
             globalDefines.ExtractLibraryFiles();
+            // The extraction replaced the Text folder, which holds the shell extension's settings.
+            iWatermarkPro.SaveSettingsforShellExtension();
             globalDefines.ExtractDemoWatermarks(false);
             globalDefines.ExtractColorProfileFiles();
             // The runs and the editor write their intermediate images into the temp folder.

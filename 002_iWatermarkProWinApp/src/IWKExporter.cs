@@ -1019,7 +1019,7 @@ namespace iWatermarkProWinApp
             if (!string.IsNullOrEmpty(element.MetaStateTag))
             {
                 xmlWriter.WriteWhitespace("\r\n");
-                xmlWriter.WriteElementString("key", "MetaStateTag");
+                xmlWriter.WriteElementString("key", "stateTag_iOS");
                 xmlWriter.WriteWhitespace("\r\n");
                 xmlWriter.WriteElementString("string", element.MetaStateTag);
             }

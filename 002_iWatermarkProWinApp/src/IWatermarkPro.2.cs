@@ -188,6 +188,8 @@ namespace iWatermarkProWinApp
                         if (_overwriteOutput == OverwriteOutputChoice.Stop)
                         {
                             LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                            // The other parallel tasks stop too.
+                            tokenSource?.Cancel();
                             globalLock.Release();
                             return; 
                         }

@@ -131,6 +131,9 @@ namespace iWatermarkProWinApp
                     (sourceImageColorProfile != null && removeOldAddNewProfile != false ))
                 {
                     magickImage = AddUserSelectedColorProfile(magickImage);
+                    // A chosen profile that is not found keeps the source's.
+                    if (magickImage.GetColorProfile() == null && sourceImageColorProfile != null)
+                        return colorProfileAdjustments(magickImage, false, false);
                 }
                 else if (sourceImageColorProfile != null)
                 {
@@ -313,12 +316,6 @@ namespace iWatermarkProWinApp
                         break;
                     case ".jpeg":
                         converted.Format = MagickFormat.Jpeg;
-                        if (PersistentProps.IsUseJPEGProgressive)
-                        {
-                            // Progressive JPEG output always uses quality 100, overriding the
-                            // slider value.
-                            converted.Quality = 100;
-                        }
                         break;
                     case ".png":
                         //Convert Quality from (1 -- 100) to (1 -- 10)
@@ -386,7 +383,20 @@ namespace iWatermarkProWinApp
                     case ".mrw":
                         converted.Format = MagickFormat.Mrw;
                         break;
+                    case ".webp":
+                        converted.Format = MagickFormat.WebP;
+                        break;
 
+                }
+
+                // Whichever extension a JPEG output has.
+                if (PersistentProps.IsUseJPEGProgressive &&
+                    (converted.Format == MagickFormat.Jpeg || converted.Format == MagickFormat.Jpg || converted.Format == MagickFormat.Jpe))
+                {
+                    // Progressive JPEG output always uses quality 100, overriding the
+                    // slider value.
+                    converted.Quality = 100;
+                    converted.Settings.Interlace = Interlace.Jpeg;
                 }
 
                 converted = colorProfileAdjustments(converted, addNonDefinedProfile, removeOldAddNewProfile);

@@ -239,7 +239,7 @@ namespace iWatermarkProWinApp
                     if (CommandLineArguments.IsQuietMode(args))
                     {
                         int processedImageCount;
-                        var sourceImageFilesList = CommandLineArguments.GetImageFiles(args).Select(file => new DragDropImageInfo(Path.GetDirectoryName(file), file)).ToList();
+                        var sourceImageFilesList = CommandLineArguments.GetImageFiles(args).Select(Path.GetFullPath).Select(file => new DragDropImageInfo(Path.GetDirectoryName(file), file)).ToList();
                         iWatermarkPro.StartProcessingQuietMode(filesList[0], sourceImageFilesList, out processedImageCount, DateTime.Now.ToString("yyyy-MM-dd"), DateTime.Now.ToString("HH-mm-ss"));
                         return true;
                     }

@@ -117,13 +117,12 @@ namespace iWatermarkProWinApp
                         new System.Drawing.Rectangle(0, 0, tempBitmap.Width, tempBitmap.Height),
                         ImageLockMode.ReadOnly, tempBitmap.PixelFormat);
 
-                // The buffer is read as Pbgra32 whatever PixelFormat the bitmap really has; this
-                // holds only when the encoder's output is 32 bits per pixel with a matching
-                // layout.
+                // The encoder's bitmap is 32 bits per pixel with straight (not premultiplied)
+                // alpha, so the buffer is read as Bgra32.
                 var bitmapSource = BitmapSource.Create(
                     bitmapData.Width, bitmapData.Height,
                     96, 96,
-                    PixelFormats.Pbgra32, null,
+                    PixelFormats.Bgra32, null,
                     bitmapData.Scan0, bitmapData.Stride * bitmapData.Height, bitmapData.Stride);
 
                 // BitmapSource.Create copies the pixels, so unlocking afterwards leaves the result

@@ -31,6 +31,8 @@ namespace iWatermarkProWinApp
             string time)
         {
             processedImageCount = 0;
+            // An answer to the duplicate-file dialog from an earlier run is not carried over.
+            _overwriteOutput = OverwriteOutputChoice.Unknown;
             var selectedWatermarks = new List<IWatermarkBaseModel>();
             var watermarkFilePaths = new List<string>() { watermarkFilePath };
             foreach (var watermarkFileToApply in watermarkFilePaths)
@@ -92,8 +94,8 @@ namespace iWatermarkProWinApp
                 .Count();
 
             // The hidden mark is embedded straight onto the source file only when it is the sole
-            // selected watermark. Otherwise it is embedded into the already watermarked temp
-            // output (see the save step).
+            // selected watermark and the unregistered mark is not drawn. Otherwise it is embedded
+            // into the already watermarked temp output (see the save step).
             if (selectedWatermarks.Count == 1 && numStegoWatermarks == 1)
             {
                 isCreateStagnography = true;
@@ -455,7 +457,6 @@ namespace iWatermarkProWinApp
                                     Application.Current.Dispatcher.Invoke(new Func<MessageBoxResult>(() =>
                                     {
                                         return MessageBox.Show(
-                                            MainWindow.main, 
                                             "iWatermarkPro does not save RAW images in RAW output format", 
                                             globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                                     }));
@@ -484,7 +485,7 @@ namespace iWatermarkProWinApp
 
                             // if only 1 stego mark, then we embed it onto the image file that is generated in the SaveOutputImageInNativeFormat
                             // if multiple, then we need to embed the stego mark from the generated output image
-                            var watermarkedFileFullPath = isCreateStagnography ? theinputFile : tempFilePath;
+                            var watermarkedFileFullPath = isCreateStagnography && appFreeLicenseWatermark == null ? theinputFile : tempFilePath;
 
                             var stego = new StegoMarkWatermark(steganographyWM);
                             stego.EmbedStegomark(imageReader, watermarkedFileFullPath, outputFileName);

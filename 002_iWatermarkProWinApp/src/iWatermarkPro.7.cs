@@ -184,6 +184,7 @@ namespace iWatermarkProWinApp
                 {
                     selectedImageNo = 1;
                 }
+                MainWindow.imageIndex = selectedImageNo - 1;
                 // The match is on file name only. If two folders hold files with the same name,
                 // the first of them in the list gets the previewer flag.
                 var imageInfoList = MainWindow._sourceImageFilesList.Where(srImage => srImage.ImageFileNameOnly == MainWindow._sourceImageFilesList[selectedImageNo - 1].ImageFileNameOnly);
@@ -366,7 +367,7 @@ namespace iWatermarkProWinApp
                 ext.Add(".dng");
                 ext.Add(".nef"); ext.Add(".cr2"); ext.Add(".orf");
                 ext.Add(".pbm"); ext.Add(".pef"); ext.Add(".arw");
-                ext.Add(".arw"); ext.Add(".dcr"); ext.Add(".mrw");
+                ext.Add(".raf"); ext.Add(".dcr"); ext.Add(".mrw");
             }
             if (PersistentProps.isTIFFFilterEnabled)
             {
@@ -513,13 +514,6 @@ namespace iWatermarkProWinApp
                     // image fails the metadata filter.
                     var sourceImage = new MagickImage(Path);
                     sourceFormat = sourceImage.Format;
-                    img = mainViewModel.MainImageReader.GetColorSpaceConverter().addColorProfileToImage(sourceImage, PersistentProps.IsAddNonDefinedProfile, PersistentProps.IsAddDefinedProfile).ToBitmapSource();
-
-                    img = utilFileIOAndImage.ResizeImageBasedOnAspectRatio(img,
-                            new Size(mainViewModel.SourceImage.Height,
-                            mainViewModel.SourceImage.Width),
-                            mainViewModel.SourceImage.DpiX,
-                            mainViewModel.SourceImage.DpiY);
                 }
                 catch (OutOfMemoryException outOfMemoryEx)
                 {

@@ -331,12 +331,13 @@ namespace iWatermarkProWinApp
 
         /// <summary>
         /// Opens the editor page for the most recently selected watermark, which is the last in the
-        /// list, and builds its renderer. An empty selection leaves the editor unchanged.
+        /// list, and builds its renderer. With an empty selection the image is shown without one.
         /// </summary>
         public static void LoadSelectedWatermark(ObservableCollection<IWatermarkBaseModel> selectedWatermarksList)
         {
             if (selectedWatermarksList.Count == 0)
             {
+                ShowWatermarkInEditor(null);
                 return;
             }
 

@@ -251,13 +251,20 @@ namespace iWatermarkProWinApp
 
         public static async void StartSelectedWatermarkProcessing(string path)
         {
-            await Task.Run(() => { StartSelectedProcessing(path); });
+            // The selected watermarks are saved first, because the worker reloads them from their
+            // files; the input list's entry keeps the folder the file was added with.
+            foreach (var wtData in SelectedWatermarks)
+            {
+                SaveWatermark(wtData);
+            }
+            var currenItemInfo = MainWindow._sourceImageFilesList.First(image => image.ImageFullyQualifiedPath == path);
+            await Task.Run(() => { StartSelectedProcessing(path, currenItemInfo); });
             // A forced, compacting collection runs after the worker finishes, to release large
             // bitmaps held by the job.
             GC.Collect(3, GCCollectionMode.Forced, false, true);
         }
 
-        static private void StartSelectedProcessing(string path)
+        static private void StartSelectedProcessing(string path, DragDropImageInfo currenItemInfo)
         {
             // When thumbnails are enabled but the size is invalid, the user is told and processing
             // continues without thumbnails.
@@ -374,7 +381,6 @@ namespace iWatermarkProWinApp
                 {
                 }
 
-                DragDropImageInfo currenItemInfo = new DragDropImageInfo(path, path);
                 string outputFilepath = GetOutputFileLocation(currenItemInfo, watermarksToApply[0].Name,
                     imageReader.model, imageReader.make, imageReader.lensmodel, DateTime.Now.ToString("yyyy-MM-dd"),
                     DateTime.Now.ToString("HH-mm-ss"), false);

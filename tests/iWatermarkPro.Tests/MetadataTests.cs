@@ -87,7 +87,16 @@ namespace iWatermarkPro.Tests
             Set("IsRemoveGPSData", true);
             Set("IsAppendKeywords", true);
             Set("IPTCXMPMetadataRange", (int)MetadataRange.Ranges.Basic);
-            var reader = new ImageReader(NewPhoto("in.jpg", (IptcTag.Keyword, "boat"), (IptcTag.Title, "Old title")));
+            string input = NewPhoto("in.jpg", (IptcTag.Keyword, "boat"), (IptcTag.Title, "Old title"));
+            using (var photo = new MagickImage(input))
+            {
+                photo.SetProfile(new XmpProfile(System.Text.Encoding.UTF8.GetBytes(
+                    "<x:xmpmeta xmlns:x='adobe:ns:meta/'><rdf:RDF xmlns:rdf='http://www.w3.org/1999/02/22-rdf-syntax-ns#'>" +
+                    "<rdf:Description xmlns:xmp='http://ns.adobe.com/xap/1.0/' xmlns:exif='http://ns.adobe.com/exif/1.0/' xmp:Label='Keep' exif:GPSLatitude='59,54.5N'>" +
+                    "<exif:GPSLongitude>10,45.2E</exif:GPSLongitude></rdf:Description></rdf:RDF></x:xmpmeta>")));
+                photo.Write(input);
+            }
+            var reader = new ImageReader(input);
             string output = Path.Combine(_folder, "out.jpg");
             List<IPTCModel> rows = new IPTCListContainer().IPTCList;
             var before = rows.Select(row => row.IPTCvalue).ToList();
@@ -118,6 +127,45 @@ namespace iWatermarkPro.Tests
             Assert.Equal("TestCam", written.make);
             Assert.Equal("iWatermark Pro 2", written.software);
             Assert.Equal("", written.latituderef);
+            using (var image = new MagickImage(output))
+            {
+                string xmp = image.GetXmpProfile().ToXDocument().ToString();
+                Assert.Contains("Keep", xmp);
+                Assert.DoesNotContain("GPS", xmp);
+            }
+        }
+
+        [Fact]
+        public void OutputGetsTheChosenProfileOrKeepsTheInputsWhenTheChosenOneIsNotFound()
+        {
+            string input = Path.Combine(_folder, "adobe.jpg");
+            using (var image = new MagickImage(MagickColors.SkyBlue, 40, 30))
+            {
+                image.SetProfile(ImageMagick.ColorProfile.AdobeRGB1998);
+                image.Write(input, MagickFormat.Jpeg);
+            }
+            string chosen = Path.Combine(_folder, "web.icc");
+            File.WriteAllBytes(chosen, ImageMagick.ColorProfile.SRGB.ToByteArray());
+            var reader = new ImageReader(input);
+            using (reader.LoadImage()) { }
+            var converter = reader.GetColorSpaceConverter();
+            var savedProfiles = globalDefines._profilesRGB;
+            try
+            {
+                // "Remove the input's profile and add the chosen one", as the save step asks it.
+                globalDefines._profilesRGB = new List<ICSProfile> { new ICSProfile { Name = "web", FilePath = chosen } };
+                Set("ICCProfileRGB", "web");
+                using (var output = converter.colorProfileAdjustments(new MagickImage(MagickColors.Red, 10, 10) { Format = MagickFormat.Jpeg }, false, true))
+                    Assert.Equal(ImageMagick.ColorProfile.SRGB.ToByteArray(), output.GetColorProfile().ToByteArray());
+
+                Set("ICCProfileRGB", null);
+                using (var output = converter.colorProfileAdjustments(new MagickImage(MagickColors.Red, 10, 10) { Format = MagickFormat.Jpeg }, false, true))
+                    Assert.Equal(ImageMagick.ColorProfile.AdobeRGB1998.ToByteArray(), output.GetColorProfile().ToByteArray());
+            }
+            finally
+            {
+                globalDefines._profilesRGB = savedProfiles;
+            }
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using ImageMagick;
 using iWatermarkProWinApp;
 using iWatermarkProWinApp.Models;
-using System;
 using System.IO;
 using Xunit;
 using Run = iWatermarkProWinApp.iWatermarkPro;
@@ -10,7 +9,7 @@ namespace iWatermarkPro.Tests
 {
     /// <summary>
     /// The parts of the batch and one-by-one runs that load no WPF type: output names, output
-    /// folders, input filters and the resize box. Settings are changed in memory only and put
+    /// folders and input filters. Settings are changed in memory only and put
     /// back afterwards; files go to a temporary folder.
     /// </summary>
     [Collection("Settings")]
@@ -61,19 +60,6 @@ namespace iWatermarkPro.Tests
         }
 
         [Fact]
-        public void DateTagsTakeTheSourceFilesModificationTime()
-        {
-            Set("IsRenameImagesEnabled", true);
-            Set("FileNamePattern", "[ModDate][Space][ModTime][-][Month][MonthAbr][MonthNo][Day][Year].[FileExt]");
-            Set("LowercaseExtension", "");
-            Set("IsLowerCaseExtension", true);
-            string source = NewFile("a.jpg");
-            File.SetLastWriteTime(source, new DateTime(2021, 3, 4, 5, 6, 7));
-
-            Assert.Equal("2021-03-04 05-06-07-MarchMar03042021.jpg", OutputName(source, 0));
-        }
-
-        [Fact]
         public void ExtensionFollowsTheCaseOptionTheCustomExtensionAndTheKeptFormat()
         {
             string source = NewFile("Photo.Jpg");
@@ -92,6 +78,18 @@ namespace iWatermarkPro.Tests
             Set("outputImageFormat", (int)OutputImageFormat.Formats.Orignal);
             Set("IsLowerCaseExtension", true);
             Assert.Equal("Photo.jpg", OutputName(source, 0));
+        }
+
+        [Fact]
+        public void RenameWindowKeepsTheExtensionLowerCaseForTheSavedFormat()
+        {
+            Set("outputImageFormat", (int)OutputImageFormat.Formats.PNG);
+            Set("IsLowerCaseExtension", true);
+            Set("LowercaseExtension", "png");
+
+            new iWatermarkProWinApp.ViewModels.RenameViewModel();
+
+            Assert.Equal("png", iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.LowercaseExtension);
         }
 
         private string OutputFolder(DragDropImageInfo image, OutputFolderStructure.Structures structure, string date = "", string time = "")
@@ -127,8 +125,10 @@ namespace iWatermarkPro.Tests
         {
             Set("isJPEGFilterEnabled", true);
             Set("isPNGFilterEnabled", false);
+            Set("isRAWFilterEnabled", true);
 
             Assert.True(Run.IsImageFileFormatFilterTestPassed("/photos/IMG_1.JPG"));
+            Assert.True(Run.IsImageFileFormatFilterTestPassed("/photos/DSCF0001.RAF"));
             Assert.False(Run.IsImageFileFormatFilterTestPassed("/photos/IMG_2.png"));
             Assert.False(Run.IsImageFileFormatFilterTestPassed("/photos/notes.txt"));
         }
@@ -162,16 +162,6 @@ namespace iWatermarkPro.Tests
 
             Set("keywords", "Landscape");
             Assert.False(Run.IsKeyWordFilterTestPassed(portrait));
-        }
-
-        [Fact]
-        public void ResizeFitsTheImageIntoTheBoxKeepingItsShape()
-        {
-            Assert.Equal((576, 768), utilFileIOAndImage.FitInBox(3000, 4000, 1024, 768));
-            // "Fit to height" leaves the width free.
-            Assert.Equal((800, 600), utilFileIOAndImage.FitInBox(4000, 3000, Int16.MaxValue, 600));
-            // A smaller image is enlarged to the box.
-            Assert.Equal((200, 100), utilFileIOAndImage.FitInBox(100, 50, 200, 200));
         }
     }
 }

@@ -1,8 +1,4 @@
 using System.Reflection;
-using System.Runtime.CompilerServices;
-
-// The tests reach the app's internal models (e.g. RenameModel).
-[assembly: InternalsVisibleTo("iWatermarkPro.Tests")]
 
 namespace iWatermarkProWinApp.Models
 {

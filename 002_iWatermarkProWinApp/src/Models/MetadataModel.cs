@@ -36,6 +36,7 @@ namespace iWatermarkProWinApp.Models
                 {
                     PersistentProps.IsCopyMetadataFromInputtoOutputFiles = value;
                     PersistentProps.Save();
+                    iWatermarkPro.SaveSettingsforShellExtension();
                 }
             }
         }
@@ -52,6 +53,7 @@ namespace iWatermarkProWinApp.Models
                 {
                     PersistentProps.IsRemoveGPSData = value;
                     PersistentProps.Save();
+                    iWatermarkPro.SaveSettingsforShellExtension();
                 }
             }
         }

@@ -7,6 +7,10 @@ namespace iWatermarkProWinApp.Models
     {
         public string Text { get; set; }
         public string Password { get; set; }
+        /// <summary>
+        /// Not edited here; kept so that a saved file keeps the strength it was read with.
+        /// </summary>
+        public int EmbeddedStrength { get; set; } = 50;
 
         public StegomarkWatermarkModel(string name)
         {
@@ -20,6 +24,7 @@ namespace iWatermarkProWinApp.Models
         {
             Text = item.Text;
             Password = item.StegomarkPassword;
+            EmbeddedStrength = item.StegomarkEmbeddedStrength;
         }
 
         public override WatermarkItem ToWatermarkItem(WatermarkItem item)
@@ -27,6 +32,7 @@ namespace iWatermarkProWinApp.Models
             item = base.ToWatermarkItem(item);
             item.Text = Text;
             item.StegomarkPassword = Password;
+            item.StegomarkEmbeddedStrength = EmbeddedStrength;
             return item;
         }
     }

@@ -25,6 +25,10 @@ namespace iWatermarkProWinApp.Models
         /// image by that much.
         /// </summary>
         public int OffsetYLocation { get; set; }
+        /// <summary>
+        /// Not edited here; kept so that a saved file keeps the blend mode it was read with.
+        /// </summary>
+        public WatermarkItem.BlendingMode BlendModes { get; set; } = WatermarkItem.BlendingMode.Normal;
 
         /// <summary>
         /// A new watermark starts half opaque at the top centre, as a new WatermarkItem does.
@@ -47,6 +51,7 @@ namespace iWatermarkProWinApp.Models
             SelectedLocation = item.Position;
             OffsetXLocation = (int)item.OffsetX;
             OffsetYLocation = (int)item.OffsetY;
+            BlendModes = item.BlendModes;
         }
 
         public override WatermarkItem ToWatermarkItem(WatermarkItem item)
@@ -61,6 +66,7 @@ namespace iWatermarkProWinApp.Models
             item.Position = SelectedLocation;
             item.OffsetX = OffsetXLocation;
             item.OffsetY = OffsetYLocation;
+            item.BlendModes = BlendModes;
             return item;
         }
     }

@@ -86,9 +86,9 @@ namespace iWatermarkProWinApp.Properties
         public string FirstRunVersion { get { return (string)this["FirstRunVersion"]; } set { this["FirstRunVersion"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string ICCProfileCMYK { get { return (string)this["ICCProfileCMYK"]; } set { this["ICCProfileCMYK"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("")]
+        [UserScopedSetting, DefaultSettingValue("Gray")]
         public string ICCProfileGray { get { return (string)this["ICCProfileGray"]; } set { this["ICCProfileGray"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("")]
+        [UserScopedSetting, DefaultSettingValue("sRGB")]
         public string ICCProfileRGB { get { return (string)this["ICCProfileRGB"]; } set { this["ICCProfileRGB"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string inputFilesFoldersCollection { get { return (string)this["inputFilesFoldersCollection"]; } set { this["inputFilesFoldersCollection"] = value; } }

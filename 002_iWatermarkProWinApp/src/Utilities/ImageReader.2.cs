@@ -7,6 +7,7 @@ using MetadataExtractor.Formats.Xmp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace iWatermarkProWinApp.Utilities
 {
@@ -203,9 +204,9 @@ namespace iWatermarkProWinApp.Utilities
         }
 
         /// <summary>
-        /// Puts the output's metadata on the image: the input's EXIF and IPTC when copying is on
-        /// (without the orientation, which the pixels already follow, without the thumbnail of the
-        /// unmarked photo, and without GPS when asked), then the selected IPTC rows by their
+        /// Puts the output's metadata on the image: the input's EXIF, IPTC and XMP when copying is
+        /// on (without the orientation, which the pixels already follow, without the thumbnail of
+        /// the unmarked photo, and without GPS when asked), then the selected IPTC rows by their
         /// IPTCmapping tag, and "Software Used" as the EXIF software. The profiles are kept so the
         /// stegomark step can put them back after it rewrites the file.
         /// </summary>
@@ -213,6 +214,7 @@ namespace iWatermarkProWinApp.Utilities
         {
             ExifProfile exifProfile = null;
             IptcProfile iptcProfile = null;
+            IXmpProfile xmpProfile = null;
             if (PersistentProps.IsCopyMetadataFromInputtoOutputFiles)
             {
                 using (MagickImage input = new MagickImage())
@@ -220,7 +222,20 @@ namespace iWatermarkProWinApp.Utilities
                     input.Ping(_imagePath);
                     exifProfile = input.GetExifProfile() as ExifProfile;
                     iptcProfile = input.GetIptcProfile() as IptcProfile;
+                    xmpProfile = input.GetXmpProfile();
                 }
+            }
+            if (xmpProfile != null)
+            {
+                if (PersistentProps.IsRemoveGPSData)
+                {
+                    // XMP keeps the GPS values under the EXIF names too, as elements or attributes.
+                    var xmp = xmpProfile.ToXDocument();
+                    xmp.Descendants().Where(element => element.Name.LocalName.StartsWith("GPS")).Remove();
+                    xmp.Descendants().Attributes().Where(attribute => attribute.Name.LocalName.StartsWith("GPS")).Remove();
+                    xmpProfile = XmpProfile.FromXDocument(xmp);
+                }
+                image.SetProfile(xmpProfile);
             }
             exifProfile = exifProfile ?? new ExifProfile();
             iptcProfile = iptcProfile ?? new IptcProfile();

@@ -939,7 +939,12 @@ namespace iWatermarkProWinApp.ViewModels
             {
                 _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Unsubscribe(_filterImagesMessageEventToken);
             }
-            _filterImagesMessageEventToken = _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Subscribe(message => FilterMessage = message);
+            _filterImagesMessageEventToken = _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Subscribe(message =>
+            {
+                FilterMessage = message;
+                // Published after every reload of the input list, so the strip is rebuilt from it.
+                OnFilterPagePropertyChange(true);
+            });
 
             SetImagesToBottomPanel();
         }
@@ -1112,8 +1117,7 @@ namespace iWatermarkProWinApp.ViewModels
                         ImageList.RemoveAt(SelectIndex);
                         // When more than 9 files remain, the strip is refilled back to 10 slots.
                         // It pulls the file before the window if the window is not at the start;
-                        // otherwise it pulls the file now at imageIndex, since removal shifted
-                        // later files down by one.
+                        // otherwise it appends the file that follows the strip.
                         if (MainWindow._sourceImageFilesList.Count > 9)
                         {
                             if (StartIndex != 0)
@@ -1125,7 +1129,7 @@ namespace iWatermarkProWinApp.ViewModels
                             }
                             else
                             {
-                                imageReader = new ImageReader(MainWindow._sourceImageFilesList[imageIndex].ImageFullyQualifiedPath);
+                                imageReader = new ImageReader(MainWindow._sourceImageFilesList[StartIndex + ImageList.Count].ImageFullyQualifiedPath);
                                 ImageList.Add(imageReader.getResizedBitmapSource(globalDefines.BottomPanelImageWidth, globalDefines.BottomPanelImageHeight));
                                 imageReader = null;
                             }
@@ -1139,6 +1143,8 @@ namespace iWatermarkProWinApp.ViewModels
                 {
                     // Outside one-by-one processing, loads the clicked file as the main preview
                     // and reapplies the selected watermarks to it.
+                    MainWindow._sourceImageFilesList.ForEach(image => image.IsPreviwerImage = false);
+                    MainWindow._sourceImageFilesList[MainWindow.imageIndex].IsPreviwerImage = true;
                     iWatermarkPro.mainViewModel.MainImageReader = new ImageReader(MainWindow._sourceImageFilesList[MainWindow.imageIndex].ImageFullyQualifiedPath);
                     iWatermarkPro.mainViewModel.SourceImage = iWatermarkPro.mainViewModel.MainImageReader.LoadImage().ToBitmapSource();
                     iWatermarkPro.LoadSelectedWatermark(iWatermarkPro.SelectedWatermarks);

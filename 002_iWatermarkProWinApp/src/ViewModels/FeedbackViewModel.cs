@@ -130,7 +130,19 @@ namespace iWatermarkProWinApp.ViewModels
 
         private void ExecuteSeeExistingTicketsCommand(object obj)
         {
-
+            try
+            {
+                // The support desk's page of the user's tickets, in the default browser.
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+                {
+                    FileName = globalDefines.Freshdesk_URL + "/support/tickets",
+                    UseShellExecute = true
+                });
+            }
+            catch (Exception ex)
+            {
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+            }
         }
 
         /// <summary>
@@ -205,13 +217,14 @@ namespace iWatermarkProWinApp.ViewModels
                 }
                 if (Feedback.IsAppSettings)
                 {
-                    // The watermark type comes from the last selected watermark.
+                    // The watermark type comes from the last selected watermark, if one is selected.
                     sys_settings = "Registered User:  " + globalDefines.isRegistered.ToString() + Environment.NewLine +
                         "Filtering Enabled:  " + iWatermarkPro.mainViewModel.IsFilterEnabled.ToString() + Environment.NewLine +
                         "Renaming Enabled:  " + iWatermarkPro.mainViewModel.IsRenameEnabled.ToString() + Environment.NewLine +
                         "Resize Enabled:  " + iWatermarkPro.mainViewModel.IsResizeEnabled.ToString() + Environment.NewLine +
                         "Thumbnails Enabled:  " + iWatermarkPro.mainViewModel.IsThumbnailsEnabled.ToString() + Environment.NewLine +
-                        "Watermark Type:" + iWatermarkPro.SelectedWatermarks.LastOrDefault().Type.ToString() + Environment.NewLine;
+                        (iWatermarkPro.SelectedWatermarks.Count == 0 ? string.Empty :
+                        "Watermark Type:" + iWatermarkPro.SelectedWatermarks.Last().Type.ToString() + Environment.NewLine);
                 }
                 string description = Feedback.Comments + Environment.NewLine + Environment.NewLine +
                     settings + Environment.NewLine + sys_settings + Environment.NewLine;
@@ -243,7 +256,7 @@ namespace iWatermarkProWinApp.ViewModels
 
                 // With an attached watermark the file is read from its full path and sent as a
                 // stream; the reader stays open until the upload call returns.
-                if (Feedback.IsCurrentWatermark)
+                if (Feedback.IsCurrentWatermark && iWatermarkPro.SelectedWatermarks.Count > 0)
                 {
                     List<Attachment> attachments = new List<Attachment>();
                     string full_path = iWatermarkPro.SelectedWatermarks.LastOrDefault().WatermarkFileFullPath;

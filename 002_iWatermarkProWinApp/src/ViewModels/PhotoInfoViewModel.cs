@@ -132,7 +132,9 @@ namespace iWatermarkProWinApp.ViewModels
                     Mouse.OverrideCursor = Cursors.Wait;
                     // The shared index is incremented before the reader is built, so it changes
                     // even when loading fails.
-                    iWatermarkPro.mainViewModel.MainImageReader = new iWatermarkProWinApp.Utilities.ImageReader(MainWindow._sourceImageFilesList[++MainWindow.imageIndex].ImageFullyQualifiedPath);
+                    MainWindow._sourceImageFilesList[MainWindow.imageIndex].IsPreviwerImage = false;
+                    MainWindow._sourceImageFilesList[++MainWindow.imageIndex].IsPreviwerImage = true;
+                    iWatermarkPro.mainViewModel.MainImageReader = new iWatermarkProWinApp.Utilities.ImageReader(MainWindow._sourceImageFilesList[MainWindow.imageIndex].ImageFullyQualifiedPath);
 
                     // The main view and this view are given the same bitmap so both show the same
                     // photo.
@@ -164,7 +166,9 @@ namespace iWatermarkProWinApp.ViewModels
                     Mouse.OverrideCursor = Cursors.Wait;
                     // The pre-decrement runs only when the index is above 0, so it never goes
                     // below 0.
-                    iWatermarkPro.mainViewModel.MainImageReader = new iWatermarkProWinApp.Utilities.ImageReader(MainWindow._sourceImageFilesList[--MainWindow.imageIndex].ImageFullyQualifiedPath);
+                    MainWindow._sourceImageFilesList[MainWindow.imageIndex].IsPreviwerImage = false;
+                    MainWindow._sourceImageFilesList[--MainWindow.imageIndex].IsPreviwerImage = true;
+                    iWatermarkPro.mainViewModel.MainImageReader = new iWatermarkProWinApp.Utilities.ImageReader(MainWindow._sourceImageFilesList[MainWindow.imageIndex].ImageFullyQualifiedPath);
 
                     iWatermarkPro.mainViewModel.SourceImage = PhotoInfo.SourceImage = iWatermarkPro.mainViewModel.MainImageReader.LoadImage().ToBitmapSource();
 

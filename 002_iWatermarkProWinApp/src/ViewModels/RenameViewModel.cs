@@ -138,9 +138,10 @@ namespace iWatermarkProWinApp.ViewModels
                 SuffixText = PersistentProps.Suffix,
                 CounterText = PersistentProps.CounterStart,
                 FileExtension = PersistentProps.LowercaseExtension,
+                // The case is known before the format sets the extension from it.
+                IsLowerCaseExtension = PersistentProps.IsLowerCaseExtension,
                 SelectedOutputFormat = (OutputImageFormat.Formats)PersistentProps.outputImageFormat,
                 Quality = PersistentProps.OutputImageQuality,
-                IsLowerCaseExtension = PersistentProps.IsLowerCaseExtension,
                 IsUseJPEGProgressive = PersistentProps.IsUseJPEGProgressive,
                 IsCopyInputCreationDate = PersistentProps.IsCopyInputCreationDateToOutputFile
             };

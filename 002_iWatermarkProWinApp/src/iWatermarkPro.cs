@@ -258,14 +258,15 @@ namespace iWatermarkProWinApp
                 SaveWatermark(wtData);
             }
             var currenItemInfo = MainWindow._sourceImageFilesList.First(image => image.ImageFullyQualifiedPath == path);
-            await Task.Run(() => { StartSelectedProcessing(path, currenItemInfo); });
+            await Task.Run(() => { StartSelectedProcessing(currenItemInfo); });
             // A forced, compacting collection runs after the worker finishes, to release large
             // bitmaps held by the job.
             GC.Collect(3, GCCollectionMode.Forced, false, true);
         }
 
-        static private void StartSelectedProcessing(string path, DragDropImageInfo currenItemInfo)
+        static private void StartSelectedProcessing(DragDropImageInfo currenItemInfo)
         {
+            var path = currenItemInfo.ImageFullyQualifiedPath;
             // When thumbnails are enabled but the size is invalid, the user is told and processing
             // continues without thumbnails.
             bool isValidthumb = false;

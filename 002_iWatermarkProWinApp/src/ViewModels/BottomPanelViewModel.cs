@@ -48,8 +48,6 @@ namespace iWatermarkProWinApp.ViewModels
         private static SubscriptionToken _canExecuteWatermarkJobToken = null;
         private static SubscriptionToken _resetAllEventSubscriptionToken = null;
         private static SubscriptionToken _removeThumbnailsSubscriptionToken = null;
-        static SubscriptionToken _filterEnableDisableEventToken = null;
-        static SubscriptionToken _filterPropertyChangeEventToken = null;
         static SubscriptionToken _filterImagesMessageEventToken = null;
 
         private ICommand nextImageCommand;
@@ -923,18 +921,6 @@ namespace iWatermarkProWinApp.ViewModels
             }
             _removeThumbnailsSubscriptionToken = _eventAgreegator.GetEvent<RemoveBottomPanelThumbnailsEvent>().Subscribe(OnRemoveThumbnails);
  
-            if (_filterEnableDisableEventToken != null)
-            {
-                _eventAgreegator.GetEvent<EnableFilterEvent>().Unsubscribe(_filterEnableDisableEventToken);
-            }
-            _filterEnableDisableEventToken = _eventAgreegator.GetEvent<EnableFilterEvent>().Subscribe(OnFilterPagePropertyChange);
-
-            if (_filterPropertyChangeEventToken != null)
-            {
-                _eventAgreegator.GetEvent<FilterPagePropertyChangeEvent>().Unsubscribe(_filterPropertyChangeEventToken);
-            }
-            _filterPropertyChangeEventToken = _eventAgreegator.GetEvent<FilterPagePropertyChangeEvent>().Subscribe(OnFilterPagePropertyChange);
-
             if (_filterImagesMessageEventToken != null)
             {
                 _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Unsubscribe(_filterImagesMessageEventToken);
@@ -942,7 +928,8 @@ namespace iWatermarkProWinApp.ViewModels
             _filterImagesMessageEventToken = _eventAgreegator.GetEvent<FilterImagesMessageEvent>().Subscribe(message =>
             {
                 FilterMessage = message;
-                // Published after every reload of the input list, so the strip is rebuilt from it.
+                // Published after every reload of the input list, filter changes included, so the
+                // strip is rebuilt from the reloaded list.
                 OnFilterPagePropertyChange(true);
             });
 
@@ -1174,8 +1161,8 @@ namespace iWatermarkProWinApp.ViewModels
         }
 
         /// <summary>
-        /// A filter change can alter which files are in the source list, so the strip is rebuilt
-        /// from the first file and the filter notice is refreshed.
+        /// A reload, after a filter change among others, can alter which files are in the source
+        /// list, so the strip is rebuilt from the first file and the filter notice is refreshed.
         /// </summary>
         private void OnFilterPagePropertyChange(bool obj)
         {

@@ -44,9 +44,8 @@ namespace iWatermarkProWinApp
                     DrawArcText(drawingContext);
                 }                
                 drawingContext.Close();                
-                // Renders at 96 DPI and the image's size in device-independent units, truncated to
-                // whole pixels.
-                RenderTargetBitmap target = new RenderTargetBitmap((int)sourceImage.Width, (int)sourceImage.Height, 96, 96, PixelFormats.Pbgra32);
+                // Renders at the image's own pixel size and DPI, so its resolution is kept.
+                RenderTargetBitmap target = new RenderTargetBitmap(sourceImage.PixelWidth, sourceImage.PixelHeight, sourceImage.DpiX, sourceImage.DpiY, PixelFormats.Pbgra32);
                 target.Render(drawingVisual);
                 // Forced collection frees the large render buffers after each draw.
                 GC.Collect(3, GCCollectionMode.Forced);
@@ -278,7 +277,9 @@ namespace iWatermarkProWinApp
             {
 
                 // Errors are shown to the user instead of thrown, so the image is still returned.
-                MessageBox.Show(MainWindow.main.gResx.GetString("ExceptionOccured",System.Threading.Thread.CurrentThread.CurrentCulture) + ex.Message);
+                // Every tile fails the same way, so tiling shows the error for the first tile only.
+                if (_model.SelectedLocation != WatermarkLocation.Options.RepeatToCover || (OffsetX == 0 && OffsetY == 0))
+                    MessageBox.Show(MainWindow.main.gResx.GetString("ExceptionOccured",System.Threading.Thread.CurrentThread.CurrentCulture) + ex.Message);
             }
         }
 
@@ -294,11 +295,11 @@ namespace iWatermarkProWinApp
                 OffsetY = 0.0f;
 
                 // Limits run one watermark past the edges so partly visible tiles at the border
-                // are still drawn. The size used comes from the previous draw, and a step of zero
-                // or less would never end.
-                for (int i = 0; i <= sourceImage.Height + WatermarkHeight; i += (int)(WatermarkHeight + _model.TileToCoverGap))
+                // are still drawn. The size used comes from the previous draw, and the step is at
+                // least 1 so the loops end.
+                for (int i = 0; i <= sourceImage.Height + WatermarkHeight; i += Math.Max(1, (int)(WatermarkHeight + _model.TileToCoverGap)))
                 {
-                    for (int j = 0; j <= sourceImage.Width + WatermarkWidth; j += (int)(WatermarkWidth + _model.TileToCoverGap))
+                    for (int j = 0; j <= sourceImage.Width + WatermarkWidth; j += Math.Max(1, (int)(WatermarkWidth + _model.TileToCoverGap)))
                     {
                         OffsetX = j;
                         OffsetY = i;

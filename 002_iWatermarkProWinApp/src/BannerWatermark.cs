@@ -81,10 +81,9 @@ namespace iWatermarkProWinApp {
                 return DrawTextonBanner(_model.WatermarkActualText, textheight);
             }
             catch (Exception ex) {
-                // Errors are shown to the user and the main view model's image is returned, not
-                // the image passed in.
+                // Errors are shown to the user and the image passed in is returned unchanged.
                 MessageBox.Show(MainWindow.main.gResx.GetString("ExceptionOccured", Thread.CurrentThread.CurrentCulture) + ex.Message);
-                return iWatermarkPro.mainViewModel.SourceImage;
+                return sourceImage;
             }
         }
 
@@ -212,6 +211,7 @@ namespace iWatermarkProWinApp {
                     }
 
                     if (_model.SelectedTextEffect == TextEffects.Options.Outlined
+                        || _model.SelectedTextEffect == TextEffects.Options.Embossed
                         || _model.SelectedTextEffect == TextEffects.Options.BlackShadow
                         || _model.SelectedTextEffect == TextEffects.Options.WhiteShadow
                         || _model.SelectedTextEffect == TextEffects.Options.EmbossedBackground
@@ -271,6 +271,7 @@ namespace iWatermarkProWinApp {
                         }
                     }
                     if (_model.SelectedTextEffect == TextEffects.Options.Outlined
+                        || _model.SelectedTextEffect == TextEffects.Options.Embossed
                         || _model.SelectedTextEffect == TextEffects.Options.BlackShadow
                         || _model.SelectedTextEffect == TextEffects.Options.WhiteShadow
                         || _model.SelectedTextEffect == TextEffects.Options.EmbossedBackground
@@ -295,9 +296,8 @@ namespace iWatermarkProWinApp {
                 }
                 drawingContext.Close();
             }
-            // Output is always 96 DPI Pbgra32 at the source's pixel size in device-independent
-            // units.
-            var target = new RenderTargetBitmap((int)SourceImage.Width, (int)SourceImage.Height, 96, 96, PixelFormats.Pbgra32);
+            // Output is Pbgra32 at the source's pixel size and DPI.
+            var target = new RenderTargetBitmap(SourceImage.PixelWidth, SourceImage.PixelHeight, SourceImage.DpiX, SourceImage.DpiY, PixelFormats.Pbgra32);
             target.Render(drawingVisual);
             GC.Collect(3, GCCollectionMode.Forced);
             return target;

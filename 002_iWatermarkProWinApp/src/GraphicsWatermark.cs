@@ -63,7 +63,7 @@ namespace iWatermarkProWinApp {
                         DrawGraphics(drawingContext, _model.WatermarkImage);
                     }
                     drawingContext.Close();
-                    var target = new RenderTargetBitmap((int)sourceImage.Width, (int)sourceImage.Height, 96, 96, PixelFormats.Pbgra32);
+                    var target = new RenderTargetBitmap(sourceImage.PixelWidth, sourceImage.PixelHeight, sourceImage.DpiX, sourceImage.DpiY, PixelFormats.Pbgra32);
                     target.Render(drawingVisual);
                     GC.Collect(3, GCCollectionMode.Forced);
                     return target;
@@ -77,6 +77,9 @@ namespace iWatermarkProWinApp {
 
         protected void DrawGraphics(DrawingContext dc, BitmapSource watermarkImage) {
             try {
+                // Factor is worked out once from the unscaled logo, so padding and border scale
+                // with the same factor as the logo.
+                double resizefactor = GetScaleFactor(watermarkImage);
                 // A scale size below 1 draws nothing at all, not even the frame.
                 if (_model.SelectedScaling != WatermarkScaling.Options.Actual) {
                     if (_model.ScaleSize < 1)  // if scaling is selected but the scale size is below 1 then return.
@@ -85,7 +88,7 @@ namespace iWatermarkProWinApp {
                     }
                     // Both dimensions use the same factor; the resize helper keeps the aspect
                     // ratio within the given box.
-                    watermarkImage = ResizeImage(watermarkImage, (int)(GetScaleFactor(watermarkImage) * watermarkImage.Width), (int)(GetScaleFactor(watermarkImage) * watermarkImage.Height));
+                    watermarkImage = ResizeImage(watermarkImage, (int)(resizefactor * watermarkImage.Width), (int)(resizefactor * watermarkImage.Height));
                 }
 
                 double Watermarkheight = watermarkImage.Height;
@@ -94,9 +97,6 @@ namespace iWatermarkProWinApp {
                 double borderthickness = _model.BorderThickness;
                 double borderrectangleoffset = 0.0; // offset b/w content and outer rectabgle
                 double borderrectanglethickness = 0.0; // border thickness of outer rectangle   
-                // Factor is worked out from the already scaled image, so padding and border scale
-                // with a second factor, not the first.
-                double resizefactor = GetScaleFactor(watermarkImage);
                 if (_model.SelectedScaling != WatermarkScaling.Options.Actual) {
                     // When scaled, padding and border grow with the logo, rounded to whole pixels.
                     borderrectangleoffset = Math.Round(padding * resizefactor);
@@ -211,8 +211,8 @@ namespace iWatermarkProWinApp {
                 OffsetX = 0;
                 OffsetY = 0;
                 // First of all draw the watermark at top left corner and without offset - If users assigned the offset to watermark then it will not cover the complete image for repeat to cover.
-                for (int i = 0; i <= sourceImage.Height + WatermarkHeight; i += (int)(WatermarkHeight + _model.TileToCoverGap)) {
-                    for (int j = 0; j <= sourceImage.Width + WatermarkWidth; j += (int)(WatermarkWidth + _model.TileToCoverGap)) {
+                for (int i = 0; i <= sourceImage.Height + WatermarkHeight; i += Math.Max(1, (int)(WatermarkHeight + _model.TileToCoverGap))) {
+                    for (int j = 0; j <= sourceImage.Width + WatermarkWidth; j += Math.Max(1, (int)(WatermarkWidth + _model.TileToCoverGap))) {
                         OffsetX = j;
                         OffsetY = i;
                         DrawGraphics(drawingContext, watermarkImage);

@@ -47,10 +47,9 @@ namespace iWatermarkProWinApp
                     // render; the using block closing it again is harmless.
                     drawingContext.Close();
 
-                    // Size is taken from Width and Height in device-independent units, cast to
-                    // int, at 96 DPI, so one unit maps to one pixel. A source saved at another DPI
-                    // gets a pixel size different from its own.
-                    RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)sourceImage.Width, (int)sourceImage.Height, 96, 96, PixelFormats.Pbgra32);
+                    // Rendered at the source's pixel size and DPI, so the device-independent
+                    // drawing above covers every pixel and a source at any DPI keeps its size.
+                    RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap(sourceImage.PixelWidth, sourceImage.PixelHeight, sourceImage.DpiX, sourceImage.DpiY, PixelFormats.Pbgra32);
                     renderTargetBitmap.Render(drawingVisual);
 
                     GC.Collect(3, GCCollectionMode.Forced);

@@ -56,7 +56,7 @@ namespace iWatermarkProWinApp
 
                 drawingContext.Close();
 
-                RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int)sourceImage.Width, (int)sourceImage.Height, 96, 96, PixelFormats.Pbgra32);
+                RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap(sourceImage.PixelWidth, sourceImage.PixelHeight, sourceImage.DpiX, sourceImage.DpiY, PixelFormats.Pbgra32);
                 renderTargetBitmap.Render(drawingVisual);
 
                 // A full forced collection runs after every render; on large photos in a batch
@@ -103,7 +103,10 @@ namespace iWatermarkProWinApp
                     break;
             }
 
-            return ConvertBitmap(qRCodeEncoder.Encode(_model.QRCodeText));
+            using (System.Drawing.Bitmap qrCodeBitmap = qRCodeEncoder.Encode(_model.QRCodeText))
+            {
+                return ConvertBitmap(qrCodeBitmap);
+            }
         }
 
         /// <summary>

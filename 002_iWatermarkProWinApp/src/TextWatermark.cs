@@ -485,10 +485,10 @@ namespace iWatermarkProWinApp
                 OffsetX = 0;
                 OffsetY = 0;
                 // The step is truncated to int on each pass: width 120.6 with gap 10 gives x = 0,
-                // 130, 260.
-                for (int y = 0; y <= sourceImage.Height + WatermarkHeight; y = (int)(y + (WatermarkHeight + _model.TileToCoverGap)))
+                // 130, 260. It is at least 1, so a negative gap cannot stall the loops.
+                for (int y = 0; y <= sourceImage.Height + WatermarkHeight; y = (int)(y + Math.Max(1, WatermarkHeight + _model.TileToCoverGap)))
                 {
-                    for (int x = 0; x <= sourceImage.Width + WatermarkWidth; x = (int)(x + (WatermarkWidth + _model.TileToCoverGap)))
+                    for (int x = 0; x <= sourceImage.Width + WatermarkWidth; x = (int)(x + Math.Max(1, WatermarkWidth + _model.TileToCoverGap)))
                     {
                         OffsetX = x;
                         OffsetY = y;
@@ -503,7 +503,7 @@ namespace iWatermarkProWinApp
 
         /// <summary>
         /// Returns the same instance unchanged for empty text or on error. Otherwise it returns a
-        /// new 96-DPI bitmap the size of the source.
+        /// new bitmap with the source's pixel size and DPI.
         /// </summary>
         public override BitmapSource DrawWatermark(BitmapSource sourceImage)
         {
@@ -543,13 +543,13 @@ namespace iWatermarkProWinApp
                     // must come after this.
                     drawingContext.Close();
 
-                    // Width and Height are in device-independent units, and the casts truncate
-                    // fractions.
+                    // The source's pixel size and DPI, so the drawing in device-independent units
+                    // fills it and the photo keeps its resolution.
                     var bmp = new RenderTargetBitmap(
-                    (int)sourceImage.Width,
-                    (int)sourceImage.Height,
-                    96,
-                    96,
+                    sourceImage.PixelWidth,
+                    sourceImage.PixelHeight,
+                    sourceImage.DpiX,
+                    sourceImage.DpiY,
                     PixelFormats.Pbgra32);
 
                     bmp.Render(drawingVisual);

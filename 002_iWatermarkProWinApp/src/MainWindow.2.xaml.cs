@@ -125,7 +125,7 @@ namespace iWatermarkProWinApp
                 bool createdNew = false;
                 // Named semaphore shared with the other instance, initial count 0, maximum 4. If
                 // it did not exist yet, no sender is waiting and there is nothing to read.
-                Semaphore s = new Semaphore(0, 4, "iWatermarkProSingleInstanceSemaphore", out createdNew);
+                using Semaphore s = new Semaphore(0, 4, "iWatermarkProSingleInstanceSemaphore", out createdNew);
                 // If we are the first process then there is nothing to do.
                 // But it also means something is wrong because we wouldn't have
                 // been launched if there was no file to open.  So log a message.
@@ -145,7 +145,7 @@ namespace iWatermarkProWinApp
                     try
                     {
                         // Access the mmf and read the parameter
-                        MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor();
+                        using MemoryMappedViewAccessor accessor = mmf.CreateViewAccessor();
 
                         // Read result of the file
                         byte[] arCmd = new byte[accessor.ReadInt32(10)];

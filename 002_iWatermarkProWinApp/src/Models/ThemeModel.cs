@@ -127,7 +127,7 @@ namespace iWatermarkProWinApp.Models
             await System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 ThemeManager.Current.ChangeThemeColorScheme(System.Windows.Application.Current,
-                    PersistentProps.ThemeBase == AppThemeBase.Default.ToString() ? "Blue" : SelectedThemeColor);
+                    SelectedThemeColor == "Default" ? "Blue" : SelectedThemeColor);
                 PersistentProps.ThemeColor = SelectedThemeColor;
                 PersistentProps.Save();
             });

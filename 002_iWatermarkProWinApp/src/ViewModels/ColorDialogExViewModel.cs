@@ -254,7 +254,7 @@ namespace iWatermarkProWinApp.ViewModels
 		{
 			try
 			{
-				System.Windows.Forms.ColorDialog colorPicker = new System.Windows.Forms.ColorDialog();
+				using System.Windows.Forms.ColorDialog colorPicker = new System.Windows.Forms.ColorDialog();
 				// The dialog always opens on this fixed colour rather than on the current
 				// selection.
 				colorPicker.Color = System.Drawing.Color.GreenYellow;

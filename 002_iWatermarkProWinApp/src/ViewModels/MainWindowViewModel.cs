@@ -1195,7 +1195,7 @@ namespace iWatermarkProWinApp.ViewModels
 
         private void ExecuteSetOutputFolderCommand(object obj)
         {
-            FolderBrowserDialog FolderBrowserDialog1 = new FolderBrowserDialog();
+            using FolderBrowserDialog FolderBrowserDialog1 = new FolderBrowserDialog();
             // Rooting the dialog at MyComputer lets the user pick any drive.
             FolderBrowserDialog1.RootFolder = System.Environment.SpecialFolder.MyComputer;
 
@@ -1214,7 +1214,7 @@ namespace iWatermarkProWinApp.ViewModels
         {
             try
             {
-                FolderBrowserDialog FolderBrowserDialog1 = new FolderBrowserDialog();
+                using FolderBrowserDialog FolderBrowserDialog1 = new FolderBrowserDialog();
                 FolderBrowserDialog1.RootFolder = System.Environment.SpecialFolder.MyComputer;
 
                 DialogResult diaResult = FolderBrowserDialog1.ShowDialog();
@@ -1450,7 +1450,7 @@ namespace iWatermarkProWinApp.ViewModels
                     {
 
                         // The wait cursor is set only inside the branch, but the finally block
-                        // below always puts back the arrow, including when the command did
+                        // below always clears the override, including when the command did
                         // nothing.
                         System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
@@ -1482,9 +1482,8 @@ namespace iWatermarkProWinApp.ViewModels
             }
             finally
             {
-                // Setting OverrideCursor to Arrow keeps the cursor forced to an arrow over every
-                // element afterwards, rather than clearing the override.
-                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                // Clearing the override gives every element its own cursor back.
+                System.Windows.Input.Mouse.OverrideCursor = null;
             }
         }
 
@@ -1499,7 +1498,7 @@ namespace iWatermarkProWinApp.ViewModels
                     {
                         // In this method the index moves before the wait cursor is set, the
                         // reverse of ExecuteNextImage. There is no finally block here, so the
-                        // arrow is restored in the branch and in the catch but not on any other
+                        // override is cleared in the branch and in the catch but not on any other
                         // path.
                         MainWindow._sourceImageFilesList[MainWindow.imageIndex].IsPreviwerImage = false;
                         // The prefix decrement changes the shared index before it is used, so
@@ -1516,13 +1515,13 @@ namespace iWatermarkProWinApp.ViewModels
                         CenterImageText = string.Format("{0} of {1}", len, MainWindow._sourceImageFilesList.Count());
                         _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(len, MainWindow._sourceImageFilesList.Count()));
 
-                        System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                        System.Windows.Input.Mouse.OverrideCursor = null;
                     }
                 }
             }
             catch (Exception ex)
             {
-                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                System.Windows.Input.Mouse.OverrideCursor = null;
                 LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
             }
         }

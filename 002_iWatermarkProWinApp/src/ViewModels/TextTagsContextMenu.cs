@@ -140,7 +140,7 @@ namespace iWatermarkProWinApp.ViewModels
                     rtfTxt = File.ReadAllText(fInfo[i].FullName);
                     // The RichTextBox parses the RTF so the header shows its plain text without
                     // markup.
-                    var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
+                    using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
                     miArr[i].Header = rtfCtrl.Text.ToString();
 
                     // Separators go before the seventh and ninth entries, so the grouping follows
@@ -170,7 +170,7 @@ namespace iWatermarkProWinApp.ViewModels
                     //Set file contents as MenuItem Header(Display Text)
                     string rtfTxt = String.Empty;
                     rtfTxt = File.ReadAllText(fInfo[i].FullName);
-                    var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
+                    using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
                     miArr[i].Header = rtfCtrl.Text.ToString();
 
                     //Add MenuItems to the parent MenuItem

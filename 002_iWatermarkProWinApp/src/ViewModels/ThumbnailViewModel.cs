@@ -182,7 +182,7 @@ namespace iWatermarkProWinApp.ViewModels
                 // unchanged.
                 try
                 {
-                    Forms.FolderBrowserDialog folderDlg = new Forms.FolderBrowserDialog();
+                    using Forms.FolderBrowserDialog folderDlg = new Forms.FolderBrowserDialog();
                     folderDlg.RootFolder = System.Environment.SpecialFolder.MyComputer;
 
                     // Only an OK result changes the path; cancelling keeps the current folder.

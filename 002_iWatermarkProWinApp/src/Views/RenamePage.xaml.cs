@@ -215,7 +215,8 @@ namespace iWatermarkProWinApp.Views
     /// <param name="e"></param>
     private void MyWrapPanel_PreviewDragOver(object sender, DragEventArgs e)
     {
-      e.Effects = DragDropEffects.Copy;
+      // The effect the drag allows: Move for a token dragged out of the pattern, Copy for a tag button.
+      e.Effects = e.AllowedEffects;
 
     }
 

@@ -49,7 +49,8 @@ namespace iWatermarkProWinApp
             List<IWatermarkBaseModel> selectedWatermarkList = new List<IWatermarkBaseModel>();
             foreach (IWatermarkBaseModel watermark in SelectedWatermarks)
             {
-                // A watermark file that fails to load or parse is silently left out of the batch.
+                // A watermark file that fails to load or parse is left out of the batch, logged and
+                // named to the user.
                 try
                 {
                     iWatermarkProWinApp.Models.IWatermarkBaseModel watermarkToApply = new IWKParser().Load(watermark.WatermarkFileFullPath).CreateNewWatermarkModel();
@@ -58,9 +59,14 @@ namespace iWatermarkProWinApp
                         selectedWatermarkList.Add(watermarkToApply);
                     }
                 }
-                catch
+                catch (Exception e)
                 {
-
+                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + watermark.WatermarkFileFullPath + "'. Error details: " + e.Message, 4, true);
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        return MessageBox.Show(MainWindow.main, gResx.GetString("ErrorLoadingWatermark", Thread.CurrentThread.CurrentCulture) + Path.GetFileName(watermark.WatermarkFileFullPath) + "'.",
+                            globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
+                    });
                 }
                 
             }
@@ -161,62 +167,65 @@ namespace iWatermarkProWinApp
                         return;
                     }
                     
-                    // The lock covers the output name counter and the shared overwrite choice.
-                    // Every exit from this section must release it, as the skip and stop branches
-                    // below do.
+                    // The lock covers the output name counter and the shared overwrite choice,
+                    // and is released on every exit from this section.
                     globalLock.Wait();
-                    string watermarkedFileName = MakeOutputFileName(_sourceImagePath, _processImageCount, imageListToProcess.Count, imageReader.model, bmpSrc.DpiX.ToString());
-                    if (File.Exists(Path.Combine(outputFolderPath, watermarkedFileName)))
+                    string watermarkedFileName;
+                    try
                     {
+                        watermarkedFileName = MakeOutputFileName(_sourceImagePath, _processImageCount, imageListToProcess.Count, imageReader.model, bmpSrc.DpiX.ToString());
+                        if (File.Exists(Path.Combine(outputFolderPath, watermarkedFileName)))
+                        {
 
-                        // The dialog is shown again while the choice is still Unknown (0), Replace
-                        // or NoReplace, because those apply to a single file. ReplaceAll and
-                        // NoReplaceAll persist for the rest of the batch.
-                        if (_overwriteOutput == OverwriteOutputChoice.Unknown || _overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.NoReplace)
-                        {
-                            Application.Current.Dispatcher.Invoke(() =>
+                            // The dialog is shown again while the choice is still Unknown (0), Replace
+                            // or NoReplace, because those apply to a single file. ReplaceAll and
+                            // NoReplaceAll persist for the rest of the batch.
+                            if (_overwriteOutput == OverwriteOutputChoice.Unknown || _overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.NoReplace)
                             {
-                                return _overwriteOutput = ReplaceDuplicateFileDlg.Show(MainWindow.main, watermarkedFileName);
-                            });
-                        }
-                        if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
-                        {
-                            LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
-                            globalLock.Release();
-                            continue; 
-                        }
-                        if (_overwriteOutput == OverwriteOutputChoice.Stop)
-                        {
-                            LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
-                            // The other parallel tasks stop too.
-                            tokenSource?.Cancel();
-                            globalLock.Release();
-                            return; 
-                        }
-                        if (_overwriteOutput == OverwriteOutputChoice.NoReplaceAll)
-                        {
-                            LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
-                            globalLock.Release();
-                            continue; 
-                        }
-                        // If the delete fails, that is ignored and the save later writes over the
-                        // same path.
-                        if (_overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.ReplaceAll)
-                        {
-                            try
-                            {
-                                File.Delete(Path.Combine(outputFolderPath, watermarkedFileName));
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    return _overwriteOutput = ReplaceDuplicateFileDlg.Show(MainWindow.main, watermarkedFileName);
+                                });
                             }
-                            catch
+                            if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                             {
+                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                continue; 
+                            }
+                            if (_overwriteOutput == OverwriteOutputChoice.Stop)
+                            {
+                                LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                // The other parallel tasks stop too.
+                                tokenSource?.Cancel();
+                                return; 
+                            }
+                            if (_overwriteOutput == OverwriteOutputChoice.NoReplaceAll)
+                            {
+                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                continue; 
+                            }
+                            // If the delete fails, that is ignored and the save later writes over the
+                            // same path.
+                            if (_overwriteOutput == OverwriteOutputChoice.Replace || _overwriteOutput == OverwriteOutputChoice.ReplaceAll)
+                            {
+                                try
+                                {
+                                    File.Delete(Path.Combine(outputFolderPath, watermarkedFileName));
+                                }
+                                catch
+                                {
                                 
+                                }
                             }
                         }
+                        // The counter only advances for images that will be written, so skipped
+                        // duplicates do not take a sequence number.
+                        _processImageCount++;
                     }
-                    // The counter only advances for images that will be written, so skipped
-                    // duplicates do not take a sequence number.
-                    _processImageCount++;
-                    globalLock.Release();
+                    finally
+                    {
+                        globalLock.Release();
+                    }
                     if (PersistentProps.IsResizeImagesEnabled)
                     {
                         bmpSrc = ((PersistentProps.comboBoxSizingOptionSelectedIndex <= 2) ? ResizeImageBasedOnAspectRatio(bmpSrc) : ResizeImageBasedOnPercentage(bmpSrc));
@@ -337,12 +346,18 @@ namespace iWatermarkProWinApp
                             // The embed runs on the UI thread and under the lock, so only one
                             // image embeds at a time.
                             globalLock.Wait();
-                            Application.Current.Dispatcher.Invoke(() =>
+                            try
                             {
-                                StegoMarkWatermark stegomarkWatermark = new StegoMarkWatermark(stegomarkModel);
-                                stegomarkWatermark.EmbedStegomark(imageReader, onlyStegoMark && UnregisteredWatermarkItem == null ? _sourceImagePath : tempraryOutputPath, outputFilePath);
-                            });
-                            globalLock.Release();
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    StegoMarkWatermark stegomarkWatermark = new StegoMarkWatermark(stegomarkModel);
+                                    stegomarkWatermark.EmbedStegomark(imageReader, onlyStegoMark && UnregisteredWatermarkItem == null ? _sourceImagePath : tempraryOutputPath, outputFilePath);
+                                });
+                            }
+                            finally
+                            {
+                                globalLock.Release();
+                            }
                             if (File.Exists(tempraryOutputPath))
                             {
                                 File.Delete(tempraryOutputPath);

@@ -43,9 +43,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                // The logged path is the output folder setting, not the image path that failed to
-                // open.
-                LogManager.GetInstance().GoLogMessage("Error while get image color context. Detail:\n\t" + PersistentProps.outputFolderPath + " ,Exception Details: " + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error while get image color context. Detail:\n\t" + sourceImagePath + " ,Exception Details: " + ex.Message, 4, true);
                 LogManager.GetInstance().GoLogMessage(string.Format("\nStackTrace ---\n{0}", ex.StackTrace, ex.Source), 4, true);
             }
             finally

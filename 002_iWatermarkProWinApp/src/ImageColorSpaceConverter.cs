@@ -244,7 +244,7 @@ namespace iWatermarkProWinApp
 
         /// <summary>
         /// Writes the final file, then optionally copies the input creation time onto it. Every
-        /// failure is logged and swallowed, so the caller is never told that saving failed.
+        /// failure is logged and passed on, so the caller never takes an unwritten file as saved.
         /// </summary>
         public void SaveOutputImageInNativeFormat(BitmapSource underProcessImage, string sourceFilePath, string outputFilePath, DateTime creationTimestamp, int _imageQuality, MagickFormat _format, bool addNonDefinedProfile, bool removeOldAddNewProfile)
         {
@@ -268,6 +268,7 @@ namespace iWatermarkProWinApp
             catch (Exception ex)
             {
                 LogManager.GetInstance().GoLogMessage("Error: Save image (src:" + sourceFilePath + ") in native color format" + ex.Message, 4, true);
+                throw;
             }
         }
         /// <summary>
@@ -427,6 +428,7 @@ namespace iWatermarkProWinApp
             catch (MagickException ex)
             {
                 LogManager.GetInstance().GoLogMessage("Error: Converting image to original color space" + ex.Message, 4, true);
+                throw;
             }
         }
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Resources;
 using System.Threading;
@@ -50,9 +51,8 @@ namespace iWatermarkProWinApp
             // Create 1st layer - base layer 
             string powerShellScript = string.Empty;
             // For example a size of 800x600 with resolution 300 gives "convert -size 800x600
-            // -density 300.0 xc:white "base" -geometry +0+0 -composite". Note that "N1" formatting
-            // follows the current culture.
-            powerShellScript = "convert -size " + outputImageSize.Width.ToString() + "x" + outputImageSize.Height.ToString() + " -density " + resolution.ToString("N1") + imageAddType + " \"" + baseLayerPath + "\"" + " -geometry +0+0 -composite ";
+            // -density 300.0 xc:white "base" -geometry +0+0 -composite", whatever the culture.
+            powerShellScript = "convert -size " + outputImageSize.Width.ToString() + "x" + outputImageSize.Height.ToString() + " -density " + resolution.ToString("F1", CultureInfo.InvariantCulture) + imageAddType + " \"" + baseLayerPath + "\"" + " -geometry +0+0 -composite ";
 
             // Loop for each individual watermarks and ultimately they are output image components for final output image
             for (int i = 0; i < imageInfoList.Count; i++)
@@ -67,18 +67,22 @@ namespace iWatermarkProWinApp
             return powerShellScript;
         }
 
-        public static void CreateOutputFile(string command)
+        /// <summary>
+        /// Runs the converter and returns whether it ended with success, so that a converter that
+        /// fails to start, fails or is killed is not taken as having written the output.
+        /// </summary>
+        public static bool CreateOutputFile(string command)
         {
             try
             {
-                Process myProcess = new Process();
+                using Process myProcess = new Process();
                 myProcess.StartInfo.FileName = System.IO.Path.Combine(globalDefines.CurrentWorkingDirectory, globalDefines.GetConvertExe);
                 myProcess.StartInfo.Arguments = command;
                 myProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 myProcess.Start();
-                // WaitForExit blocks with no time limit, so once it returns the loop below finds
-                // HasExited true and never runs.
-                myProcess.WaitForExit();
+                // A short first wait; a converter still running after it is watched by the loop
+                // below, which ends it once it stops responding.
+                myProcess.WaitForExit(100);
 
                 // Timeout tracker
                 int timetracker = 0;
@@ -101,10 +105,12 @@ namespace iWatermarkProWinApp
                     }
                 }
 
+                return myProcess.ExitCode == 0;
             }
             catch (System.Exception e)
             {
                 System.Console.WriteLine(e.Message);
+                return false;
             }
         }
 

@@ -29,6 +29,7 @@ namespace iWatermarkProWinApp
             Boolean _onlyStegoMark)
         {
             StegoMarkingState stegoMarkingState = StegoMarkingState.nothing_happened;
+            String tempImagePath = null;
 
             // Exceptions are swallowed; callers only see nothing_happened, and logging happens
             // only when file logging is enabled.
@@ -71,7 +72,8 @@ namespace iWatermarkProWinApp
                 
                 // Embeds into a temporary file in the output folder, keeping the output extension,
                 // so a failed embed never touches an existing output file.
-                messageLength = _stegoMark.EmbedText(password, txt, _imageSourcePath, dir + "\\" + "tempImage" + ext, (UInt16)(_stegoMarkStrength));
+                tempImagePath = dir + "\\" + "tempImage" + ext;
+                messageLength = _stegoMark.EmbedText(password, txt, _imageSourcePath, tempImagePath, (UInt16)(_stegoMarkStrength));
 
                 // End of Process
                 switch (messageLength)
@@ -85,9 +87,9 @@ namespace iWatermarkProWinApp
                         {
                             File.Delete(_outputImagePath);
                         }
-                        // Only a zero result promotes the temporary file; on other codes it stays
-                        // on disk and is reused by the next run into the same folder.
-                        File.Move(dir + "\\" + "tempImage" + ext, _outputImagePath);
+                        // Only a zero result promotes the temporary file; on any other end it is
+                        // removed below.
+                        File.Move(tempImagePath, _outputImagePath);
                         break;
                     // Password size to short
                     case 1:
@@ -116,6 +118,13 @@ namespace iWatermarkProWinApp
                         "Aborted stegomark processing: Source File =" + _imageSourcePath +
                         "OutPut File = " + _outputImagePath, 4, true);
 
+                }
+            }
+            finally
+            {
+                if (tempImagePath != null && File.Exists(tempImagePath))
+                {
+                    File.Delete(tempImagePath);
                 }
             }
             return StegoMarkingState.nothing_happened;

@@ -334,9 +334,9 @@ namespace iWatermarkProWinApp
 
                         if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                         {
-                            // fileCount is advanced for skipped files; processedImageCount takes
-                            // its value after the next written image.
-                            fileCount += 1; // Increament the number of processed iamges counter
+                            // A skipped file takes its counter value too, so the next file is not
+                            // named after the existing output that was kept.
+                            processedImageCount = ++fileCount; // Increament the number of processed iamges counter
                             LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFileLocation, watermarkedFileName), LogLevels.LOG_INFO, PersistentProps.IsWritingFilesLog);
                             continue; // To the next loop of foreach
                         }
@@ -350,7 +350,7 @@ namespace iWatermarkProWinApp
                         }
                         else if (_overwriteOutput == OverwriteOutputChoice.NoReplaceAll)
                         {
-                            fileCount += 1; // Increament the number of processed iamges counter
+                            processedImageCount = ++fileCount; // Increament the number of processed iamges counter
                             LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFileLocation, watermarkedFileName), LogLevels.LOG_INFO, PersistentProps.IsWritingFilesLog);
                             continue; // To the next loop of foreach
                         }

@@ -221,8 +221,10 @@ namespace iWatermarkProWinApp
                     proceed = true;
                 }
 
-                // When both are checked, the width answer overwrites proceed. An OK on width after
-                // Cancel on height still returns true.
+                // A Cancel on height stops here, so the width answer cannot overwrite it.
+                if (!proceed)
+                    return false;
+
                 if (PersistentProps.ResizeImageWithinWidth < 15)
                 {
                     if (MessageBox.Show(gResx.GetString("WidthValue", Thread.CurrentThread.CurrentCulture) +
@@ -290,8 +292,8 @@ namespace iWatermarkProWinApp
             }
 
             var watermarkToApply = new List<IWatermarkBaseModel>();
-            // Each watermark is reloaded from its saved file, so the job uses a fresh model. Files
-            // that fail to load or return null are silently dropped.
+            // Each watermark is reloaded from its saved file, so the job uses a fresh model. A file
+            // that fails to load is logged and named to the user; one that returns null is dropped.
             foreach (var wtData in SelectedWatermarks)
             {
                 try
@@ -304,8 +306,14 @@ namespace iWatermarkProWinApp
                     if (newWatermarkData != null)
                         watermarkToApply.Add(newWatermarkData);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + wtData.WatermarkFileFullPath + "'. Error details: " + ex.Message, LogMessageTypes.Warning, true);
+                    Application.Current.Dispatcher.Invoke(() =>
+                        MessageBox.Show(MainWindow.main,
+                            gResx.GetString("ErrorLoadingWatermark", Thread.CurrentThread.CurrentCulture) + Path.GetFileName(wtData.WatermarkFileFullPath) + "'.",
+                            globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK,
+                            MessageBoxImage.Error));
                 }
             }
 

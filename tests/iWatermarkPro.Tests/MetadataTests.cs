@@ -161,6 +161,12 @@ namespace iWatermarkPro.Tests
                 Set("ICCProfileRGB", null);
                 using (var output = converter.colorProfileAdjustments(new MagickImage(MagickColors.Red, 10, 10) { Format = MagickFormat.Jpeg }, false, true))
                     Assert.Equal(ImageMagick.ColorProfile.AdobeRGB1998.ToByteArray(), output.GetColorProfile().ToByteArray());
+
+                // A chosen profile file that Magick cannot read keeps the input's profile too.
+                File.WriteAllBytes(chosen, new byte[] { 1, 2, 3, 4 });
+                Set("ICCProfileRGB", "web");
+                using (var output = converter.colorProfileAdjustments(new MagickImage(MagickColors.Red, 10, 10) { Format = MagickFormat.Jpeg }, false, true))
+                    Assert.Equal(ImageMagick.ColorProfile.AdobeRGB1998.ToByteArray(), output.GetColorProfile().ToByteArray());
             }
             finally
             {

@@ -10,8 +10,8 @@ using Settings = iWatermarkProWinApp.Properties.iWatermarkProWinApp;
 namespace iWatermarkPro.Tests
 {
     /// <summary>
-    /// The parts of the registration, stego viewer and feedback screens that load no WPF type.
-    /// Files go to a temporary folder.
+    /// The parts of the registration, stego viewer, feedback and filter screens that load no WPF
+    /// type. Files go to a temporary folder.
     /// </summary>
     [Collection("Settings")]
     public class ScreensTests : TemporaryFilesTest
@@ -87,6 +87,18 @@ namespace iWatermarkPro.Tests
             form.Feedback.UserName = "Ann";
             form.Feedback.Comments = "";
             Assert.False(form.OpenTicketsCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void FilterPageReopensWithTheSavedNameFilterChoice()
+        {
+            Set("isFileNameContains", true);
+            Set("isLargerFilesEnabled", false);
+
+            var page = new FilterViewModel();
+
+            Assert.True(page.Filter.IsFilesNameEnabled);
+            Assert.False(page.Filter.IsFilesLargerEnabled);
         }
     }
 }

@@ -158,9 +158,10 @@ namespace iWatermarkProWinApp.Models
                 _fileExtension = value;
                 OnPropertyChanged(PropertyNames.FileExtension);
 
-                // Only letters and dots are saved, so an extension like "jp g" is shown and
-                // flagged but never persisted.
-                if (Regex.IsMatch(_fileExtension, "^[.a-zA-Z]+$",
+                // Only letters and dots are saved, and the empty extension of "keep original
+                // format", so an extension like "jp g" is shown and flagged but never persisted.
+                if ((_fileExtension.Length == 0 && _selectedOutputFormat == OutputImageFormat.Formats.Orignal) ||
+                    Regex.IsMatch(_fileExtension, "^[.a-zA-Z]+$",
                         RegexOptions.IgnoreCase))
                 {
                     if (PersistentProps.LowercaseExtension != _fileExtension)
@@ -279,9 +280,10 @@ namespace iWatermarkProWinApp.Models
                     if ((CounterText < 1) || (CounterText > 9999999))
                         result = "Must be between 1 to 9999999";
 
-                // Same pattern the FileExtension setter uses before saving.
+                // Same test the FileExtension setter uses before saving.
                 if (propertyName == "FileExtension")
-                    if (!Regex.IsMatch(FileExtension, "^[.a-zA-Z]+$",
+                    if (!(FileExtension.Length == 0 && SelectedOutputFormat == OutputImageFormat.Formats.Orignal) &&
+                        !Regex.IsMatch(FileExtension, "^[.a-zA-Z]+$",
                             RegexOptions.IgnoreCase))
                         result = "Must be string value .[a-z]|[A-Z]";
 

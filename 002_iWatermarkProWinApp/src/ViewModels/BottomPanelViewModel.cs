@@ -1188,12 +1188,12 @@ namespace iWatermarkProWinApp.ViewModels
         }
 
         /// <summary>
-        /// Any drag over the strip is accepted as a move and highlighted; the content is only
-        /// checked on drop.
+        /// Any drag over the strip is accepted as a copy and highlighted, as the dropped files are
+        /// only read; the content is only checked on drop.
         /// </summary>
         void DragDrop.IDropTarget.DragOver(IDropInfo dropInfo)
         {
-            dropInfo.Effects = DragDropEffects.Move;
+            dropInfo.Effects = DragDropEffects.Copy;
             dropInfo.DropTargetAdorner = DropTargetAdorners.Highlight;
         }
 

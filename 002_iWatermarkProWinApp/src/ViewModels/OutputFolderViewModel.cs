@@ -105,7 +105,7 @@ namespace iWatermarkProWinApp.ViewModels
         /// </summary>
         void IDropTarget.DragOver(IDropInfo dropInfo)
         {
-            dropInfo.Effects = DragDropEffects.Move;
+            dropInfo.Effects = DragDropEffects.Copy;
             dropInfo.DropTargetAdorner = DropTargetAdorners.Highlight;
         }
 

@@ -127,8 +127,6 @@ namespace iWatermarkProWinApp.ViewModels
                 if (MainWindow._sourceImageFilesList.Count > 0 &&
                     (MainWindow.imageIndex < MainWindow._sourceImageFilesList.Count - 1))
                 {
-                    // If loading throws, the catch below does not reset the cursor, so the wait
-                    // cursor stays on.
                     Mouse.OverrideCursor = Cursors.Wait;
                     // The shared index is incremented before the reader is built, so it changes
                     // even when loading fails.
@@ -148,6 +146,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
+                Mouse.OverrideCursor = Cursors.Arrow;
                 LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, ILogManager.LogLevels.Error, true);
             }
         }
@@ -179,6 +178,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
+                Mouse.OverrideCursor = Cursors.Arrow;
                 LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, ILogManager.LogLevels.Error, true);
             }
         }

@@ -1431,7 +1431,7 @@ namespace iWatermarkProWinApp
         {
             string photonotaryFolderPath = Path.Combine(GetPathInUserLocalDataDirectory(TempFolderName) +
                                                        "\\Photonotary\\"
-                                                       + DateTime.Now.ToString("yyyyMMddhhmmss"));
+                                                       + DateTime.Now.ToString("yyyyMMddHHmmss"));
             try
             {
                 Directory.CreateDirectory(photonotaryFolderPath);

@@ -15,7 +15,7 @@ namespace iWatermarkProWinApp
         public static string CalculateMD5HashValue(string strFileName)
         {
             MD5 md5 = MD5.Create();
-            FileStream fsOpenFile = new FileStream(strFileName, FileMode.Open);
+            FileStream fsOpenFile = new FileStream(strFileName, FileMode.Open, FileAccess.Read);
             string strHashData = ConvertMD5HashValueToHex(md5.ComputeHash(fsOpenFile));
             // Close is skipped if ComputeHash throws, and the stream then stays open until
             // finalised.

@@ -53,6 +53,11 @@ namespace iWatermarkProWinApp
                     sb.Append(ch);
                 }
             }
+            // A '<' left unclosed starts no tag: it and the text after it are kept as typed.
+            if (strMetadataStarted)
+            {
+                sb.Append('<').Append(sb_MetadataTagString);
+            }
 
             return sb.ToString();
         }

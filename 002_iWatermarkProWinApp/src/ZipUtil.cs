@@ -16,9 +16,8 @@ namespace iWatermarkProWinApp
         {
             try
             {
-                // CreateFromDirectory takes the source folder first and the archive path second,
-                // so the first parameter here is used as the folder to read.
-                ZipFile.CreateFromDirectory(zipFileName, zipSource);
+                // CreateFromDirectory takes the source folder first and the archive path second.
+                ZipFile.CreateFromDirectory(zipSource, zipFileName);
             }
             catch (Exception ex)
             {
@@ -59,8 +58,9 @@ namespace iWatermarkProWinApp
                         }
                         else
                         {
-                            // Overwrites existing files. Its parent folder must already exist from
-                            // an earlier folder entry.
+                            // Overwrites existing files. Its parent folder is made here, since an
+                            // archive need not hold an entry for each folder.
+                            Directory.CreateDirectory(Path.GetDirectoryName(completeFileName));
                             entry.ExtractToFile(completeFileName, true);
                         }
                     }

@@ -217,9 +217,9 @@ namespace iWatermarkProWinApp
 
             try
             {
-                // A bare DrawingVisual has no presentation source unless one is found, so source
-                // can be null. The DPI rows then show 0.
-                PresentationSource source = PresentationSource.FromVisual(new DrawingVisual());
+                // The main window's presentation source gives the screen's scale. Before the
+                // window is shown source is null, and the DPI rows then show 0.
+                PresentationSource source = PresentationSource.FromVisual(MainWindow.main);
                 double dpiX = 0.0;
                 double dpiY = 0.0;
 

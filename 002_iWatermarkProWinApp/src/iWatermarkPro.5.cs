@@ -268,11 +268,9 @@ namespace iWatermarkProWinApp
             {
                 photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("HostComputer", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.hostcomputer));
             }
-            // This reader field is shown under an existing label key rather than a key of its own,
-            // so its row looks like the other row that uses the same key.
             if (mainViewModel.MainImageReader.makernote != null && mainViewModel.MainImageReader.makernote != string.Empty)
             {
-                photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("ImageDescription", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.makernote));
+                photoInformation.Add(new PhotoInfoValue(MainWindow.main.gResx.GetString("MakerNote", System.Threading.Thread.CurrentThread.CurrentCulture), mainViewModel.MainImageReader.makernote));
             }
             if (mainViewModel.MainImageReader.maxaperturevalue != null && mainViewModel.MainImageReader.maxaperturevalue != string.Empty)
             {

@@ -361,12 +361,14 @@ namespace iWatermarkProWinApp
                                 }
 
                                 // The item leaves AllWatermarks only after its file is deleted. If
-                                // deletion throws, the item stays listed and the error is
-                                // swallowed.
+                                // deletion throws, the item stays listed and the error is shown.
                                 File.Delete(item.WatermarkFileFullPath);
                                 AllWatermarks.Remove(item);
                             }
-                            catch { }
+                            catch
+                            {
+                                System.Windows.MessageBox.Show(gResx.GetString("FailedDelete", System.Threading.Thread.CurrentThread.CurrentCulture) + item.WatermarkFileFullPath, globalDefines.iWatermarkProMessageBoxTitle, System.Windows.MessageBoxButton.OK, MessageBoxImage.Error);
+                            }
                         }
                     }
 

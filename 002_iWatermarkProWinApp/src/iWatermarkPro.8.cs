@@ -45,12 +45,25 @@ namespace iWatermarkProWinApp
 
                     // The existing entry with the same name is removed from AllWatermarks, and its
                     // file deleted, before the copy. This keeps the list from holding a model for
-                    // the replaced file. The copy still runs when that watermark is locked,
-                    // because WatermarkDeleted only shows a message in that case.
+                    // the replaced file. When that watermark is locked or its file cannot be
+                    // deleted, WatermarkDeleted only shows a message and the entry stays: the
+                    // existing watermark is then kept, as when the replacement is declined.
                     WatermarkDeleted(Path.GetFileNameWithoutExtension(destinationFilePath), null);
-                    // The overwrite flag is required here, since the destination is known to
-                    // exist.
-                    File.Copy(sourceFilePath, destinationFilePath, true);
+                    if (AllWatermarks.Any(watermark => watermark.Name.Equals(Path.GetFileNameWithoutExtension(destinationFilePath))))
+                    {
+                        return null;
+                    }
+                    try
+                    {
+                        // The overwrite flag is required here, since the destination is known to
+                        // exist.
+                        File.Copy(sourceFilePath, destinationFilePath, true);
+                    }
+                    catch (Exception error)
+                    {
+                        MessageBox.Show(gResx.GetString("ErrorImport", System.Threading.Thread.CurrentThread.CurrentCulture) + error.Message);
+                        return false;
+                    }
                     LogManager.GetInstance().GoLogMessage("Old watermark is replaced from new watermark: " + Path.GetFileNameWithoutExtension(watermarkIWK), 
                         9, PersistentProps.IsGeneralLog);
                     return true;

@@ -1,7 +1,10 @@
 using ImageMagick;
 using iWatermarkProWinApp;
+using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Security.Cryptography;
 using Xunit;
 
 namespace iWatermarkPro.Tests
@@ -63,6 +66,25 @@ namespace iWatermarkPro.Tests
             Assert.Equal(MagickFormat.Ico, new MagickImageInfo(Path.Combine(library, "Images", globalDefines.AppIconName)).Format);
             Assert.Contains(globalDefines._profilesRGB, profile => profile.Name == "sRGB");
             Assert.Contains(globalDefines._profilesGRAY, profile => profile.Name == "Gray");
+
+            // An archive need not hold an entry for each folder of its files.
+            string archive = Path.Combine(Path.GetTempPath(), "Library" + Guid.NewGuid().ToString("N") + ".zip");
+            using (var zip = ZipFile.Open(archive, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("Text/Metadata/EXIF/Model.rtf").Open()))
+                writer.Write("<Model>");
+            ZipUtil.Extract(archive, archive + "_");
+            Assert.Equal("<Model>", File.ReadAllText(Path.Combine(archive + "_", "Text", "Metadata", "EXIF", "Model.rtf")));
+            File.Delete(archive);
+            Directory.Delete(archive + "_", true);
+        }
+
+        [Fact]
+        public void HashReadsAFileThatCannotBeWritten()
+        {
+            // A running program's file opens for reading only.
+            string program = Environment.ProcessPath;
+
+            Assert.Equal(Convert.ToHexString(MD5.HashData(File.ReadAllBytes(program))), MD5Calculator.CalculateMD5HashValue(program));
         }
     }
 }

@@ -58,9 +58,9 @@ namespace iWatermarkProWinApp
                 // This is simply the negation of yOffset, so a watermark offset upward (negative)
                 // turns into a positive percentage to add. For example, -10 becomes 10.
                 yAbsoluteOffset = yOffset + yOffset * -2;
-                // The percentage is of the current height. For example, a 600 px image with
+                // The percentage is of the current pixel height. For example, a 600 px image with
                 // yAbsoluteOffset 10 gives 60 px.
-                int imageHeightoffset = (int)(((double)underProcessImage.Height) * ((yAbsoluteOffset) / 100f));
+                int imageHeightoffset = (int)(((double)underProcessImage.PixelHeight) * ((yAbsoluteOffset) / 100f));
                 BitmapSource _resultImage = null;
                 // A zero or negative offset leaves _resultImage null, and the input is returned
                 // below.
@@ -91,7 +91,7 @@ namespace iWatermarkProWinApp
                 float yAbsoluteOffset = 0;
                 // The float is truncated to int before negating, so -10.7 becomes 10, not 10.7.
                 yAbsoluteOffset = (int)yOffset + (int)yOffset * -2;
-                int imageHeightoffset = (int)(((double)underProcessImage.Height) * ((yAbsoluteOffset) / 100f));
+                int imageHeightoffset = (int)(((double)underProcessImage.PixelHeight) * ((yAbsoluteOffset) / 100f));
                 BitmapSource _resultImage = null;
                 int prevWaterMarkoffset = 0;
                 // When the offset is more than 1% upward, that part of the height is treated as

@@ -261,7 +261,7 @@ namespace iWatermarkProWinApp.ViewModels
         #region Drag & drop
         void IDropTarget.DragOver(IDropInfo dropInfo)
         {
-            dropInfo.Effects = DragDropEffects.Move;
+            dropInfo.Effects = DragDropEffects.Copy;
             dropInfo.DropTargetAdorner = DropTargetAdorners.Highlight;
         }
 

@@ -226,8 +226,8 @@ namespace iWatermarkProWinApp
 
                     var destFileName = System.IO.Path.Combine(destPath, wmkFileName);
                     // Any earlier file with the same name at the destination is removed first, so
-                    // the new copy replaces it.
-                    if (System.IO.File.Exists(destFileName))
+                    // the new copy replaces it; a source already at the destination is kept.
+                    if (System.IO.File.Exists(destFileName) && wmitem.FileFullyQualifiedName != destFileName)
                     {
                         System.IO.File.Delete(destFileName);
                     }
@@ -277,10 +277,9 @@ namespace iWatermarkProWinApp
                                             File.Delete(outputfile);
                                         }
 
-                                        // This branch reads the preview temp file, not the item's
-                                        // own file, and writes it in the format that matches the
-                                        // item's extension.
-                                        using (MagickImage image = new MagickImage(iWatermarkPro.mainViewModel.tempFileName_WMIOPreview))
+                                        // The item's own file is written in the format that
+                                        // matches its extension.
+                                        using (MagickImage image = new MagickImage(wmitem.FileFullyQualifiedName))
                                         {
                                             image.Format = utilUIandExt.GetMagickImageFormat(wmitem.FileFullyQualifiedName);
                                             image.Write(outputfile);
@@ -307,8 +306,9 @@ namespace iWatermarkProWinApp
                     try
                     {
                         // The relative path becomes the bare file name only when the source is not
-                        // already the destination file.
-                        if (wmitem.FileFullyQualifiedName != destFileName)
+                        // already the destination file and the copy is in place; a failed copy
+                        // keeps the earlier path.
+                        if (wmitem.FileFullyQualifiedName != destFileName && System.IO.File.Exists(destFileName))
                         {
                             wmitem.EmbeddedGraphicsRelativePath = wmkFileName;
                         }
@@ -406,9 +406,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "outlineThickness");
             xmlWriter.WriteWhitespace("\r\n");
-            // ToString without a culture follows the current culture, so the decimal separator
-            // depends on the user's locale.
-            xmlWriter.WriteElementString("real", element.OutlineThickness.ToString());
+            xmlWriter.WriteElementString("real", element.OutlineThickness.ToString(CultureInfo.InvariantCulture));
             xmlWriter.WriteWhitespace("\r\n");
 
         }
@@ -422,7 +420,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "cornerRadius");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.BorderCornerRadius.ToString());
+            xmlWriter.WriteElementString("real", element.BorderCornerRadius.ToString(CultureInfo.InvariantCulture));
 
             var border = element.BorderThickness;
             xmlWriter.WriteWhitespace("\r\n");
@@ -447,7 +445,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "dropshadow");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.ShadowOffset.ToString());
+            xmlWriter.WriteElementString("real", element.ShadowOffset.ToString(CultureInfo.InvariantCulture));
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "dropshadowRadius");
             xmlWriter.WriteWhitespace("\r\n");
@@ -486,27 +484,26 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "offsetX");
             xmlWriter.WriteWhitespace("\r\n");
-            // Nonzero offsets are written as real and zero as integer. Both use N0 with the
-            // invariant culture, so fractions are rounded and thousands get commas: 1234.6 becomes
-            // "1,235".
+            // Nonzero offsets are written as real and zero as integer, both in the invariant
+            // culture with no thousands separator: 1234.6 stays "1234.6".
             if (element.OffsetX != 0.0)
             {
-                xmlWriter.WriteElementString("real", element.OffsetX.ToString("N0", CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("real", element.OffsetX.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                xmlWriter.WriteElementString("integer", element.OffsetX.ToString("N0", CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("integer", element.OffsetX.ToString(CultureInfo.InvariantCulture));
             }
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "offsetY");
             xmlWriter.WriteWhitespace("\r\n");
             if (element.OffsetY != 0.0)
             {
-                xmlWriter.WriteElementString("real", element.OffsetY.ToString("N0", CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("real", element.OffsetY.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                xmlWriter.WriteElementString("integer", element.OffsetY.ToString("N0", CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("integer", element.OffsetY.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -624,7 +621,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "rotation");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.Rotation.ToString());
+            xmlWriter.WriteElementString("real", element.Rotation.ToString(CultureInfo.InvariantCulture));
         }
 
         private void AddTextAndSettings(PListWriter xmlWriter, WatermarkItem element)
@@ -675,7 +672,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "tileGap_iOS");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.RepeatToCoverGap.ToString().ToLower());
+            xmlWriter.WriteElementString("real", element.RepeatToCoverGap.ToString(CultureInfo.InvariantCulture));
         }
 
         private void AddDropAmount(PListWriter xmlWriter, WatermarkItem element)
@@ -764,7 +761,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "textArcRadius_iOS");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.ArcRadius.ToString());
+            xmlWriter.WriteElementString("real", element.ArcRadius.ToString(CultureInfo.InvariantCulture));
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "textArcOutward_iOS");
             xmlWriter.WriteWhitespace("\r\n");
@@ -803,10 +800,6 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("key", "vertical");
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString(element.BannerVertical.ToString().ToLower(), "");
-            xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("key", "textRotation");
-            xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString(element.BannerTextRotation.ToString().ToLower(), "");
 
             AddDropAmount(xmlWriter, element);
             AddOutline(xmlWriter, element);
@@ -822,6 +815,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("integer", WinMacConversion.ToMacTextAlignment(element.TextAlignment).ToString());
             xmlWriter.WriteWhitespace("\r\n");
 
+            // textRotation is written once, from the flag IWKParser reads it into.
             xmlWriter.WriteElementString("key", "textRotation"); 
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString(element.IsInvertText.ToString().ToLower(), "");
@@ -942,7 +936,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "lineWidth");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("real", element.LineWidth.ToString());
+            xmlWriter.WriteElementString("real", element.LineWidth.ToString(CultureInfo.InvariantCulture));
 
             // The line renderer applies the opacity, so it is saved like the other kinds'.
             AddOpacity(xmlWriter, element);

@@ -328,15 +328,14 @@ namespace iWatermarkProWinApp
                 string tempgraphicsWidth;
                 int embeddedStrength;
 
-                // Any failed cast or parse leaves the keys already mapped in place and skips the
-                // rest of this dict. The failure is only traced.
+                // Children of a plist dict alternate key and value, so the loop steps by two.
+                // An odd count makes ElementAt(j + 1) throw for the last key, which is skipped.
+                for (j_max = elements.Count(), j = 0; j < j_max; j = j + 2)
+                {
+                // Any failed cast or parse skips only its own key; the keys before and after it
+                // are still mapped. The failure is only traced.
                 try
                 {
-                    // Children of a plist dict alternate key and value, so the loop steps by two.
-                    // An odd count makes ElementAt(j + 1) throw, and the catch below ends parsing
-                    // of this dict.
-                    for (j_max = elements.Count(), j = 0; j < j_max; j = j + 2)
-                    {
                         elem_idk = elements.ElementAt(j);
                         keyn = elements.ElementAt(j);                                     
                         valn = elements.ElementAt((j + 1));    
@@ -416,9 +415,8 @@ namespace iWatermarkProWinApp
 
                                 else if ((verifyNNCoder == "<key>textArcRadius_iOS</key>")) 
                                 {
-                                    // The direct int casts here and elsewhere work only when the
-                                    // value was a plist integer. A real value such as 12.0 boxed
-                                    // as float throws RuntimeBinderException and ends the parse.
+                                    // The direct int casts here and elsewhere take a plist integer
+                                    // or real; a real is truncated, so 12.7 gives 12.
                                     objWIinComparison.ArcRadius = ((int)(dict[keyn.Value]));
                                 }
 
@@ -758,8 +756,8 @@ namespace iWatermarkProWinApp
                                 else if ((verifyNNCoder == "<key>embeddedStrength</key>"))
                                 {
                                     // The string cast succeeds only when the value was a plist
-                                    // string. An integer element makes the cast throw and ends the
-                                    // parse. A non-numeric string falls back to 50.
+                                    // string. An integer element makes the cast throw and skips
+                                    // this key. A non-numeric string falls back to 50.
                                     if (!int.TryParse((string)(dict[keyn.Value]), out embeddedStrength))
                                     {
                                         embeddedStrength = 50;
@@ -793,10 +791,10 @@ namespace iWatermarkProWinApp
                             }
                         }
                         }
-                }
                 catch 
                 {
                     System.Diagnostics.Trace.WriteLine("Exception occured while parsind .iwk4 file");
+                }
                 }
         }
 
@@ -806,7 +804,7 @@ namespace iWatermarkProWinApp
         /// Colour strings are read at fixed positions: four 8-character decimal fields starting at
         /// offsets 5, 14, 23 and 32, each one character after the end of the field before it. A
         /// string shorter than 40 characters throws ArgumentOutOfRangeException, which reaches the
-        /// catch in ParseObjectType and ends parsing of the remaining keys.
+        /// catch in ParseObjectType and skips that key.
         /// </summary>
         private System.Windows.Media.Color GetColor(string colorString)
         {

@@ -512,8 +512,10 @@ namespace iWatermarkProWinApp
                     // Magick.NET reads the real format from the file content, so the WPF decoder
                     // below is chosen by content rather than by extension. If this load fails, the
                     // image fails the metadata filter.
-                    var sourceImage = new MagickImage(Path);
-                    sourceFormat = sourceImage.Format;
+                    using (var sourceImage = new MagickImage(Path))
+                    {
+                        sourceFormat = sourceImage.Format;
+                    }
                 }
                 catch (OutOfMemoryException outOfMemoryEx)
                 {
@@ -656,13 +658,16 @@ namespace iWatermarkProWinApp
         /// its root, not its own folder. The running count is passed down and returned, so the
         /// result includes the count passed in.
         /// </summary>
-        private static int LoadInputFolder(String folder, int count, List<DragDropImageInfo> unfilteredFilesList, string droppedPath)
+        internal static int LoadInputFolder(String folder, int count, List<DragDropImageInfo> unfilteredFilesList, string droppedPath)
         {
-            String[] filePaths = Directory.GetFiles(folder);
-            String[] directoryPaths = Directory.GetDirectories(folder);
-            String[] filesAndDirectoriesArray = new string[filePaths.Length + directoryPaths.Length];
+            // A folder that cannot be listed, such as an access-denied subfolder, is logged and
+            // adds nothing.
+            String[] filesAndDirectoriesArray = new string[0];
             try
             {
+                String[] filePaths = Directory.GetFiles(folder);
+                String[] directoryPaths = Directory.GetDirectories(folder);
+                filesAndDirectoriesArray = new string[filePaths.Length + directoryPaths.Length];
                 filePaths.CopyTo(filesAndDirectoriesArray, 0);
                 directoryPaths.CopyTo(filesAndDirectoriesArray, filePaths.Length);
             }

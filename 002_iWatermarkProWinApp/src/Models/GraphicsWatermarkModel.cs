@@ -79,6 +79,10 @@ namespace iWatermarkProWinApp.Models
             {
                 if (_backgroundOpacity == value) return;
                 _backgroundOpacity = value;
+                // The percentage is kept as the background colour's alpha, which ToWatermarkItem
+                // saves; rounding up gives the same percentage back on reload.
+                if (BackgroundColor is SolidColorBrush brush)
+                    BackgroundColor = new SolidColorBrush(Color.FromArgb((byte)((value * 255 + 99) / 100), brush.Color.R, brush.Color.G, brush.Color.B));
                 OnPropertyChanged();
             }
         }
@@ -203,8 +207,8 @@ namespace iWatermarkProWinApp.Models
         {
             EmbeddedGraphicsRelativePath = item.EmbeddedGraphicsRelativePath;
             // Maps the 0 to 255 alpha byte to a percentage using integer division, for example
-            // alpha 128 gives 50 and 255 gives 100. The percentage is not written back in
-            // ToWatermarkItem, where the full color including its alpha is copied instead.
+            // alpha 128 gives 50 and 255 gives 100. The colour set below keeps the alpha itself,
+            // and ToWatermarkItem copies the full color including its alpha.
             BackgroundOpacity = item.BackgroundColor.A * 100 / 255;
             IsMakeWhiteTransparent = item.MakeWhiteTransparent;
             IsFlipHorizontaly = item.hFlip_iOS;

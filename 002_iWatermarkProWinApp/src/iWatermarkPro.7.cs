@@ -658,7 +658,7 @@ namespace iWatermarkProWinApp
         /// its root, not its own folder. The running count is passed down and returned, so the
         /// result includes the count passed in.
         /// </summary>
-        internal static int LoadInputFolder(String folder, int count, List<DragDropImageInfo> unfilteredFilesList, string droppedPath)
+        private static int LoadInputFolder(String folder, int count, List<DragDropImageInfo> unfilteredFilesList, string droppedPath)
         {
             // A folder that cannot be listed, such as an access-denied subfolder, is logged and
             // adds nothing.

@@ -3,7 +3,7 @@ using Prism.Events;
 namespace iWatermarkPro.Core
 {
     /// <summary>
-    /// The event class name differs from the payload and file names, so search by both.
+    /// The event class name differs from the payload name, so search by both.
     /// </summary>
     public class ProcessWatermarkEvent : PubSubEvent<WatermarkProcessEventPayload>
     {

@@ -62,11 +62,11 @@ namespace iWatermarkProWinApp
                 //3. One more overloads of DrawEllipse class accepts pen as the second parameter.
                 drawingContext.DrawEllipse(new SolidColorBrush(Colors.Transparent), penBackground, new Point(Location.X + center.X, Location.Y + center.Y), radius, radius);
             }
-            Color tempTextColor = (_model.TextColor as SolidColorBrush).Color;
+            Color textColor = (_model.TextColor as SolidColorBrush).Color;
             switch (_model.SelectedTextEffect)
             {
                 case Models.TextEffects.Options.InverseOutline:
-                    tempTextColor = (_model.TextColor as SolidColorBrush).Color.Inverse();
+                    textColor = (_model.TextColor as SolidColorBrush).Color.Inverse();
                     break;
                 case Models.TextEffects.Options.Embossed:
                     // The effect cases overwrite the shadow fields set from the model, and these
@@ -109,7 +109,7 @@ namespace iWatermarkProWinApp
                     DropShadowAngle = 330;
                     break;
                 case Models.TextEffects.Options.Inverse:
-                    tempTextColor = ((SolidColorBrush)_model.TextColor).Color.Inverse();
+                    textColor = ((SolidColorBrush)_model.TextColor).Color.Inverse();
                     break;
                 default:
                     break;
@@ -168,20 +168,20 @@ namespace iWatermarkProWinApp
                     }
                     drawingContext.DrawText(new FormattedText(curChar, System.Globalization.CultureInfo.CurrentCulture,
                      FlowDirection.LeftToRight, new Typeface(new FontFamily(_model.SelectedFont), FontStyle,
-                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(tempTextColor.ApplyOpacity(_model.Opacity)), 96), new Point(textOffsetX, textOffsetY));
+                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(textColor.ApplyOpacity(_model.Opacity)), 96), new Point(textOffsetX, textOffsetY));
                 }
                 
                 if (_model.SelectedTextEffect == Models.TextEffects.Options.Outlined || _model.SelectedTextEffect == Models.TextEffects.Options.InverseOutline)
                 {
                     var formattedText = new FormattedText(curChar, System.Globalization.CultureInfo.CurrentCulture,
                                      FlowDirection.LeftToRight, new Typeface(new FontFamily(_model.SelectedFont), FontStyle,
-                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(tempTextColor.ApplyOpacity(_model.Opacity)), 96) { TextAlignment = TextAlignment.Center };
+                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(textColor.ApplyOpacity(_model.Opacity)), 96) { TextAlignment = TextAlignment.Center };
 
                     // Build the geometry object that represents the text.
                     var textGeometry = formattedText.BuildGeometry(new Point(textOffsetX + ftextSize.Width / 2, textOffsetY));
 
                     // Only the outline is stroked, with a 3-pixel pen and no fill.
-                    drawingContext.DrawGeometry(null, new Pen(new SolidColorBrush(tempTextColor.ApplyOpacity(_model.Opacity)), 3), textGeometry);
+                    drawingContext.DrawGeometry(null, new Pen(new SolidColorBrush(textColor.ApplyOpacity(_model.Opacity)), 3), textGeometry);
                 }
                 if (_model.SelectedTextEffect == Models.TextEffects.Options.Engraved || _model.SelectedTextEffect == Models.TextEffects.Options.Embossed||
                     _model.SelectedTextEffect == Models.TextEffects.Options.BlackShadow || _model.SelectedTextEffect == Models.TextEffects.Options.WhiteShadow)
@@ -189,7 +189,7 @@ namespace iWatermarkProWinApp
                     ShowDropShadow(curChar, new Point(textOffsetX, textOffsetY), drawingContext);
                     drawingContext.DrawText(new FormattedText(curChar, System.Globalization.CultureInfo.CurrentCulture,
                      FlowDirection.LeftToRight, new Typeface(new FontFamily(_model.SelectedFont), FontStyle,
-                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(tempTextColor.ApplyOpacity(_model.Opacity)), 96), new Point(textOffsetX, textOffsetY));
+                                            FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(textColor.ApplyOpacity(_model.Opacity)), 96), new Point(textOffsetX, textOffsetY));
                 }
                 if(_model.SelectedTextEffect == Models.TextEffects.Options.EmbossedBackground|| _model.SelectedTextEffect == Models.TextEffects.Options.EngravedBackground)
                 {                    

@@ -223,16 +223,16 @@ namespace iWatermarkProWinApp {
                     // Background variants fill the text with the source image brush, so the
                     // letters show the picture over the shadow and band.
                     if (_model.SelectedTextEffect == TextEffects.Options.EmbossedBackground || _model.SelectedTextEffect == TextEffects.Options.EngravedBackground) {
-                        FormattedText LowerPath = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, BackgroundBrush, 96) {
+                        FormattedText backgroundFilledText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, BackgroundBrush, 96) {
                             TextAlignment = _model.TextAlignment
                         };
-                        drawingContext.DrawText(LowerPath, new System.Windows.Point(TextXlocation, TextYlocation));
+                        drawingContext.DrawText(backgroundFilledText, new System.Windows.Point(TextXlocation, TextYlocation));
                     }
                     else if (_model.SelectedTextEffect != TextEffects.Options.Outlined && _model.SelectedTextEffect != TextEffects.Options.InverseOutline) {
-                        FormattedText MainPathtxt = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(UpdatedTextColor.ApplyOpacity(_model.Opacity)), 96) {
+                        FormattedText mainText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(UpdatedTextColor.ApplyOpacity(_model.Opacity)), 96) {
                             TextAlignment = _model.TextAlignment
                         };
-                        drawingContext.DrawText(MainPathtxt, new System.Windows.Point(TextXlocation, TextYlocation));
+                        drawingContext.DrawText(mainText, new System.Windows.Point(TextXlocation, TextYlocation));
                     }
                 }
                 else {
@@ -281,17 +281,17 @@ namespace iWatermarkProWinApp {
                     }
 
                     if (_model.SelectedTextEffect == TextEffects.Options.EmbossedBackground || _model.SelectedTextEffect == TextEffects.Options.EngravedBackground) {
-                        FormattedText LowerPath = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, BackgroundBrush, 96) {
+                        FormattedText backgroundFilledText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, BackgroundBrush, 96) {
                             TextAlignment = _model.TextAlignment
                         };
 
-                        drawingContext.DrawText(LowerPath, new System.Windows.Point(0, 0));
+                        drawingContext.DrawText(backgroundFilledText, new System.Windows.Point(0, 0));
                     }
                     else if (_model.SelectedTextEffect != TextEffects.Options.Outlined && _model.SelectedTextEffect != TextEffects.Options.InverseOutline) {
-                        FormattedText MainPathtxt = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(UpdatedTextColor.ApplyOpacity(_model.Opacity)), 96) {
+                        FormattedText mainText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface(new System.Windows.Media.FontFamily(_model.SelectedFont), FontStyle, FontWeight, FontStretches.Normal), FontSize, new SolidColorBrush(UpdatedTextColor.ApplyOpacity(_model.Opacity)), 96) {
                             TextAlignment = _model.TextAlignment
                         };
-                        drawingContext.DrawText(MainPathtxt, new System.Windows.Point(0, 0));
+                        drawingContext.DrawText(mainText, new System.Windows.Point(0, 0));
                     }
                 }
                 drawingContext.Close();

@@ -648,7 +648,7 @@ namespace iWatermarkProWinApp
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Contents", LibraryZipFolderName);
         }
-        private static string GetLibraryResourcesZipFolderRelativePath_X()
+        private static string GetLibraryResourcesZipFolderRelativePath()
         {
             return Path.Combine("Library", LibraryZipFolderName);
         }
@@ -1024,16 +1024,16 @@ namespace iWatermarkProWinApp
                 }
             }
             // For example, if e_lfanew is 0x80, the timestamp is read from bytes 0x88 to 0x8B.
-            int i = System.BitConverter.ToInt32(b, c_PeHeaderOffset);
+            int peHeaderOffset = System.BitConverter.ToInt32(b, c_PeHeaderOffset);
             // The timestamp counts seconds since 1970-01-01 UTC.
-            int secondsSince1970 = System.BitConverter.ToInt32(b, i + c_LinkerTimestampOffset);
+            int secondsSince1970 = System.BitConverter.ToInt32(b, peHeaderOffset + c_LinkerTimestampOffset);
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
-            DateTime InstallationDate = epoch.AddSeconds(secondsSince1970);
+            DateTime buildTimestamp = epoch.AddSeconds(secondsSince1970);
             // Only whole hours of the local UTC offset are added; offsets such as +5:30 lose their
             // minutes. The result is compared with a stored value in IsThisFirstRun, so it must be
             // computed the same way each time.
-            InstallationDate = InstallationDate.AddHours(TimeZoneInfo.Local.GetUtcOffset(InstallationDate).Hours);
-            return InstallationDate;
+            buildTimestamp = buildTimestamp.AddHours(TimeZoneInfo.Local.GetUtcOffset(buildTimestamp).Hours);
+            return buildTimestamp;
         }
 
         #region Log
@@ -1151,7 +1151,7 @@ namespace iWatermarkProWinApp
             return oif;
         }
 
-        public static BitmapCodecInfo GetEncoder(BitmapSource format)
+        public static BitmapCodecInfo GetEncoder(BitmapSource source)
         {
             return null;
         }

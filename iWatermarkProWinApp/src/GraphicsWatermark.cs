@@ -91,8 +91,8 @@ namespace iWatermarkProWinApp {
                     watermarkImage = ResizeImage(watermarkImage, (int)(resizefactor * watermarkImage.Width), (int)(resizefactor * watermarkImage.Height));
                 }
 
-                double Watermarkheight = watermarkImage.Height;
-                double Watermarkwidth = watermarkImage.Width;
+                double framedHeight = watermarkImage.Height;
+                double framedWidth = watermarkImage.Width;
                 double padding = _model.Padding;
                 double borderthickness = _model.BorderThickness;
                 double borderrectangleoffset = 0.0; // offset b/w content and outer rectabgle
@@ -107,28 +107,28 @@ namespace iWatermarkProWinApp {
                     borderrectanglethickness = _model.BorderThickness;
                 }
                 if (_model.IsPixelMode) {
-                    Watermarkheight = Watermarkheight + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
-                    Watermarkwidth = Watermarkwidth + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
+                    framedHeight = framedHeight + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
+                    framedWidth = framedWidth + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
                 }
                 else {
                     if (_model.SelectedScaling == WatermarkScaling.Options.Actual) {
                         // In percent mode without scaling, padding is a share of the shorter logo
                         // side, e.g. 10 on a 200x100 logo gives 10. Border thickness stays in
                         // pixels.
-                        borderrectangleoffset = Math.Min(Watermarkheight, Watermarkwidth) * borderrectangleoffset / 100;
+                        borderrectangleoffset = Math.Min(framedHeight, framedWidth) * borderrectangleoffset / 100;
                     }
-                    Watermarkheight = Watermarkheight + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
-                    Watermarkwidth = Watermarkwidth + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
+                    framedHeight = framedHeight + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
+                    framedWidth = framedWidth + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2);
                 }
 
                 // At least 1 keeps the location maths and the tiling step positive.
-                WatermarkWidth = Math.Max(1, Watermarkwidth);
-                WatermarkHeight = Math.Max(1, Watermarkheight);
+                WatermarkWidth = Math.Max(1, framedWidth);
+                WatermarkHeight = Math.Max(1, framedHeight);
                 WatermarkImageLocation();
                 Brush borderBrush = new SolidColorBrush(((SolidColorBrush)_model.BorderColor).Color.ApplyOpacity(_model.Opacity));
-                Brush BackgroundColor = new SolidColorBrush(((SolidColorBrush)_model.BackgroundColor).Color.ApplyOpacity(_model.Opacity));
+                Brush backgroundBrush = new SolidColorBrush(((SolidColorBrush)_model.BackgroundColor).Color.ApplyOpacity(_model.Opacity));
                 Pen borderPen = new Pen(borderBrush, 0); //for draw rectangle
-                Pen backgroundPen = new Pen(BackgroundColor, 0);//for draw rectangle
+                Pen backgroundPen = new Pen(backgroundBrush, 0);//for draw rectangle
                 double halfWatermarkWidth = watermarkImage.Width / 2.0;
                 double halfWatermarkHeight = watermarkImage.Height / 2.0;
                 if (_model.Rotation != 0) {
@@ -140,11 +140,11 @@ namespace iWatermarkProWinApp {
                     // The outer rectangle is filled with the border colour, then the inner one
                     // covers it with the background, leaving a border ring.
                     dc.DrawRoundedRectangle(borderBrush, borderPen, new System.Windows.Rect(Location.X, Location.Y, watermarkImage.Width + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2), watermarkImage.Height + ((borderrectangleoffset) * 2) + ((borderrectanglethickness) * 2)), _model.BorderCornerRadius, _model.BorderCornerRadius);
-                    dc.DrawRoundedRectangle(BackgroundColor, backgroundPen, new System.Windows.Rect(Location.X + borderrectanglethickness, Location.Y + borderrectanglethickness, watermarkImage.Width + ((borderrectangleoffset) * 2), watermarkImage.Height + ((borderrectangleoffset) * 2)), _model.BorderCornerRadius, _model.BorderCornerRadius);
+                    dc.DrawRoundedRectangle(backgroundBrush, backgroundPen, new System.Windows.Rect(Location.X + borderrectanglethickness, Location.Y + borderrectanglethickness, watermarkImage.Width + ((borderrectangleoffset) * 2), watermarkImage.Height + ((borderrectangleoffset) * 2)), _model.BorderCornerRadius, _model.BorderCornerRadius);
                 }
                 else {
                     if (borderrectangleoffset > 0) {
-                        dc.DrawRoundedRectangle(BackgroundColor, backgroundPen, new System.Windows.Rect(Location.X + borderrectanglethickness, Location.Y + borderrectanglethickness, watermarkImage.Width + ((borderrectangleoffset) * 2), watermarkImage.Height + ((borderrectangleoffset) * 2)), _model.BorderCornerRadius, _model.BorderCornerRadius);
+                        dc.DrawRoundedRectangle(backgroundBrush, backgroundPen, new System.Windows.Rect(Location.X + borderrectanglethickness, Location.Y + borderrectanglethickness, watermarkImage.Width + ((borderrectangleoffset) * 2), watermarkImage.Height + ((borderrectangleoffset) * 2)), _model.BorderCornerRadius, _model.BorderCornerRadius);
                     }
                 }
                 // Done after the frame is drawn, so the frame is not affected.
@@ -230,12 +230,12 @@ namespace iWatermarkProWinApp {
         /// </summary>
         private BitmapSource MakeWhiteTransparent(BitmapSource bitmapSource) {
             try {
-                Stream tmpStorage = new MemoryStream();
+                Stream pngStream = new MemoryStream();
                 var encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
-                encoder.Save(tmpStorage);
-                tmpStorage.Position = 0;
-                var img = new MagickImage(tmpStorage) {
+                encoder.Save(pngStream);
+                pngStream.Position = 0;
+                var img = new MagickImage(pngStream) {
                     ColorFuzz = new Percentage(5)
                 };
                 img.Transparent(MagickColors.White);

@@ -70,7 +70,7 @@ namespace iWatermarkProWinApp
                         // values.
                         if (item.Type == WatermarkTypes.ios_HIDDENStego)
                         {
-                            AddWmkType_42(xmlWriter, item);
+                            AddWatermarkType(xmlWriter, item);
 
                             xmlWriter.WriteWhitespace("\r\n");
                             xmlWriter.WriteElementString("key", "string_UTF8TEXT");
@@ -182,7 +182,7 @@ namespace iWatermarkProWinApp
                 if (string.IsNullOrEmpty(wmkFileName))
                 {
                     wmkFileName = Guid.NewGuid().ToString();
-                    string imageText = null;
+                    string relativePath = null;
 
                     //File might not be existing on the disk, skip it if its the case
                     if (!string.IsNullOrEmpty(wmitem.FileFullyQualifiedName))
@@ -195,11 +195,11 @@ namespace iWatermarkProWinApp
                             if (!wmitem.EmbeddedGraphicsRelativePath.Contains(globalDefines.GetISBNFolderRelativePath()))
                             {
                                 image.Write(globalDefines.GetWatermarkChildContentImageFolder() + wmkFileName);
-                                imageText = utilFileIOAndImage.GenerateWMKLevelRelativePath(globalDefines.GetWatermarkChildContentImageFolder() + wmkFileName);
+                                relativePath = utilFileIOAndImage.GenerateWMKLevelRelativePath(globalDefines.GetWatermarkChildContentImageFolder() + wmkFileName);
                             }
                             else
                             {
-                                imageText = wmitem.EmbeddedGraphicsRelativePath;
+                                relativePath = wmitem.EmbeddedGraphicsRelativePath;
                             }
 
                         }
@@ -207,11 +207,11 @@ namespace iWatermarkProWinApp
 
                     // If no image path was produced, the relative path is cleared so that no stale
                     // path is exported.
-                    if (!string.IsNullOrEmpty(imageText))
+                    if (!string.IsNullOrEmpty(relativePath))
                     {
-                        if (imageText != wmitem.EmbeddedGraphicsRelativePath)
+                        if (relativePath != wmitem.EmbeddedGraphicsRelativePath)
                         {
-                            wmitem.EmbeddedGraphicsRelativePath = imageText;
+                            wmitem.EmbeddedGraphicsRelativePath = relativePath;
                         }
                     }
                     else
@@ -582,7 +582,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("integer", element.Effect.ToString());
         }
 
-        private void AddWmkType_42(PListWriter xmlWriter, WatermarkItem element)
+        private void AddWatermarkType(PListWriter xmlWriter, WatermarkItem element)
         {
             // The raw enum number of the type is written, so WatermarkTypes values must match the
             // codes the other platforms read.
@@ -694,7 +694,7 @@ namespace iWatermarkProWinApp
         private void SaveTextwatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
 
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
 
             AddEffectBlendTags(xmlWriter, element);
             AddBoardertoFile(xmlWriter, element);
@@ -723,7 +723,7 @@ namespace iWatermarkProWinApp
 
         private void SaveArcTextwatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
 
             AddEffectBlendTags(xmlWriter, element);
             AddBackgroundForegroundColor(xmlWriter, element);
@@ -777,7 +777,7 @@ namespace iWatermarkProWinApp
         private void SaveTextBannerwatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
 
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
 
             AddEffectBlendTags(xmlWriter, element);
             AddDropshadowtoFile(xmlWriter, element);
@@ -863,7 +863,7 @@ namespace iWatermarkProWinApp
 
         private void SaveGraphicswatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
             SaveGraphicsSettings(xmlWriter, element);
             AddDropshadowtoFile(xmlWriter, element);
             AddOutLineEffect(xmlWriter, element);
@@ -876,7 +876,7 @@ namespace iWatermarkProWinApp
 
         private void SaveQRCodewatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "string_UTF8TEXT");
             xmlWriter.WriteWhitespace("\r\n");
@@ -894,7 +894,7 @@ namespace iWatermarkProWinApp
         private void SaveLineswatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
 
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
 
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "CGBlendMode");
@@ -955,7 +955,7 @@ namespace iWatermarkProWinApp
 
         private void SaveMetaDatawatermarktoFile(PListWriter xmlWriter, WatermarkItem element)
         {
-            AddWmkType_42(xmlWriter, element);
+            AddWatermarkType(xmlWriter, element);
 
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "faceAndSmilesKeywords");
@@ -1118,14 +1118,14 @@ namespace iWatermarkProWinApp
         /// </summary>
         private string ConvertTEXTtoHTML(WatermarkItem wm)
         {
-            string str = wm.TextColor.ToHexARGBString();
+            string hexColor = wm.TextColor.ToHexARGBString();
 
             string outStr = "<p style=\"margin: 0.0px 0.0px 0.0px 0.0px\">";
             outStr += "<font face=\"" + wm.FontName + "\" ";
             outStr += "size=\"" + wm.FontSize.ToString() + "\" ";
-            outStr += "color=\"" + str + "\" ";
-            outStr += "style=\"font: " + wm.FontSize.ToString() + "px '" + wm.FontName + "'; color: " + str + "; ";
-            outStr += "text-shadow: " + wm.ShadowAngle.ToString() + "px " + wm.ShadowOffset.ToString() + "px " + str + "\">";
+            outStr += "color=\"" + hexColor + "\" ";
+            outStr += "style=\"font: " + wm.FontSize.ToString() + "px '" + wm.FontName + "'; color: " + hexColor + "; ";
+            outStr += "text-shadow: " + wm.ShadowAngle.ToString() + "px " + wm.ShadowOffset.ToString() + "px " + hexColor + "\">";
             outStr += wm.Text;
             outStr += "</font></p>";
 
@@ -1140,7 +1140,7 @@ namespace iWatermarkProWinApp
             ExportAndUpdateWatermarkMetadatInformationToFile(tempList, wm, iptcList);
         }
 
-        public void ExportAndUpdateWatermarkMetadatInformationToFile(List<WatermarkItem> watermarksList, IWatermarkBaseModel wlv, List<IPTCModel> iptcxmpInformationList)
+        public void ExportAndUpdateWatermarkMetadatInformationToFile(List<WatermarkItem> watermarksList, IWatermarkBaseModel watermarkModel, List<IPTCModel> iptcxmpInformationList)
         {
             // The output path is taken from the first item's file name, so the list must hold at
             // least one item. This line runs before the try block, so an empty list throws to the
@@ -1148,15 +1148,15 @@ namespace iWatermarkProWinApp
             string fileName = watermarksList[0]?.FileFullyQualifiedName;
             try
             {
-                // This tracks whether the root dict is already open. The IPTC block opens it;
+                // This tracks whether the root dict still has to be opened. The IPTC block opens it;
                 // otherwise UpdateMetadatInformation has to open it, so the file ends up with
                 // exactly one root dict, which the WriteEndElement after the version key closes.
-                bool emptyDict = true;
+                bool rootDictPending = true;
 
                 // When no IPTC list is passed and the preset uses IPTC, the tags are read from the
                 // same file the writer is about to overwrite. They have to be captured before the
                 // writer opens it.
-                if (iptcxmpInformationList == null && wlv.IsIPTC)
+                if (iptcxmpInformationList == null && watermarkModel.IsIPTC)
                 {
                     iptcxmpInformationList = utilIPTC.ReadAllIPTCTags(fileName);
                 }
@@ -1171,7 +1171,7 @@ namespace iWatermarkProWinApp
                 {
                     xmlWriter.WriteWhitespace("\r\n");
                     xmlWriter.WriteStartElement("dict");
-                    emptyDict = false;
+                    rootDictPending = false;
 
                     xmlWriter.WriteWhitespace("\r\n");
                     xmlWriter.WriteElementString("key", "EmbeddedIPTCXMP");
@@ -1182,9 +1182,9 @@ namespace iWatermarkProWinApp
                     xmlWriter.WriteEndElement();
                 }
 
-                // Passing emptyDict lets this method open the root dict only when the IPTC block
+                // Passing rootDictPending lets this method open the root dict only when the IPTC block
                 // above did not.
-                UpdateMetadatInformation(xmlWriter, watermarksList, wlv, emptyDict);
+                UpdateMetadatInformation(xmlWriter, watermarksList, watermarkModel, rootDictPending);
 
                 // This runs before the items array opens, so the hidden mark's values sit at root
                 // level beside the header keys and not inside WatermarkItems.
@@ -1285,7 +1285,7 @@ namespace iWatermarkProWinApp
             }
         }
 
-        private void UpdateMetadatInformation(PListWriter xmlWriter, List<WatermarkItem> watermarksList, IWatermarkBaseModel wlv, bool addDictEntry)
+        private void UpdateMetadatInformation(PListWriter xmlWriter, List<WatermarkItem> watermarksList, IWatermarkBaseModel watermarkModel, bool addDictEntry)
         {
             if (addDictEntry)
             {
@@ -1296,7 +1296,7 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "EmbeddedHTMLSummary");
             xmlWriter.WriteWhitespace("\r\n");
-            string summary = GetEmbeddedHTMLSummary(watermarksList, wlv);
+            string summary = GetEmbeddedHTMLSummary(watermarksList, watermarkModel);
             xmlWriter.WriteElementString("string", summary);
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "Enabled");
@@ -1304,11 +1304,11 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("true", "");
 
             // A new uppercase GUID is created on every export.
-            string Guid = System.Guid.NewGuid().ToString("D", CultureInfo.InvariantCulture).ToUpper();
+            string id = System.Guid.NewGuid().ToString("D", CultureInfo.InvariantCulture).ToUpper();
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "ID");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("string", Guid);
+            xmlWriter.WriteElementString("string", id);
 
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "LastModified");
@@ -1317,15 +1317,15 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "Name");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString("string", wlv.Name);
+            xmlWriter.WriteElementString("string", watermarkModel.Name);
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "ReadOnly");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString(wlv.IsReadOnly.ToString().ToLower(), "");
+            xmlWriter.WriteElementString(watermarkModel.IsReadOnly.ToString().ToLower(), "");
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "Shared");
             xmlWriter.WriteWhitespace("\r\n");
-            xmlWriter.WriteElementString(wlv.IsDropbox.ToString().ToLower(), "");
+            xmlWriter.WriteElementString(watermarkModel.IsDropbox.ToString().ToLower(), "");
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "Software");
             xmlWriter.WriteWhitespace("\r\n");
@@ -1342,9 +1342,9 @@ namespace iWatermarkProWinApp
             return DateTime.Now.ToString("yyyy-MM-dd") + "T" + DateTime.Now.ToString("HH:mm:ss") + "Z";
         }
 
-        private void ExportIPTCXMPInfo(PListWriter xmlWriter, List<IPTCModel> tempList)
+        private void ExportIPTCXMPInfo(PListWriter xmlWriter, List<IPTCModel> iptcList)
         {
-            foreach (IPTCModel item in tempList)
+            foreach (IPTCModel item in iptcList)
             {
                 xmlWriter.WriteStartElement("dict");
                 // IPTCEnabled is written only when false, so a missing key means the tag is
@@ -1392,17 +1392,17 @@ namespace iWatermarkProWinApp
         /// </summary>
         private void EmbeddBase64InfoToFile(PListWriter xmlWriter, List<WatermarkItem> watermarksList)
         {
-            bool bFlag = false;
+            bool hasEmbeddableGraphic = false;
             for (int i = 0; i < watermarksList.Count; i++)
             {
                 if (watermarksList[i].Type == WatermarkTypes.ios_GRAPHIC || watermarksList[i].Type == WatermarkTypes.ios_SIGNATURE
                      ||watermarksList[i].Type == WatermarkTypes.ios_QR_CODE)
                 {
-                    bFlag = true;
+                    hasEmbeddableGraphic = true;
                     break;
                 }
             }
-            if (bFlag)
+            if (hasEmbeddableGraphic)
             {
                 xmlWriter.WriteWhitespace("\r\n");
                 xmlWriter.WriteElementString("key", "imbedded");
@@ -1502,32 +1502,32 @@ namespace iWatermarkProWinApp
                 return false;
             }
 
-            bool flg = false;
+            bool insideTag = false;
 
             StringBuilder builder = new StringBuilder();
 
-            foreach (char item in str)
+            foreach (char ch in str)
             {
-                if (item == '<')
+                if (ch == '<')
                 {
-                    if (flg == false)
+                    if (insideTag == false)
                     {
-                        flg = true;
+                        insideTag = true;
                         continue;
                     }
                 }
-                if (item == '>')
+                if (ch == '>')
                 {
-                    if (flg == true)
+                    if (insideTag == true)
                     {
                         builder.Clear();
                         return true;
                     }
                 }
 
-                if (flg)
+                if (insideTag)
                 {
-                    builder.Append(item);
+                    builder.Append(ch);
                 }
             }
             return false;

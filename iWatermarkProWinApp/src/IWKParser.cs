@@ -100,44 +100,44 @@ namespace iWatermarkProWinApp
                 XElement key = ((XElement)elements.ElementAt(i));
                 XElement value = ((XElement)elements.ElementAt((i + 1)));
 
-                string ss = key.ToString();
+                string keyXml = key.ToString();
 
                 // Every value is parsed before the key is tested. A top-level dict value therefore
                 // runs ParseObjectType as a side effect, and that fills MyWatermarkItem.
-                dict[key.Value] = this.ParseValue1(value);
+                dict[key.Value] = this.ParseValue(value);
 
-                if ((ss == "<key>Enabled</key>"))
+                if ((keyXml == "<key>Enabled</key>"))
                 {
                     // These dynamic assignments need the parsed type to match the property, for
                     // example a bool for Enabled. A mismatch throws out of Load, because this loop
                     // has no catch.
                     this.MyWatermarkItem.IsEnabled = dict[key.Value];
                 }
-                else if ((ss == "<key>ID</key>"  ))
+                else if ((keyXml == "<key>ID</key>"  ))
                 {
                     this.MyWatermarkItem.WMK_GUID = dict[key.Value];
                     continue;
                 }
-                else if ((ss == "<key>LastModified</key>"   ))
+                else if ((keyXml == "<key>LastModified</key>"   ))
                 {
                     this.MyWatermarkItem.ModifiedDateTime = dict[key.Value];
                 }
-                else if ((ss == "<key>imbedded</key>"))
+                else if ((keyXml == "<key>imbedded</key>"))
                 {
                     // The array of embedded images is written to disk instead of being kept as a
                     // value.
                     this.ParseEmbeddedArray(value);
                     continue;
                 }
-                else if ((ss == "<key>Name</key>"  ))
+                else if ((keyXml == "<key>Name</key>"  ))
                 {
                     this.MyWatermarkItem.Name = dict[key.Value];
                 }
-                else if ((ss == "<key>ReadOnly</key>"))
+                else if ((keyXml == "<key>ReadOnly</key>"))
                 {
                     this.MyWatermarkItem.IsReadOnly = dict[key.Value];
                 }
-                else if ((ss == "<key>Shared</key>" ))
+                else if ((keyXml == "<key>Shared</key>" ))
                 {
                     this.MyWatermarkItem.IsDropbox = dict[key.Value];
                 }
@@ -154,7 +154,7 @@ namespace iWatermarkProWinApp
             {
                 try
                 {
-                    this.ParseValue1(value);
+                    this.ParseValue(value);
                 }
                 catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException E)
                 {
@@ -168,7 +168,7 @@ namespace iWatermarkProWinApp
         }
 
         // The methods below parse low level items in the dictionary, initializing the correct datatypes
-        private dynamic ParseValue1(XElement val)
+        private dynamic ParseValue(XElement val)
         {
             // This functions parses low level properties in the file and returns an OBJECT representing them
             // It is a recursive function that parses arrays and dictionaries within arrays and dictionaries, to create a complex object.
@@ -212,16 +212,16 @@ namespace iWatermarkProWinApp
                     case "dict":
                         // The returned item is new and empty. The dict's contents go into
                         // MyWatermarkItem through ParseObjectType.
-                        WatermarkItem objks = new WatermarkItem();
+                        WatermarkItem emptyItem = new WatermarkItem();
                         this.ParseObjectType(this, val.Elements());
-                        return  objks;
+                        return  emptyItem;
  
                     case "array":
                         IEnumerable<XElement> objarry = (IEnumerable<XElement>)val.Elements();
                         return ParseArrayWatermarkItems(objarry);
 
                     default:
-                        throw new System.ArgumentException(string.Concat("(ParseValue1) Unsupported data type: ",  val.Name.ToString()));
+                        throw new System.ArgumentException(string.Concat("(ParseValue) Unsupported data type: ",  val.Name.ToString()));
                 }
             }
             catch 
@@ -290,7 +290,7 @@ namespace iWatermarkProWinApp
             {
                 if ((value.Name == "string"))
                 {
-                    fileName = ((string)(this.ParseValue1(value)));
+                    fileName = ((string)(this.ParseValue(value)));
                     fileName = GetWatermarkEmbeddedImageFullyQualifiedPath(fileName);
                 }
                 else if ((value.Name == "data"))
@@ -302,7 +302,7 @@ namespace iWatermarkProWinApp
                         return "";
                     }
 
-                    Base64Converter.SaveBase64StringToFile((string)(this.ParseValue1(value)), globalDefines.GetWatermarkFullyQualifiedPath(fileName));
+                    Base64Converter.SaveBase64StringToFile((string)(this.ParseValue(value)), globalDefines.GetWatermarkFullyQualifiedPath(fileName));
                 }
             }
             // The return value is the full local path of the last name seen, or null when there
@@ -314,18 +314,18 @@ namespace iWatermarkProWinApp
         // parses them accordingly to the documentation.
         private void ParseObjectType(IWKParser dict, IEnumerable<XElement> elements)
         {
-            WatermarkItem objWIinComparison = MyWatermarkItem;
+            WatermarkItem watermarkItem = MyWatermarkItem;
 
-                XElement elem_idk = null;
+                XElement keyElement = null;
                 int j;
                 int j_max;
                 XElement keyn;                                             
                 XElement valn;
-                string verifyNNCoder;
+                string keyXml;
                 dynamic isRepeat;
                 double opacity;
                 double fontSize;
-                string tempgraphicsWidth;
+                string graphicsPath;
                 int embeddedStrength;
 
                 // Children of a plist dict alternate key and value, so the loop steps by two.
@@ -336,312 +336,312 @@ namespace iWatermarkProWinApp
                 // are still mapped. The failure is only traced.
                 try
                 {
-                        elem_idk = elements.ElementAt(j);
+                        keyElement = elements.ElementAt(j);
                         keyn = elements.ElementAt(j);                                     
                         valn = elements.ElementAt((j + 1));    
-                        verifyNNCoder = keyn.ToString();
+                        keyXml = keyn.ToString();
 
                     // WatermarkItems is stored but not mapped to any property. Its array is parsed
                     // recursively, and nested dicts write into this same parser and the same
                     // MyWatermarkItem.
-                    if ((verifyNNCoder == "<key>WatermarkItems</key>"))
+                    if ((keyXml == "<key>WatermarkItems</key>"))
                         {
-                            dict[keyn.Value] = this.ParseValue1(valn);
+                            dict[keyn.Value] = this.ParseValue(valn);
 
                         }
-                        else if (!((verifyNNCoder == "<key>EmbeddedHTMLSummary</key>") || ((verifyNNCoder == "<key>kWmkEmbeddedPreview</key>") || ((verifyNNCoder == "<key>EmbeddedIPTCXMP</key>") || ((verifyNNCoder == "<key>version</key>") || ((verifyNNCoder == "<key>Software</key>") || ((verifyNNCoder == "<key>SoftwareOS</key>") || (verifyNNCoder == "<key>WatermarkReferences</key>"))))))))
+                        else if (!((keyXml == "<key>EmbeddedHTMLSummary</key>") || ((keyXml == "<key>kWmkEmbeddedPreview</key>") || ((keyXml == "<key>EmbeddedIPTCXMP</key>") || ((keyXml == "<key>version</key>") || ((keyXml == "<key>Software</key>") || ((keyXml == "<key>SoftwareOS</key>") || (keyXml == "<key>WatermarkReferences</key>"))))))))
                         {
                             // The value is stored in the shared dictionary before mapping, so a
                             // later key with the same name overwrites the earlier value.
-                            dict[keyn.Value] = this.ParseValue1(valn);
+                            dict[keyn.Value] = this.ParseValue(valn);
 
                         // Every mapping below writes into the single MyWatermarkItem. Nested dicts
                         // therefore merge into one watermark, and when a key repeats, the last
                         // occurrence wins.
-                        if (objWIinComparison != null)
+                        if (watermarkItem != null)
                         {
-                                Console.WriteLine(" key: " + verifyNNCoder + "Value: " + dict[keyn.Value]);
+                                Console.WriteLine(" key: " + keyXml + "Value: " + dict[keyn.Value]);
 
-                                if ((verifyNNCoder == "<key>watermarkType_iOS</key>"))
+                                if ((keyXml == "<key>watermarkType_iOS</key>"))
                                 {
-                                    objWIinComparison.Type = (WatermarkTypes)Convert.ToInt32(dict[keyn.Value]);
+                                    watermarkItem.Type = (WatermarkTypes)Convert.ToInt32(dict[keyn.Value]);
                                 }
-                                else if ((verifyNNCoder == "<key>Name</key>"))
+                                else if ((keyXml == "<key>Name</key>"))
                                 {
-                                    objWIinComparison.Name = dict[keyn.Value];
-                                }
-
-                                else if ((verifyNNCoder == "<key>ID</key>")) 
-                                {
-                                    objWIinComparison.WMK_GUID = dict[keyn.Value];
-
+                                    watermarkItem.Name = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>Shared</key>"  ))
+                                else if ((keyXml == "<key>ID</key>")) 
+                                {
+                                    watermarkItem.WMK_GUID = dict[keyn.Value];
+
+                                }
+
+                                else if ((keyXml == "<key>Shared</key>"  ))
                                 {
                                     // ParseBool receives the ToString of the stored value, so a
                                     // plist true/false element arrives as "True"/"False", and an
                                     // integer arrives as "0"/"1". A null value throws here.
-                                    objWIinComparison.IsDropbox = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsDropbox = ParseBool(dict[keyn.Value].ToString());
                                 
                                 }
 
-                                else if ((verifyNNCoder == "<key>ReadOnly</key>"))
+                                else if ((keyXml == "<key>ReadOnly</key>"))
                                 {
 
-                                    objWIinComparison.IsReadOnly = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsReadOnly = ParseBool(dict[keyn.Value].ToString());
                                
                                 }
-                                else if ((verifyNNCoder == "<key>Enabled</key>")) 
+                                else if ((keyXml == "<key>Enabled</key>")) 
                                 {
-                                    objWIinComparison.IsEnabled = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsEnabled = ParseBool(dict[keyn.Value].ToString());
 
                                 }
 
-                                else if ((verifyNNCoder == "<key>LastModified</key>")) 
+                                else if ((keyXml == "<key>LastModified</key>")) 
                                 {
-                                    objWIinComparison.ModifiedDateTime = dict[keyn.Value];
+                                    watermarkItem.ModifiedDateTime = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>QRCodeError</key>")) 
+                                else if ((keyXml == "<key>QRCodeError</key>")) 
                                 {
-                                    objWIinComparison.QRCodeError = dict[keyn.Value];
+                                    watermarkItem.QRCodeError = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>textArcSizeToFit_iOS</key>")) 
+                                else if ((keyXml == "<key>textArcSizeToFit_iOS</key>")) 
                                 {
-                                    objWIinComparison.IsAutoRadius = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsAutoRadius = ParseBool(dict[keyn.Value].ToString());
                                 }
 
-                                else if ((verifyNNCoder == "<key>textArcRadius_iOS</key>")) 
+                                else if ((keyXml == "<key>textArcRadius_iOS</key>")) 
                                 {
                                     // The direct int casts here and elsewhere take a plist integer
                                     // or real; a real is truncated, so 12.7 gives 12.
-                                    objWIinComparison.ArcRadius = ((int)(dict[keyn.Value]));
+                                    watermarkItem.ArcRadius = ((int)(dict[keyn.Value]));
                                 }
 
-                                else if ((verifyNNCoder == "<key>textArcOutward_iOS</key>")) 
+                                else if ((keyXml == "<key>textArcOutward_iOS</key>")) 
                                 {
-                                    objWIinComparison.IsInvertText = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsInvertText = ParseBool(dict[keyn.Value].ToString());
                                 
                                 }
 
-                                else if ((verifyNNCoder == "<key>textArcAngle0_iOS</key>")) 
+                                else if ((keyXml == "<key>textArcAngle0_iOS</key>")) 
                                 {
-                                    objWIinComparison.RotationAngle = ((int)(dict[keyn.Value]));
+                                    watermarkItem.RotationAngle = ((int)(dict[keyn.Value]));
                                 }
-                                else if ((verifyNNCoder == "<key>faceAndSmilesKeywords</key>")) 
+                                else if ((keyXml == "<key>faceAndSmilesKeywords</key>")) 
                                 {
-                                    objWIinComparison.MetaFaceAndSmilesKeywords = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.MetaFaceAndSmilesKeywords = ParseBool(dict[keyn.Value].ToString());
 
                                 }
-                                else if ((verifyNNCoder == "<key>Headline</key>")) 
+                                else if ((keyXml == "<key>Headline</key>")) 
                                 {
-                                    objWIinComparison.MetaHeadline = dict[keyn.Value];
+                                    watermarkItem.MetaHeadline = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>ObjectName</key>"))
+                                else if ((keyXml == "<key>ObjectName</key>"))
                                 {
-                                    objWIinComparison.MetaObjectName = dict[keyn.Value];
+                                    watermarkItem.MetaObjectName = dict[keyn.Value];
                                 }
-                                else if ((verifyNNCoder == "<key>authorTag_iOS</key>")) 
+                                else if ((keyXml == "<key>authorTag_iOS</key>")) 
                                 {
-                                    objWIinComparison.MetaAuthorTag = dict[keyn.Value];
+                                    watermarkItem.MetaAuthorTag = dict[keyn.Value];
 
                                 }
-                                else if ((verifyNNCoder == "<key>commentsTag_iOS</key>")) 
+                                else if ((keyXml == "<key>commentsTag_iOS</key>")) 
                                 {
-                                    objWIinComparison.MetaCommentTag = dict[keyn.Value];
+                                    watermarkItem.MetaCommentTag = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>copyrightTag_iOS</key>"))
+                                else if ((keyXml == "<key>copyrightTag_iOS</key>"))
                                 {
-                                    objWIinComparison.MetaCopyrightTag = dict[keyn.Value];
+                                    watermarkItem.MetaCopyrightTag = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>keywordsTag_iOS</key>")) 
+                                else if ((keyXml == "<key>keywordsTag_iOS</key>")) 
                                 {
-                                    objWIinComparison.MetaKeywordTag = dict[keyn.Value];
+                                    watermarkItem.MetaKeywordTag = dict[keyn.Value];
                                 }
-                                else if ((verifyNNCoder == "<key>cityTag_iOS</key>")) 
+                                else if ((keyXml == "<key>cityTag_iOS</key>")) 
                                 {
-                                    objWIinComparison.MetaCityTag = dict[keyn.Value];
-                                }
-
-                                else if ((verifyNNCoder == "<key>stateTag_iOS</key>"))
-                                {
-                                    objWIinComparison.MetaStateTag = dict[keyn.Value];
+                                    watermarkItem.MetaCityTag = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>countryTag_iOS</key>")) 
+                                else if ((keyXml == "<key>stateTag_iOS</key>"))
                                 {
-                                    objWIinComparison.MetaCountryTag = dict[keyn.Value];
-
-                                }
-                                else if ((verifyNNCoder == "<key>textboxPadding</key>")) 
-                                {
-                                    objWIinComparison.TextboxPadding = ((int)(dict[keyn.Value]));
+                                    watermarkItem.MetaStateTag = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>textAlignment</key>") || (verifyNNCoder == "<key>textAlignment_iOS</key>")) 
+                                else if ((keyXml == "<key>countryTag_iOS</key>")) 
                                 {
-                                    objWIinComparison.TextAlignment = WinMacConversion.ToWindowTextAlignment(dict[keyn.Value]);
+                                    watermarkItem.MetaCountryTag = dict[keyn.Value];
+
+                                }
+                                else if ((keyXml == "<key>textboxPadding</key>")) 
+                                {
+                                    watermarkItem.TextboxPadding = ((int)(dict[keyn.Value]));
+                                }
+
+                                else if ((keyXml == "<key>textAlignment</key>") || (keyXml == "<key>textAlignment_iOS</key>")) 
+                                {
+                                    watermarkItem.TextAlignment = WinMacConversion.ToWindowTextAlignment(dict[keyn.Value]);
 
                                 }
 
-                                else if ((verifyNNCoder == "<key>textRotation</key>"))
+                                else if ((keyXml == "<key>textRotation</key>"))
                                 {
                                     // textRotation and textArcOutward_iOS both set IsInvertText,
                                     // so whichever appears later in the file wins.
-                                    objWIinComparison.IsInvertText = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.IsInvertText = ParseBool(dict[keyn.Value].ToString());
 
                                 }
 
-                                else if ((verifyNNCoder == "<key>vertical</key>")) 
+                                else if ((keyXml == "<key>vertical</key>")) 
                                 {
-                                    objWIinComparison.BannerVertical = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.BannerVertical = ParseBool(dict[keyn.Value].ToString());
                                 }           
 
-                                else if ((verifyNNCoder == "<key>PlusLineTemplate</key>"))
+                                else if ((keyXml == "<key>PlusLineTemplate</key>"))
                                 {
-                                    objWIinComparison.LinePlusTemplate = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.LinePlusTemplate = ParseBool(dict[keyn.Value].ToString());
                                 }
 
-                                else if ((verifyNNCoder == "<key>XLineTemplate</key>")) 
+                                else if ((keyXml == "<key>XLineTemplate</key>")) 
                                 {
-                                    objWIinComparison.LineXTemplate = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.LineXTemplate = ParseBool(dict[keyn.Value].ToString());
                                 }
 
-                                else if ((verifyNNCoder == "<key>vSpace</key>")) 
+                                else if ((keyXml == "<key>vSpace</key>")) 
                                 {
-                                    objWIinComparison.LineVSpace = dict[keyn.Value];
+                                    watermarkItem.LineVSpace = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>hSpace</key>") )
+                                else if ((keyXml == "<key>hSpace</key>") )
                                 {
-                                    objWIinComparison.LineHSpace = dict[keyn.Value];
+                                    watermarkItem.LineHSpace = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>bSpace</key>"))
+                                else if ((keyXml == "<key>bSpace</key>"))
                                 {
-                                    objWIinComparison.LineBSpace = dict[keyn.Value];
+                                    watermarkItem.LineBSpace = dict[keyn.Value];
                                 }
 
-                                else if ((verifyNNCoder == "<key>lineWidth</key>")) 
+                                else if ((keyXml == "<key>lineWidth</key>")) 
                                 {
                                     // Parsing through the value's string uses the current culture,
                                     // so a float formatted with a decimal comma may parse
                                     // differently.
-                                    objWIinComparison.LineWidth = (float.Parse(Convert.ToString(dict[keyn.Value])));
+                                    watermarkItem.LineWidth = (float.Parse(Convert.ToString(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>lineColorStartRGBA</key>"))
+                                else if ((keyXml == "<key>lineColorStartRGBA</key>"))
                                 {
-                                    objWIinComparison.LineColorStart = (GetColor(((string)(dict[keyn.Value]))));
+                                    watermarkItem.LineColorStart = (GetColor(((string)(dict[keyn.Value]))));
                                 }
 
-                                else if ((verifyNNCoder == "<key>lineColorEndRGBA</key>"))
+                                else if ((keyXml == "<key>lineColorEndRGBA</key>"))
                                 {
-                                    objWIinComparison.LineColorEnd = (GetColor(((string)(dict[keyn.Value]))));
+                                    watermarkItem.LineColorEnd = (GetColor(((string)(dict[keyn.Value]))));
                                 }
-                                else if ((verifyNNCoder == "<key>backgroundColorRGBA</key>"))
+                                else if ((keyXml == "<key>backgroundColorRGBA</key>"))
                                 {
-                                    objWIinComparison.BackgroundColor = (GetColor(((string)(dict[keyn.Value]))));
-                                }
-
-                                else if ((verifyNNCoder == "<key>foregroundColorRGBA</key>"))
-                                {
-                                    objWIinComparison.TextColor = (GetColor(((string)(dict[keyn.Value]))));
+                                    watermarkItem.BackgroundColor = (GetColor(((string)(dict[keyn.Value]))));
                                 }
 
-                                else if ((verifyNNCoder == "<key>borderColorRGBA</key>")) 
+                                else if ((keyXml == "<key>foregroundColorRGBA</key>"))
+                                {
+                                    watermarkItem.TextColor = (GetColor(((string)(dict[keyn.Value]))));
+                                }
+
+                                else if ((keyXml == "<key>borderColorRGBA</key>")) 
                                 {
                               
                                     // Reading by literal name gives the same entry as keyn.Value,
                                     // because the key text was just matched.
-                                    objWIinComparison.BorderColor = GetColor(((string)(dict[("borderColorRGBA")])));
+                                    watermarkItem.BorderColor = GetColor(((string)(dict[("borderColorRGBA")])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>frameThickness</key>")) 
+                                else if ((keyXml == "<key>frameThickness</key>")) 
                                 {
-                                    objWIinComparison.BorderThickness = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.BorderThickness = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>cornerRadius</key>")) 
+                                else if ((keyXml == "<key>cornerRadius</key>")) 
                                 {
-                                    objWIinComparison.BorderCornerRadius = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.BorderCornerRadius = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>dropshadowDirection</key>"))
+                                else if ((keyXml == "<key>dropshadowDirection</key>"))
                                 {
-                                    objWIinComparison.ShadowAngle = (int)(Convert.ToInt32(dict[keyn.Value]));
-                                }
-
-                                else if ((verifyNNCoder == "<key>dropshadow</key>"))
-                                {
-                                    objWIinComparison.ShadowOffset = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.ShadowAngle = (int)(Convert.ToInt32(dict[keyn.Value]));
                                 }
 
-                                else if ((verifyNNCoder == "<key>dropshadowRadius</key>"))
+                                else if ((keyXml == "<key>dropshadow</key>"))
                                 {
-                                    objWIinComparison.ShadowBlur = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.ShadowOffset = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>dropshadowColorRGBA</key>"))
+                                else if ((keyXml == "<key>dropshadowRadius</key>"))
                                 {
-                                    objWIinComparison.ShadowColor = (this.GetColor(((string)(dict[keyn.Value]))));
+                                    watermarkItem.ShadowBlur = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>dropshadowText</key>"))
+                                else if ((keyXml == "<key>dropshadowColorRGBA</key>"))
                                 {
-                                    objWIinComparison.DropshadowTextOnOff = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.ShadowColor = (this.GetColor(((string)(dict[keyn.Value]))));
                                 }
-                                else if ((verifyNNCoder == "<key>LabelEffect</key>"))
+
+                                else if ((keyXml == "<key>dropshadowText</key>"))
                                 {
-                                    objWIinComparison.EffectTemplate = GetEffect(((int)(dict[keyn.Value])));
+                                    watermarkItem.DropshadowTextOnOff = ParseBool(dict[keyn.Value].ToString());
                                 }
-                                else if ((verifyNNCoder == "<key>knockOutWhite</key>")) 
+                                else if ((keyXml == "<key>LabelEffect</key>"))
+                                {
+                                    watermarkItem.EffectTemplate = GetEffect(((int)(dict[keyn.Value])));
+                                }
+                                else if ((keyXml == "<key>knockOutWhite</key>")) 
                                 {
                                     // The stored flag is inverted. A file value of true turns
                                     // MakeWhiteTransparent off.
-                                    objWIinComparison.MakeWhiteTransparent = !ParseBool(dict[("knockOutWhite")].ToString());
+                                    watermarkItem.MakeWhiteTransparent = !ParseBool(dict[("knockOutWhite")].ToString());
                                 }
-                                else if ((verifyNNCoder == "<key>location</key>"))
+                                else if ((keyXml == "<key>location</key>"))
                                 {
                                     try
                                     {
                                         // If the conversion fails, for example because the value
                                         // is null, the position falls back to TopCenter.
-                                        objWIinComparison.Position = (WatermarkLocation.Options)Convert.ToInt32(dict[keyn.Value]);
+                                        watermarkItem.Position = (WatermarkLocation.Options)Convert.ToInt32(dict[keyn.Value]);
                                     }
                                     catch (Exception E)
                                     {
-                                        objWIinComparison.Position = WatermarkLocation.Options.TopCenter;
+                                        watermarkItem.Position = WatermarkLocation.Options.TopCenter;
                                     }
                                 }
-                                else if ((verifyNNCoder == "<key>locationUnits</key>"))
+                                else if ((keyXml == "<key>locationUnits</key>"))
                                 {
-                                    objWIinComparison.LocationUnit = (WatermarkItem.LocationUnits)Convert.ToInt32(dict[keyn.Value]);
+                                    watermarkItem.LocationUnit = (WatermarkItem.LocationUnits)Convert.ToInt32(dict[keyn.Value]);
 
                                 }
-                                else if ((verifyNNCoder == "<key>offsetX</key>"))
+                                else if ((keyXml == "<key>offsetX</key>"))
                                 {
-                                    objWIinComparison.OffsetX = Convert.ToInt32(dict[keyn.Value]);
+                                    watermarkItem.OffsetX = Convert.ToInt32(dict[keyn.Value]);
                                 }
-                                else if ((verifyNNCoder == "<key>offsetY</key>"))
+                                else if ((keyXml == "<key>offsetY</key>"))
                                 {
-                                    objWIinComparison.OffsetY = ((int)(Convert.ToInt32(dict[keyn.Value])));
-                                }
-
-                                else if ((verifyNNCoder == "<key>outlineColorRGBA</key>"))
-                                {
-                                    objWIinComparison.OutlineColor = ((System.Windows.Media.Color)(this.GetColor(((string)(dict[keyn.Value])))));
+                                    watermarkItem.OffsetY = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>outlineThickness</key>"))
+                                else if ((keyXml == "<key>outlineColorRGBA</key>"))
                                 {
-                                    objWIinComparison.OutlineThickness = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.OutlineColor = ((System.Windows.Media.Color)(this.GetColor(((string)(dict[keyn.Value])))));
                                 }
 
-                                else if ((verifyNNCoder == "<key>repeat</key>")) 
+                                else if ((keyXml == "<key>outlineThickness</key>"))
+                                {
+                                    watermarkItem.OutlineThickness = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                }
+
+                                else if ((keyXml == "<key>repeat</key>")) 
                                 {
                                     // Only a true repeat overrides Position. A false value leaves
                                     // whatever location set, and a location key that comes later
@@ -649,111 +649,111 @@ namespace iWatermarkProWinApp
                                     isRepeat = System.Convert.ToBoolean(dict[keyn.Value]);
                                     if ((isRepeat == true))
                                     {
-                                        objWIinComparison.Position = (WatermarkLocation.Options)((int)(WatermarkLocation.Options.RepeatToCover));
+                                        watermarkItem.Position = (WatermarkLocation.Options)((int)(WatermarkLocation.Options.RepeatToCover));
                                     }
                                 }
-                                else if ((verifyNNCoder == "<key>tileGap_iOS</key>"))
+                                else if ((keyXml == "<key>tileGap_iOS</key>"))
                                 {
-                                    objWIinComparison.RepeatToCoverGap = ((int)(dict[keyn.Value]));
+                                    watermarkItem.RepeatToCoverGap = ((int)(dict[keyn.Value]));
                                 }
-                                else if ((verifyNNCoder == "<key>opacity</key>")) 
+                                else if ((keyXml == "<key>opacity</key>")) 
                                 {
                                     // Opacity is stored as a fraction. For example 0.75 * 100 =
                                     // 75. Convert.ToInt32 uses banker's rounding, so 0.125 gives
                                     // 12.
                                     opacity = dict[keyn.Value] * 100;
-                                    objWIinComparison.Opacity = Convert.ToInt32(opacity);
+                                    watermarkItem.Opacity = Convert.ToInt32(opacity);
                                 }
                                
-                                else if ((verifyNNCoder == "<key>rotation</key>"))
+                                else if ((keyXml == "<key>rotation</key>"))
                                 {
 
-                                    objWIinComparison.Rotation = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.Rotation = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>scale</key>"))
+                                else if ((keyXml == "<key>scale</key>"))
                                 {
-                                    objWIinComparison.ScalePercent = ((int)(Convert.ToInt32(dict[keyn.Value])));
+                                    watermarkItem.ScalePercent = ((int)(Convert.ToInt32(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>scaleType</key>"))
+                                else if ((keyXml == "<key>scaleType</key>"))
                                 {
-                                    objWIinComparison.ScaleOrientation = (GetScaleOrientation((int)((int)(dict[keyn.Value]))));
+                                    watermarkItem.ScaleOrientation = (GetScaleOrientation((int)((int)(dict[keyn.Value]))));
                                 }
-                                else if ((verifyNNCoder == "<key>string_RTF</key>"))
+                                else if ((keyXml == "<key>string_RTF</key>"))
                                 {
-                                    objWIinComparison.Rtf = (((string)(dict[keyn.Value])));
+                                    watermarkItem.Rtf = (((string)(dict[keyn.Value])));
                                 }
 
-                                else if ((verifyNNCoder == "<key>string_UTF8TEXT</key>")) 
+                                else if ((keyXml == "<key>string_UTF8TEXT</key>")) 
                                 {
-                                    objWIinComparison.Text = (((string)(dict[keyn.Value])));
+                                    watermarkItem.Text = (((string)(dict[keyn.Value])));
                                     
                                     // This resets IsBold to false, so an isBold key that comes
                                     // later in the file wins over this reset.
-                                    this.GetTextStylesAndColor(objWIinComparison);
+                                    this.ResetBold(watermarkItem);
                                 
                                 }
-                                else if ((verifyNNCoder == "<key>textFontName</key>")) 
+                                else if ((keyXml == "<key>textFontName</key>")) 
                                 {
-                                    objWIinComparison.FontName = (((string)(dict[("textFontName")])));
+                                    watermarkItem.FontName = (((string)(dict[("textFontName")])));
                                 }
-                                else if ((verifyNNCoder == "<key>textFontSize</key>"))
+                                else if ((keyXml == "<key>textFontSize</key>"))
                                 {
                                     fontSize = Convert.ToDouble(dict[("textFontSize")]);
 
-                                    objWIinComparison.FontSize = (float)fontSize;
+                                    watermarkItem.FontSize = (float)fontSize;
                                 }
-                                else if ((verifyNNCoder == "<key>textFontStyle</key>")) 
+                                else if ((keyXml == "<key>textFontStyle</key>")) 
                                 {
-                                    objWIinComparison.fontStyle = GetFontStyle((int)((int)(dict[("textFontStyle")])));
+                                    watermarkItem.fontStyle = GetFontStyle((int)((int)(dict[("textFontStyle")])));
                                 }
-                                else if ((verifyNNCoder == "<key>CGBlendMode</key>"))
+                                else if ((keyXml == "<key>CGBlendMode</key>"))
                                 {
-                                    objWIinComparison.BlendModes = GetBlendMode((int)((int)(dict[keyn.Value])));
+                                    watermarkItem.BlendModes = GetBlendMode((int)((int)(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>graphicsHeight</key>")) 
+                                else if ((keyXml == "<key>graphicsHeight</key>")) 
                                 {
-                                    objWIinComparison.GraphicsHeight = (Convert.ToInt32(dict[keyn.Value]));
+                                    watermarkItem.GraphicsHeight = (Convert.ToInt32(dict[keyn.Value]));
                                 }
-                                else if ((verifyNNCoder == "<key>graphicsWidth</key>"))
+                                else if ((keyXml == "<key>graphicsWidth</key>"))
                                 {
-                                    objWIinComparison.GraphicsWidth = (Convert.ToInt32(dict[keyn.Value]));
+                                    watermarkItem.GraphicsWidth = (Convert.ToInt32(dict[keyn.Value]));
                                 }
-                                else if ((verifyNNCoder == "<key>graphicsPath</key>")) 
+                                else if ((keyXml == "<key>graphicsPath</key>")) 
                                 {
-                                    tempgraphicsWidth = (((string)(dict[("graphicsPath")])));
+                                    graphicsPath = (((string)(dict[("graphicsPath")])));
                                     // Only the file name of the stored path is kept, and it is
                                     // placed under the local image folder.
-                                    objWIinComparison.EmbeddedGraphicsRelativePath = GetWatermarkEmbeddedImageFullyQualifiedPath(tempgraphicsWidth);
+                                    watermarkItem.EmbeddedGraphicsRelativePath = GetWatermarkEmbeddedImageFullyQualifiedPath(graphicsPath);
                                 }
-                                else if ((verifyNNCoder == "<key>isBold</key>")) 
+                                else if ((keyXml == "<key>isBold</key>")) 
                                 {
-                                    objWIinComparison.IsBold = (((bool)(dict[keyn.Value])));
+                                    watermarkItem.IsBold = (((bool)(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>isItalic</key>")) 
+                                else if ((keyXml == "<key>isItalic</key>")) 
                                 {
-                                    objWIinComparison.IsItalic = (((bool)(dict[keyn.Value])));
+                                    watermarkItem.IsItalic = (((bool)(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>isUnderline</key>"))
+                                else if ((keyXml == "<key>isUnderline</key>"))
                                 {
-                                    objWIinComparison.IsUnderline = (((bool)(dict[keyn.Value])));
+                                    watermarkItem.IsUnderline = (((bool)(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>isStrikeOut</key>")) 
+                                else if ((keyXml == "<key>isStrikeOut</key>")) 
                                 {
-                                    objWIinComparison.IsStrikeOut = (((bool)(dict[keyn.Value])));
+                                    watermarkItem.IsStrikeOut = (((bool)(dict[keyn.Value])));
                                 }
-                                else if ((verifyNNCoder == "<key>effect</key>")) 
+                                else if ((keyXml == "<key>effect</key>")) 
                                 {
-                                    objWIinComparison.Effect = (dict[keyn.Value]);
+                                    watermarkItem.Effect = (dict[keyn.Value]);
                                 }
-                                else if ((verifyNNCoder == "<key>hFlip_iOS</key>")) 
+                                else if ((keyXml == "<key>hFlip_iOS</key>")) 
                                 {
-                                    objWIinComparison.hFlip_iOS = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.hFlip_iOS = ParseBool(dict[keyn.Value].ToString());
                                 }
-                                else if ((verifyNNCoder == "<key>vFlip_iOS</key>")) 
+                                else if ((keyXml == "<key>vFlip_iOS</key>")) 
                                 {
-                                    objWIinComparison.vFlip_iOS = ParseBool(dict[keyn.Value].ToString());
+                                    watermarkItem.vFlip_iOS = ParseBool(dict[keyn.Value].ToString());
                                 }
-                                else if ((verifyNNCoder == "<key>embeddedStrength</key>"))
+                                else if ((keyXml == "<key>embeddedStrength</key>"))
                                 {
                                     // The string cast succeeds only when the value was a plist
                                     // string. An integer element makes the cast throw and skips
@@ -768,22 +768,22 @@ namespace iWatermarkProWinApp
                                     {
                                         embeddedStrength = 50;
                                     }
-                                    objWIinComparison.StegomarkEmbeddedStrength = embeddedStrength;
+                                    watermarkItem.StegomarkEmbeddedStrength = embeddedStrength;
                                 }
-                                else if ((verifyNNCoder == "<key>string_UTF8Stego</key>")) 
+                                else if ((keyXml == "<key>string_UTF8Stego</key>")) 
                                 {
                                     // A hidden-mark text replaces any visible text read earlier
                                     // and forces the type to ios_HIDDENStego, even if
                                     // watermarkType_iOS set something else.
-                                    objWIinComparison.Text = (((string)(dict[("string_UTF8Stego")])));
-                                    objWIinComparison.Type = WatermarkTypes.ios_HIDDENStego;
+                                    watermarkItem.Text = (((string)(dict[("string_UTF8Stego")])));
+                                    watermarkItem.Type = WatermarkTypes.ios_HIDDENStego;
                                 }
-                                else if ((verifyNNCoder == "<key>string_UTF8StegoPassword</key>")) 
+                                else if ((keyXml == "<key>string_UTF8StegoPassword</key>")) 
                                 {
-                                    string temp5Strength = (((string)(dict[("string_UTF8StegoPassword")])));
-                                    objWIinComparison.StegomarkPassword = temp5Strength;
+                                    string stegoPassword = (((string)(dict[("string_UTF8StegoPassword")])));
+                                    watermarkItem.StegomarkPassword = stegoPassword;
                                 }
-                                else if ((elem_idk.ToString() == "<key>imbedded</key>")) 
+                                else if ((keyElement.ToString() == "<key>imbedded</key>")) 
                                 {
                                     ParseEmbeddedArray(valn);
                                 }
@@ -968,9 +968,9 @@ namespace iWatermarkProWinApp
             return winPath;
         }
 
-        private void GetTextStylesAndColor(WatermarkItem WMinfo)
+        private void ResetBold(WatermarkItem item)
         {
-            WMinfo.IsBold = false;
+            item.IsBold = false;
         }
 
         private string GetWatermarkEmbeddedImageFullyQualifiedPath(string embeddedImageRelativePath)

@@ -435,16 +435,16 @@ namespace iWatermarkProWinApp
         /// Maps a profile display name to its file path. When no name matches, the input is
         /// returned unchanged, so a stored value may already be a path.
         /// </summary>
-        public string getprofileByName(string iccPath, List<ICSProfile> _profiles)
+        public string getprofileByName(string profileName, List<ICSProfile> _profiles)
         {
             foreach (ICSProfile profile in _profiles)
             {
-                if (profile.Name.Equals(iccPath))
+                if (profile.Name.Equals(profileName))
                 {
                     return profile.FilePath;
                 }
             }
-            return iccPath;
+            return profileName;
         }
 
         /// <summary>

@@ -121,22 +121,22 @@ namespace iWatermarkProWinApp
             pen.EndLineCap = PenLineCap.Round;
 
             var topLeftPoint = new Point(0 + borderMargin, 0 + borderMargin);
-            var bottomRightPoint = new Point((bitmapSource.Width / 2) - xMargin, (bitmapSource.Height / 2) - yMargin);
-            drawingContext.DrawLine(pen, topLeftPoint, bottomRightPoint);
+            var topLeftInnerPoint = new Point((bitmapSource.Width / 2) - xMargin, (bitmapSource.Height / 2) - yMargin);
+            drawingContext.DrawLine(pen, topLeftPoint, topLeftInnerPoint);
 
             // These four segments point toward the corners of the gap, not through the exact
             // centre, unless both margins are zero.
-            var bottomRightPoint1 = new Point((bitmapSource.Width / 2) + xMargin, (bitmapSource.Height / 2) + yMargin);
-            var bottomRightPoint2 = new Point(bitmapSource.Width - borderMargin, bitmapSource.Height - borderMargin);
-            drawingContext.DrawLine(pen, bottomRightPoint1, bottomRightPoint2);
+            var bottomRightInnerPoint = new Point((bitmapSource.Width / 2) + xMargin, (bitmapSource.Height / 2) + yMargin);
+            var bottomRightPoint = new Point(bitmapSource.Width - borderMargin, bitmapSource.Height - borderMargin);
+            drawingContext.DrawLine(pen, bottomRightInnerPoint, bottomRightPoint);
 
             var topRightPoint = new Point(bitmapSource.Width - borderMargin, 0 + borderMargin);
-            var centerPoint = new Point((bitmapSource.Width / 2) + xMargin, (bitmapSource.Height / 2) - yMargin);
-            drawingContext.DrawLine(pen, topRightPoint, centerPoint);
+            var topRightInnerPoint = new Point((bitmapSource.Width / 2) + xMargin, (bitmapSource.Height / 2) - yMargin);
+            drawingContext.DrawLine(pen, topRightPoint, topRightInnerPoint);
 
-            var centerPoint1 = new Point((bitmapSource.Width / 2) - xMargin, (bitmapSource.Height / 2) + yMargin);
+            var bottomLeftInnerPoint = new Point((bitmapSource.Width / 2) - xMargin, (bitmapSource.Height / 2) + yMargin);
             var bottomLeftPoint = new Point(0 + borderMargin, bitmapSource.Height - borderMargin);
-            drawingContext.DrawLine(pen, centerPoint1, bottomLeftPoint);
+            drawingContext.DrawLine(pen, bottomLeftInnerPoint, bottomLeftPoint);
         }
 
 

@@ -125,7 +125,7 @@ namespace iWatermarkProWinApp
                 bool createdNew = false;
                 // Named semaphore shared with the other instance, initial count 0, maximum 4. If
                 // it did not exist yet, no sender is waiting and there is nothing to read.
-                using Semaphore s = new Semaphore(0, 4, "iWatermarkProSingleInstanceSemaphore", out createdNew);
+                using Semaphore semaphore = new Semaphore(0, 4, "iWatermarkProSingleInstanceSemaphore", out createdNew);
                 // If we are the first process then there is nothing to do.
                 // But it also means something is wrong because we wouldn't have
                 // been launched if there was no file to open.  So log a message.
@@ -152,9 +152,9 @@ namespace iWatermarkProWinApp
                         accessor.ReadArray(14, arCmd, 0, arCmd.Length);
 
 
-                        string str = new UTF8Encoding().GetString(arCmd);
+                        string argumentsText = new UTF8Encoding().GetString(arCmd);
 
-                        string[] arrArgs = str.Split('|');
+                        string[] arrArgs = argumentsText.Split('|');
 
 
                         // Process the command line.
@@ -181,7 +181,7 @@ namespace iWatermarkProWinApp
 
                 // Released even when the map was missing, so a waiting second instance is not left
                 // blocked.
-                s.Release();
+                semaphore.Release();
 
                 // Restore this application.
                 IWatermarkProS.WinApi.ShowToFront(hwnd);

@@ -13,15 +13,15 @@ namespace iWatermarkProWinApp
 {
     public class PSDConverter
     {
-        #region structData
+        #region WatermarkLayer
 
-        private class StructData
+        private class WatermarkLayer
         {
             public string watermarkImagePath;
             public int X;
             public int Y;
 
-            public StructData(string path, int x, int y)
+            public WatermarkLayer(string path, int x, int y)
             {
                 watermarkImagePath = path;
                 X = x;
@@ -35,7 +35,7 @@ namespace iWatermarkProWinApp
         /// Static and shared by all calls; every entry adds one composite step to each command
         /// built afterwards.
         /// </summary>
-        private static List<StructData> imageInfoList = new List<StructData>();
+        private static List<WatermarkLayer> watermarkLayers = new List<WatermarkLayer>();
 
         public PSDConverter() { }
 
@@ -43,28 +43,28 @@ namespace iWatermarkProWinApp
         {
             // A non-PSD base is laid over a white canvas of the output size; a PSD base supplies
             // its own layers.
-            string imageAddType = " xc:white ";
+            string baseCanvasArgument = " xc:white ";
 
             if (Path.GetExtension(baseLayerPath).ToLower() == ".psd")
-                imageAddType = string.Empty;
+                baseCanvasArgument = string.Empty;
 
             // Create 1st layer - base layer 
-            string powerShellScript = string.Empty;
+            string convertArguments = string.Empty;
             // For example a size of 800x600 with resolution 300 gives "convert -size 800x600
             // -density 300.0 xc:white "base" -geometry +0+0 -composite", whatever the culture.
-            powerShellScript = "convert -size " + outputImageSize.Width.ToString() + "x" + outputImageSize.Height.ToString() + " -density " + resolution.ToString("F1", CultureInfo.InvariantCulture) + imageAddType + " \"" + baseLayerPath + "\"" + " -geometry +0+0 -composite ";
+            convertArguments = "convert -size " + outputImageSize.Width.ToString() + "x" + outputImageSize.Height.ToString() + " -density " + resolution.ToString("F1", CultureInfo.InvariantCulture) + baseCanvasArgument + " \"" + baseLayerPath + "\"" + " -geometry +0+0 -composite ";
 
             // Loop for each individual watermarks and ultimately they are output image components for final output image
-            for (int i = 0; i < imageInfoList.Count; i++)
+            for (int i = 0; i < watermarkLayers.Count; i++)
             {
-                powerShellScript += " \"" + imageInfoList[i].watermarkImagePath + "\""
-                           + " -geometry +" + imageInfoList[i].X.ToString() + "+" + imageInfoList[i].Y.ToString() + " -composite ";
+                convertArguments += " \"" + watermarkLayers[i].watermarkImagePath + "\""
+                           + " -geometry +" + watermarkLayers[i].X.ToString() + "+" + watermarkLayers[i].Y.ToString() + " -composite ";
             }
 
-            powerShellScript += " \"" + outputImagePath + "\"";
+            convertArguments += " \"" + outputImagePath + "\"";
 
-            LogManager.GetInstance().GoLogMessage("PSD Convert Command:\n\t" + powerShellScript, 4, true);
-            return powerShellScript;
+            LogManager.GetInstance().GoLogMessage("PSD Convert Command:\n\t" + convertArguments, 4, true);
+            return convertArguments;
         }
 
         /// <summary>
@@ -116,25 +116,25 @@ namespace iWatermarkProWinApp
 
         public static string CreatePSDtoJPGCommand(string psdPath, string outputPath)
         {
-            string powerShellScript = string.Empty;
+            string convertArguments = string.Empty;
             // "[0]" selects only the first layer or frame of the PSD.
-            powerShellScript = "convert " + " \"" + psdPath + "[0]" + "\""
+            convertArguments = "convert " + " \"" + psdPath + "[0]" + "\""
                             + " \"" + outputPath + "\"";
 
-            return powerShellScript;
+            return convertArguments;
         }
 
         public static string CreateAnyImageToPSDThumbnailCommand(string inputPath, string outputPath)
         {
-            string psScript = string.Empty;
+            string convertArguments = string.Empty;
 
-            psScript = "convert " + " \"" + inputPath + "\"";
+            convertArguments = "convert " + " \"" + inputPath + "\"";
             // The size comes from the saved thumbnail width and height, for example "-thumbnail
             // 120x90"; ImageMagick keeps the aspect ratio within that box.
-            psScript += " -thumbnail " + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailWidth.ToString() + "x" + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailHeight.ToString();
-            psScript += " \"" + outputPath + "\"";
+            convertArguments += " -thumbnail " + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailWidth.ToString() + "x" + iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.textBoxThumbnailHeight.ToString();
+            convertArguments += " \"" + outputPath + "\"";
 
-            return psScript;
+            return convertArguments;
         }
     }
 }

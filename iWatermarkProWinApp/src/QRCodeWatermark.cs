@@ -112,13 +112,13 @@ namespace iWatermarkProWinApp
         /// <summary>
         /// Returns null on any failure, and callers then draw with a null image.
         /// </summary>
-        private BitmapSource ConvertBitmap(System.Drawing.Bitmap tempBitmap)
+        private BitmapSource ConvertBitmap(System.Drawing.Bitmap qrCodeBitmap)
         {
             try
             {
-                var bitmapData = tempBitmap.LockBits(
-                        new System.Drawing.Rectangle(0, 0, tempBitmap.Width, tempBitmap.Height),
-                        ImageLockMode.ReadOnly, tempBitmap.PixelFormat);
+                var bitmapData = qrCodeBitmap.LockBits(
+                        new System.Drawing.Rectangle(0, 0, qrCodeBitmap.Width, qrCodeBitmap.Height),
+                        ImageLockMode.ReadOnly, qrCodeBitmap.PixelFormat);
 
                 // The encoder's bitmap is 32 bits per pixel with straight (not premultiplied)
                 // alpha, so the buffer is read as Bgra32.
@@ -130,7 +130,7 @@ namespace iWatermarkProWinApp
 
                 // BitmapSource.Create copies the pixels, so unlocking afterwards leaves the result
                 // valid.
-                tempBitmap.UnlockBits(bitmapData);
+                qrCodeBitmap.UnlockBits(bitmapData);
 
                 return bitmapSource;
             }

@@ -21,10 +21,10 @@ namespace iWatermarkProWinApp
         public StegoMarkWatermark(StegomarkWatermarkModel model) => Model = model;
 
         // Used to cache the stegomark text and password used for preperation from the last image for applying to all.
-        private static string tempStegomarkText = string.Empty;
-        private static string tempStegomarkPassword = string.Empty;
+        private static string cachedStegomarkText = string.Empty;
+        private static string cachedStegomarkPassword = string.Empty;
 
-        public override BitmapSource DrawWatermark(BitmapSource tempSourceImage) => null;
+        public override BitmapSource DrawWatermark(BitmapSource sourceImage) => null;
 
         /// <summary>
         /// Embed stegomark into the image.
@@ -69,21 +69,21 @@ namespace iWatermarkProWinApp
                     // are still cached for later images while this one keeps the model's values.
                     if (viewModel.StegoPrompt.ProcesWithCurrentSettings == true)
                     {
-                        tempStegomarkText = stegomarkText = viewModel.StegoPrompt.StegoText;
+                        cachedStegomarkText = stegomarkText = viewModel.StegoPrompt.StegoText;
                         // The password comes from the password box, not the view model, since the
                         // box's text is not bound back.
-                        tempStegomarkPassword = stegomarkPassword = form.OptionalPassword.Password;
+                        cachedStegomarkPassword = stegomarkPassword = form.OptionalPassword.Password;
                     }
                     else
                     {
-                        tempStegomarkText = viewModel.StegoPrompt.StegoText;
-                        tempStegomarkPassword = viewModel.StegoPrompt.StegoPassword;
+                        cachedStegomarkText = viewModel.StegoPrompt.StegoText;
+                        cachedStegomarkPassword = viewModel.StegoPrompt.StegoPassword;
                     }
                 }
                 else
                 {
-                    stegomarkText = tempStegomarkText;
-                    stegomarkPassword = tempStegomarkPassword;
+                    stegomarkText = cachedStegomarkText;
+                    stegomarkPassword = cachedStegomarkPassword;
                 }
 
                 // Each failure state is logged and shown in a box per image; the output file is

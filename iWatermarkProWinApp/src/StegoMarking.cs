@@ -73,10 +73,10 @@ namespace iWatermarkProWinApp
                 // Embeds into a temporary file in the output folder, keeping the output extension,
                 // so a failed embed never touches an existing output file.
                 tempImagePath = dir + "\\" + "tempImage" + ext;
-                messageLength = _stegoMark.EmbedText(password, txt, _imageSourcePath, tempImagePath, (UInt16)(_stegoMarkStrength));
+                int embedResult = _stegoMark.EmbedText(password, txt, _imageSourcePath, tempImagePath, (UInt16)(_stegoMarkStrength));
 
                 // End of Process
-                switch (messageLength)
+                switch (embedResult)
                 {
                     // Successful embedded
                     case 0:

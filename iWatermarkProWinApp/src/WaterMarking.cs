@@ -25,25 +25,25 @@ namespace iWatermarkProWinApp
         {
             StringBuilder sb = new StringBuilder();
             List<String> metadataTagsEntered = new List<String>();
-            Boolean strMetadataStarted = false;
+            Boolean inMetadataTag = false;
             StringBuilder sb_MetadataTagString = new StringBuilder();
 
             foreach (char ch in watermarkText)
             {
-                if (ch == '<' && strMetadataStarted == false)
+                if (ch == '<' && inMetadataTag == false)
                 {
-                    strMetadataStarted = true;
+                    inMetadataTag = true;
                     continue;
                 }
-                else if (ch == '>' && strMetadataStarted == true)
+                else if (ch == '>' && inMetadataTag == true)
                 {
-                    strMetadataStarted = false;
+                    inMetadataTag = false;
                     metadataTagsEntered.Add(sb_MetadataTagString.ToString());
                     sb.Append(GetMetadataTagValue(reader, sb_MetadataTagString.ToString(), srcImgPath));
                     sb_MetadataTagString.Clear();
                     continue;
                 }
-                else if (strMetadataStarted == true)
+                else if (inMetadataTag == true)
                 {
                     sb_MetadataTagString.Append(ch);
                     continue;
@@ -54,7 +54,7 @@ namespace iWatermarkProWinApp
                 }
             }
             // A '<' left unclosed starts no tag: it and the text after it are kept as typed.
-            if (strMetadataStarted)
+            if (inMetadataTag)
             {
                 sb.Append('<').Append(sb_MetadataTagString);
             }

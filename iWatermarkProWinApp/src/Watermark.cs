@@ -33,7 +33,7 @@ namespace iWatermarkProWinApp
         #endregion constructor
 
         #region Methods
-        public abstract BitmapSource DrawWatermark(BitmapSource tempSourceImage);
+        public abstract BitmapSource DrawWatermark(BitmapSource sourceImage);
 
         /// <summary>
         /// Places a WatermarkWidth x WatermarkHeight box by SelectedLocation. Offsets are measured

@@ -28,17 +28,17 @@ namespace iWatermarkProWinApp
         {
             // The overwrite choice is reset once per batch by StartWatermarkProcessing, so an
             // answer given in one of the parallel tasks holds for the others.
-            var passedParamsAreValid = false;
+            var isValidThumb = false;
             // If the thumbnail size is invalid, only thumbnail creation is turned off. The batch
             // still runs after the message is shown.
             if (PersistentProps.IsCreateThumbnailsEnabled)
             {
                 if (utilFileIOAndImage.ValidWidthHeightofThumb(PersistentProps.textBoxThumbnailWidth, 
                     PersistentProps.textBoxThumbnailHeight))
-                passedParamsAreValid = true;   
+                isValidThumb = true;   
                 else
                 {
-                    passedParamsAreValid = false;
+                    isValidThumb = false;
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         return MessageBox.Show(MainWindow.main, gResx.GetString("Valuesmallthumbnail", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -299,7 +299,7 @@ namespace iWatermarkProWinApp
                     }
 
                     // A failed thumbnail ends the whole batch, not just this image.
-                    if (passedParamsAreValid && !CreateThumbnailImages(imageReader, bmpSrc, _sourceImagePath, outputFolderPath, watermarkedFileName, watermarksToApply[0].Name, SelectedImage, PersistentProps.IsAddNonDefinedProfile, PersistentProps.IsAddDefinedProfile))
+                    if (isValidThumb && !CreateThumbnailImages(imageReader, bmpSrc, _sourceImagePath, outputFolderPath, watermarkedFileName, watermarksToApply[0].Name, SelectedImage, PersistentProps.IsAddNonDefinedProfile, PersistentProps.IsAddDefinedProfile))
                     {
                         return;
                     }
@@ -313,8 +313,8 @@ namespace iWatermarkProWinApp
                         if(stegomarkModel != null)
                         {
                              tempraryOutputPath = globalDefines.GetTempFolderFullyQualifiedPath();
-                            string outputpath = Path.GetFileName(outputFilePath);
-                            tempraryOutputPath = string.Format("{0}\\{1}", tempraryOutputPath, outputpath);
+                            string outputFileName = Path.GetFileName(outputFilePath);
+                            tempraryOutputPath = string.Format("{0}\\{1}", tempraryOutputPath, outputFileName);
                         }
                         else
                         {
@@ -370,11 +370,11 @@ namespace iWatermarkProWinApp
                         // A 60x60 JPEG preview is written to the temp folder for the progress
                         // event. Any failure here only loses the preview and never the saved
                         // image.
-                        BitmapSource matrix = utilFileIOAndImage.ResizeImageBasedOnAspectRatio(bmpSrc, new Size(60, 60), bmpSrc.DpiX, bmpSrc.DpiY);
+                        BitmapSource previewSource = utilFileIOAndImage.ResizeImageBasedOnAspectRatio(bmpSrc, new Size(60, 60), bmpSrc.DpiX, bmpSrc.DpiY);
                         fullPathToTemporaryThumbnailFile = Path.Combine(globalDefines.GetTempFolderFullyQualifiedPath(), Path.GetFileNameWithoutExtension(watermarkedFileName)) + ".jpg";
 
                         MagickImage image = new MagickImage();
-                        image.Read(matrix.ToByteArray());
+                        image.Read(previewSource.ToByteArray());
                         image.Write(fullPathToTemporaryThumbnailFile, MagickFormat.Jpeg);
                         image.Dispose();
                         LogManager.GetInstance().GoLogMessage($"Image Dispose: #({bmpSrc.GetHashCode().ToString()})", 12, true);

@@ -193,10 +193,10 @@ namespace iWatermarkProWinApp
                 Mouse.OverrideCursor = Cursors.Wait;
                 mainViewModel.MainImageReader = new ImageReader(MainWindow._sourceImageFilesList[selectedImageNo - 1].
                     ImageFolder + "\\" + MainWindow._sourceImageFilesList[selectedImageNo - 1].ImageFileNameOnly);
-                MagickImage d = mainViewModel.MainImageReader.LoadImage();
+                MagickImage loadedImage = mainViewModel.MainImageReader.LoadImage();
                 // The preview goes through the same color-profile step as the metadata filter,
                 // using the persisted flags for defined and non-defined profiles.
-                mainViewModel.SourceImage = mainViewModel.MainImageReader.GetColorSpaceConverter().addColorProfileToImage(d, PersistentProps.IsAddNonDefinedProfile, PersistentProps.IsAddDefinedProfile).ToBitmapSource();
+                mainViewModel.SourceImage = mainViewModel.MainImageReader.GetColorSpaceConverter().addColorProfileToImage(loadedImage, PersistentProps.IsAddNonDefinedProfile, PersistentProps.IsAddDefinedProfile).ToBitmapSource();
                     
                 Mouse.OverrideCursor = Cursors.Arrow;
 
@@ -500,9 +500,9 @@ namespace iWatermarkProWinApp
         }
 
         //Load metadata from Files and compair with the Filter metadata.
-        private static bool IsMetadataFilterTestPassedImpl(string Path)
+        private static bool IsMetadataFilterTestPassedImpl(string filePath)
         {
-            using (var stream = new FileStream(Path, FileMode.Open, FileAccess.Read))
+            using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 BitmapDecoder decoder = null;
                 BitmapSource img = null;
@@ -512,20 +512,20 @@ namespace iWatermarkProWinApp
                     // Magick.NET reads the real format from the file content, so the WPF decoder
                     // below is chosen by content rather than by extension. If this load fails, the
                     // image fails the metadata filter.
-                    using (var sourceImage = new MagickImage(Path))
+                    using (var sourceImage = new MagickImage(filePath))
                     {
                         sourceFormat = sourceImage.Format;
                     }
                 }
                 catch (OutOfMemoryException outOfMemoryEx)
                 {
-                    LogManager.GetInstance().GoLogMessage("Out of memory while loading image file '" + Path +
+                    LogManager.GetInstance().GoLogMessage("Out of memory while loading image file '" + filePath +
                         "'. Error detail is:\n\t" + outOfMemoryEx.Message, 9, true);
                     return false;
                 }
                 catch (Exception e)
                 {
-                    LogManager.GetInstance().GoLogMessage("Error occured while loading image file '" + Path +
+                    LogManager.GetInstance().GoLogMessage("Error occured while loading image file '" + filePath +
                         "'. Error detail is:\n\t" + e.Message, 9, true);
                     return false;
                 }
@@ -1005,17 +1005,17 @@ namespace iWatermarkProWinApp
         }
 
         //Import Watermark from a iwk4 file picked above or named on the command line.
-        public static IWatermarkBaseModel ImportWatermark(String lastImportedWKFile)
+        public static IWatermarkBaseModel ImportWatermark(String watermarkFilePath)
         {
             try
             {
                 // A cancelled dialog leaves the path null, and File.Exists(null) is false, so
                 // nothing is imported.
-                if (File.Exists(lastImportedWKFile) == false)
+                if (File.Exists(watermarkFilePath) == false)
                 {
                     return null;
                 }
-                WatermarkItem watermarkItem = new IWKParser().Load(lastImportedWKFile);
+                WatermarkItem watermarkItem = new IWKParser().Load(watermarkFilePath);
                 var model = watermarkItem.CreateNewWatermarkModel();
                 if (model == null)
                 {
@@ -1025,17 +1025,17 @@ namespace iWatermarkProWinApp
                 // that was picked.
                 string dstPath = Path.Combine(globalDefines.GetWatermarksFolderFullyQualifiedPath(), model.Name + globalDefines.IWKFileExtension);
 
-                bool? ret = CopyToWatermarksFolderAs(lastImportedWKFile, dstPath);
+                bool? copyResult = CopyToWatermarksFolderAs(watermarkFilePath, dstPath);
 
                 // A failed copy (false) deletes any partial destination file; a declined
                 // replacement (null) leaves the existing watermark as it is. Exceptions are
                 // swallowed, so any failure returns null.
-                if (ret ?? false)
+                if (copyResult ?? false)
                 {
                     AllWatermarks.Add(model);
                     return model;
                 }
-                else if (ret == false)
+                else if (copyResult == false)
                 {
                     File.Delete(dstPath);
                 }

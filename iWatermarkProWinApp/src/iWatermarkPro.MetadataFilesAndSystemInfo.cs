@@ -28,9 +28,9 @@ namespace iWatermarkProWinApp
         /// Shows an open dialog, remembers the chosen filter and folder for next time, and imports
         /// either a metadata set or an image's metadata.
         /// </summary>
-        public static List<IPTCModel> ImportMetadataFromFile(List<IPTCModel> tempList)
+        public static List<IPTCModel> ImportMetadataFromFile(List<IPTCModel> iptcList)
         {
-            string xmlFilename = null;
+            string chosenFilePath = null;
             try
             {
                 OpenFileDialog dlg = new OpenFileDialog();
@@ -48,35 +48,35 @@ namespace iWatermarkProWinApp
 
                     try
                     {
-                        xmlFilename = string.Empty;
-                        xmlFilename = Path.GetFullPath(dlg.FileName);
-                        if (Path.GetExtension(xmlFilename).Equals(globalDefines.IWMKMetaSetExtension, StringComparison.OrdinalIgnoreCase))
+                        chosenFilePath = string.Empty;
+                        chosenFilePath = Path.GetFullPath(dlg.FileName);
+                        if (Path.GetExtension(chosenFilePath).Equals(globalDefines.IWMKMetaSetExtension, StringComparison.OrdinalIgnoreCase))
                         {
-                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + xmlFilename, 3, PersistentProps.IsIPTCLog);
+                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
                             // A metadata set file takes this XML route, any other file is read as
-                            // an image. The result replaces tempList, and that is what the caller
+                            // an image. The result replaces iptcList, and that is what the caller
                             // gets back.
-                            tempList = IWKMetadataImportExport.Instance.ImportMetadataFromXML(xmlFilename, PersistentProps.IPTCXMPMetadataRange, tempList);         
+                            iptcList = IWKMetadataImportExport.Instance.ImportMetadataFromXML(chosenFilePath, PersistentProps.IPTCXMPMetadataRange, iptcList);         
                         }
-                        else if (xmlFilename.IsValidExistingFile())
+                        else if (chosenFilePath.IsValidExistingFile())
                         {
-                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + xmlFilename, 3, PersistentProps.IsIPTCLog);
-                            IWKMetadataImportExport.Instance.populateImageInformation(xmlFilename, PersistentProps.IPTCXMPMetadataRange);         
-                            LogManager.GetInstance().GoLogMessage("Successfully imported IPTC/EXIF metadata information from file: " + xmlFilename, 3, PersistentProps.IsIPTCLog);
+                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
+                            IWKMetadataImportExport.Instance.populateImageInformation(chosenFilePath, PersistentProps.IPTCXMPMetadataRange);         
+                            LogManager.GetInstance().GoLogMessage("Successfully imported IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
                         }
                         // Runs on whichever branch was taken, including when neither branch ran,
-                        // so the values held in tempList are kept either way. Its rows are the
+                        // so the values held in iptcList are kept either way. Its rows are the
                         // container's own, so an image's values are in them too.
-                        IPTCListContainer.PrserveAllIPTCValues(tempList);
+                        IPTCListContainer.PrserveAllIPTCValues(iptcList);
                     }
                     catch (Exception e)
                     {
-                        LogManager.GetInstance().GoLogMessage("The File does not contain valid metadata information '" + xmlFilename + "'. Error details: "+ e.Message, 3, true);
+                        LogManager.GetInstance().GoLogMessage("The File does not contain valid metadata information '" + chosenFilePath + "'. Error details: "+ e.Message, 3, true);
                         MessageBox.Show(MainWindow.main.gResx.GetString("InvalidMetadata", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK);
                     }
                 }
                 // If the dialog is cancelled, the caller gets its own list back unchanged.
-                return tempList;
+                return iptcList;
             }
             catch (Exception ex)
             {
@@ -304,8 +304,8 @@ namespace iWatermarkProWinApp
                         TotCapacity = TotCapacity + Capacity;
                         // Converts bytes to MB by integer division, so any part of a megabyte is
                         // dropped.
-                        UInt64 vv = TotCapacity / (1024 * 1024);
-                        tempSysInfo.Add(new SystemInfoValue(MainWindow.main.gResx.GetString("PrimaryMemory", System.Threading.Thread.CurrentThread.CurrentCulture), vv.ToString() + " MB"));
+                        UInt64 totalCapacityMB = TotCapacity / (1024 * 1024);
+                        tempSysInfo.Add(new SystemInfoValue(MainWindow.main.gResx.GetString("PrimaryMemory", System.Threading.Thread.CurrentThread.CurrentCulture), totalCapacityMB.ToString() + " MB"));
                     }
                     catch (Exception ex)
                     {
@@ -378,7 +378,7 @@ namespace iWatermarkProWinApp
                 string _RTFBold = @"\f0\b\fs24\cf0\expnd0\expndtw0\kerning0";
                 // Ends the bold title. A '\0' here would cut the RTF short wherever the clipboard
                 // reads it as a C string.
-                string _bold = @"\b0";
+                string _RTFBoldOff = @"\b0";
                 string _tab = '\t'.ToString();
                 string _newLine = '\n'.ToString();
                 // Resets the paragraph and sets tab stops so that the name and value columns line
@@ -387,7 +387,7 @@ namespace iWatermarkProWinApp
                 // In RTF a backslash followed by a newline is a line break. Plain '\n' alone would
                 // not break lines in the RTF copy.
                 string _carrageReturn = '\\'.ToString() + '\n'.ToString();
-                string rtf = _RTFHeader + _RTFBold + MainWindow.main.gResx.GetString("SystemInfoMsg", System.Threading.Thread.CurrentThread.CurrentCulture) + _bold + _carrageReturn + _RTFHeaderOnly + _carrageReturn;
+                string rtf = _RTFHeader + _RTFBold + MainWindow.main.gResx.GetString("SystemInfoMsg", System.Threading.Thread.CurrentThread.CurrentCulture) + _RTFBoldOff + _carrageReturn + _RTFHeaderOnly + _carrageReturn;
                 string text = MainWindow.main.gResx.GetString("SystemInfoMsg", System.Threading.Thread.CurrentThread.CurrentCulture) + _newLine;
                 foreach (var c in SysInfo)
                 {

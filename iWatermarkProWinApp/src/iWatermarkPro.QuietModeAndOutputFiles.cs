@@ -87,7 +87,7 @@ namespace iWatermarkProWinApp
                 backupfolderPath = GetBackupfolderPath();
             }
 
-            var isCreateStagnography = false;
+            var onlyStegoMark = false;
 
             var numStegoWatermarks = selectedWatermarks
                 .Where(x => x.Type == WatermarkTypes.ios_HIDDENStego)
@@ -98,7 +98,7 @@ namespace iWatermarkProWinApp
             // into the already watermarked temp output (see the save step).
             if (selectedWatermarks.Count == 1 && numStegoWatermarks == 1)
             {
-                isCreateStagnography = true;
+                onlyStegoMark = true;
             }      
 
             try
@@ -427,20 +427,20 @@ namespace iWatermarkProWinApp
                     ////////////////////////////
                     if (UnderProcessImage != null)
                     {
-                        var outputFileName = Path.Combine(outputFileLocation, watermarkedFileName);
+                        var outputFilePath = Path.Combine(outputFileLocation, watermarkedFileName);
 
                         var tempFilePath = "";
                         // With a hidden mark, the visible result is saved to the temp folder
-                        // first. The embedding step then writes the final file at outputFileName.
+                        // first. The embedding step then writes the final file at outputFilePath.
                         if (steganographyWM != null)
                         {
                             tempFilePath = globalDefines.GetTempFolderFullyQualifiedPath();
-                            var fileName = Path.GetFileName(outputFileName);
+                            var fileName = Path.GetFileName(outputFilePath);
                             tempFilePath = $"{tempFilePath}\\{fileName}";
                         }
                         else
                         {
-                            tempFilePath = outputFileName;
+                            tempFilePath = outputFilePath;
                             // The enum member name, lowercased, becomes the new extension.
                             if (PersistentProps.outputImageFormat != (int)OutputImageFormat.Formats.Orignal)
                             {
@@ -485,10 +485,10 @@ namespace iWatermarkProWinApp
 
                             // if only 1 stego mark, then we embed it onto the image file that is generated in the SaveOutputImageInNativeFormat
                             // if multiple, then we need to embed the stego mark from the generated output image
-                            var watermarkedFileFullPath = isCreateStagnography && appFreeLicenseWatermark == null ? theinputFile : tempFilePath;
+                            var stegoSourcePath = onlyStegoMark && appFreeLicenseWatermark == null ? theinputFile : tempFilePath;
 
                             var stego = new StegoMarkWatermark(steganographyWM);
-                            stego.EmbedStegomark(imageReader, watermarkedFileFullPath, outputFileName);
+                            stego.EmbedStegomark(imageReader, stegoSourcePath, outputFilePath);
 
                             //if multiple stego, we delete that tempfile that was generated
                             if (File.Exists(tempFilePath))
@@ -728,16 +728,16 @@ namespace iWatermarkProWinApp
                 {
                     // Indexes formatWords directly; strRes always holds the same items in the same
                     // order.
-                    var result = formatWords[i].Split(']')[0];
+                    var tag = formatWords[i].Split(']')[0];
 
                     //check whether it contains last char as '.' and it should not be FileExt
-                    if (result.LastIndexOf(".") + 1 == result.Length && result != "FileExt")
+                    if (tag.LastIndexOf(".") + 1 == tag.Length && tag != "FileExt")
                     {
-                        strOutput = strOutput + utilFileIOAndImage.ReturnValueBasedOnString(result, retVal, imgIdx, totalImgCount, sourceFilePath, PersistentProps.Prefix, PersistentProps.Suffix, PersistentProps.LowercaseExtension, PersistentProps.IsLowerCaseExtension, model, dpi);
+                        strOutput = strOutput + utilFileIOAndImage.ReturnValueBasedOnString(tag, retVal, imgIdx, totalImgCount, sourceFilePath, PersistentProps.Prefix, PersistentProps.Suffix, PersistentProps.LowercaseExtension, PersistentProps.IsLowerCaseExtension, model, dpi);
                     }
                     else
                     {
-                        strOutput = strOutput + utilFileIOAndImage.ReturnValueBasedOnString(result, retVal, imgIdx, totalImgCount, sourceFilePath, PersistentProps.Prefix, PersistentProps.Suffix, PersistentProps.LowercaseExtension, PersistentProps.IsLowerCaseExtension, model, dpi);
+                        strOutput = strOutput + utilFileIOAndImage.ReturnValueBasedOnString(tag, retVal, imgIdx, totalImgCount, sourceFilePath, PersistentProps.Prefix, PersistentProps.Suffix, PersistentProps.LowercaseExtension, PersistentProps.IsLowerCaseExtension, model, dpi);
                     }
 
                 }
@@ -887,12 +887,12 @@ namespace iWatermarkProWinApp
                 }
                 else
                 {
-                    string outputFileLocation = Path.Combine(PersistentProps.ThumbnailFolderPath, outputFolderName);
+                    string thumbnailFolderLocation = Path.Combine(PersistentProps.ThumbnailFolderPath, outputFolderName);
 
                     // create folder.
-                    if (!Directory.Exists(outputFileLocation))
+                    if (!Directory.Exists(thumbnailFolderLocation))
                     {
-                        Directory.CreateDirectory(outputFileLocation);
+                        Directory.CreateDirectory(thumbnailFolderLocation);
 
                     }
                 }
@@ -904,7 +904,7 @@ namespace iWatermarkProWinApp
             else
             {
                 //thumbnail name is not message separate name
-                string thumbnameName = SourceAndThumbnailConflictExist(outputFileName);
+                string thumbnameName = GetThumbnailNameWithoutConflict(outputFileName);
                 // A conflict is reported to the user and logged, and no thumbnail is written.
                 if (thumbnameName == null)  //thumbnail name is conflict with outputfile name
                 {
@@ -933,7 +933,7 @@ namespace iWatermarkProWinApp
             return true;
         }
 
-        static string SourceAndThumbnailConflictExist(string outputFileName)
+        static string GetThumbnailNameWithoutConflict(string outputFileName)
         {
             string strThumbnailName = FormateOutputThumbName(outputFileName);
             // The check is case-sensitive, so "a.JPG" and "a.jpg" are not treated as a conflict.

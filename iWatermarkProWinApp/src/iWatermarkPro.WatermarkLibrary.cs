@@ -46,9 +46,9 @@ namespace iWatermarkProWinApp
                     // The existing entry with the same name is removed from AllWatermarks, and its
                     // file deleted, before the copy. This keeps the list from holding a model for
                     // the replaced file. When that watermark is locked or its file cannot be
-                    // deleted, WatermarkDeleted only shows a message and the entry stays: the
+                    // deleted, DeleteWatermarkByName only shows a message and the entry stays: the
                     // existing watermark is then kept, as when the replacement is declined.
-                    WatermarkDeleted(Path.GetFileNameWithoutExtension(destinationFilePath), null);
+                    DeleteWatermarkByName(Path.GetFileNameWithoutExtension(destinationFilePath), null);
                     if (AllWatermarks.Any(watermark => watermark.Name.Equals(Path.GetFileNameWithoutExtension(destinationFilePath))))
                     {
                         return null;
@@ -98,7 +98,7 @@ namespace iWatermarkProWinApp
         /// both its file and its list entry. The modifiedInfo parameter is not read. With no match,
         /// nothing happens.
         /// </summary>
-        private static void WatermarkDeleted(string name, string modifiedInfo)
+        private static void DeleteWatermarkByName(string name, string modifiedInfo)
         {
             foreach (WatermarkBaseModel watermarkBaseModel in AllWatermarks)
             {
@@ -193,17 +193,17 @@ namespace iWatermarkProWinApp
                             // many comma-separated parts as there are selected files; otherwise
                             // the indexing below throws and the export error is shown. Files
                             // copied before that point stay in place.
-                            List<string> exportedFilesPathsList = Path.GetFileNameWithoutExtension(saveFileDialog.FileName).Split(',').ToList();
-                            string exportedFilePath = Path.GetDirectoryName(saveFileDialog.FileName);
+                            List<string> exportedFileNames = Path.GetFileNameWithoutExtension(saveFileDialog.FileName).Split(',').ToList();
+                            string exportFolder = Path.GetDirectoryName(saveFileDialog.FileName);
 
-                            for (int iwFileCount = 0; iwFileCount < srcFilePaths.Length; iwFileCount++)
+                            for (int fileIndex = 0; fileIndex < srcFilePaths.Length; fileIndex++)
                             {
                                 // The extension is always ".iwk4", whatever the user typed or
                                 // chose in the filter.
-                                string tmpIWKName = Path.Combine(exportedFilePath, exportedFilesPathsList[iwFileCount].Trim() + ".iwk4");
+                                string destinationFilePath = Path.Combine(exportFolder, exportedFileNames[fileIndex].Trim() + ".iwk4");
                                 // Existing files with the same name are overwritten without
                                 // asking.
-                                File.Copy(srcFilePaths[iwFileCount], tmpIWKName, true);
+                                File.Copy(srcFilePaths[fileIndex], destinationFilePath, true);
                             }
                         }
                         catch (Exception error)
@@ -318,21 +318,21 @@ namespace iWatermarkProWinApp
             catch { }
         }
 
-        private static void UpdateLockingInformationInIWKFile(IWatermarkBaseModel wlv)
+        private static void UpdateLockingInformationInIWKFile(IWatermarkBaseModel watermark)
         {
             try
             {
                 // When the file is missing, only the in-memory flag changes.
-                if (File.Exists(wlv.WatermarkFileFullPath))
+                if (File.Exists(watermark.WatermarkFileFullPath))
                 {
                     // Load the IWK File
                     var iwkParser = new IWKParser();
-                    iwkParser.Load(wlv.WatermarkFileFullPath);
+                    iwkParser.Load(watermark.WatermarkFileFullPath);
 
                     // Save IWK File
                     var iwkExporter = new IWKExporter();
                     // The file is written from the model, including its new IsReadOnly value.
-                    iwkExporter.SaveInFile(wlv);
+                    iwkExporter.SaveInFile(watermark);
                 }
             }
             catch (Exception error)
@@ -540,20 +540,20 @@ namespace iWatermarkProWinApp
                     return null;
                 }
 
-                var newWatermarkTextWatermark = new ArcTextWatermarkModel(watermarkName);
-                watermarksList.Add(newWatermarkTextWatermark);
+                var newArcTextWatermark = new ArcTextWatermarkModel(watermarkName);
+                watermarksList.Add(newArcTextWatermark);
 
 
                 //editing windows with empty information.
-                mainViewModel.FramePage = new ArcTextWatermarkPage(new ArcTextWatermarkViewModel(newWatermarkTextWatermark,
+                mainViewModel.FramePage = new ArcTextWatermarkPage(new ArcTextWatermarkViewModel(newArcTextWatermark,
                     UpdateWatermarks));
-                _arcTextWatermark = new ArcTextWatermark(newWatermarkTextWatermark);
+                _arcTextWatermark = new ArcTextWatermark(newArcTextWatermark);
 
                 var exporter = new IWKExporter();
-                exporter.SaveInFile(newWatermarkTextWatermark);
-                ShowWatermarkInEditor(newWatermarkTextWatermark);
+                exporter.SaveInFile(newArcTextWatermark);
+                ShowWatermarkInEditor(newArcTextWatermark);
 
-                return newWatermarkTextWatermark;
+                return newArcTextWatermark;
             }
             catch (Exception error)
             {
@@ -839,31 +839,31 @@ namespace iWatermarkProWinApp
 
                 // Falls back to the default image path when no source image is selected, so tag
                 // resolution always has a path.
-                var sourceImageRelativePath = GetSelectedSourceImageFilePath() ?? globalDefines.GetDefaultImageFullyQualifiedPath();
+                var sourceImagePath = GetSelectedSourceImageFilePath() ?? globalDefines.GetDefaultImageFullyQualifiedPath();
 
                 // Sort selected watermarks to be applied according to the watermark locations.
-                List<IWatermarkBaseModel> tmpIWATERMARKS = SelectedWatermarks.OrderByDescending(o => o.GetOffsetYLocation()).ToList();
-                for (var i = 0; i < tmpIWATERMARKS.Count; i++)
+                List<IWatermarkBaseModel> sortedWatermarks = SelectedWatermarks.OrderByDescending(o => o.GetOffsetYLocation()).ToList();
+                for (var i = 0; i < sortedWatermarks.Count; i++)
                 {   //Check all basmarks which contain all, except stegomarks
                     // Hidden watermarks are skipped, since they have nothing to preview.
-                    if (tmpIWATERMARKS[i].Type != WatermarkTypes.ios_HIDDENStego)
+                    if (sortedWatermarks[i].Type != WatermarkTypes.ios_HIDDENStego)
                     {
-                        var offset = tmpIWATERMARKS[i].GetOffsetYLocation();
+                        var offset = sortedWatermarks[i].GetOffsetYLocation();
                         // A negative offset places the watermark outside the image, so the canvas
                         // is first extended by that amount.
                         if (offset < 0)
                         {    //Read actual offset from image like the example of stacked watermarks, each individually specified to appear in it's location in the main image 
                             //To handle the stacked watermarks and combined ones with other watermark types. An array is maintained to determne how much is the stack going to be before the location list elements.
-                            if (i > 0 && tmpIWATERMARKS[i - 1].GetOffsetYLocation() < 0)
+                            if (i > 0 && sortedWatermarks[i - 1].GetOffsetYLocation() < 0)
                             {   //Mirroring the sign
                                 // This evaluates to current minus previous. For example, a current
                                 // offset of -30 after a previous -20 gives 30, then 10, then -10.
                                 // The canvas already grew by 20 for the previous watermark, so it
                                 // grows only 10 more. The first negative offset uses its full
                                 // value.
-                                offset = tmpIWATERMARKS[i].GetOffsetYLocation() + (tmpIWATERMARKS[i].GetOffsetYLocation() * -2);
+                                offset = sortedWatermarks[i].GetOffsetYLocation() + (sortedWatermarks[i].GetOffsetYLocation() * -2);
                                 //Add negative value of prevoius watermark wihich was negative
-                                offset += tmpIWATERMARKS[i - 1].GetOffsetYLocation();
+                                offset += sortedWatermarks[i - 1].GetOffsetYLocation();
                                 //Umirroring again
                                 offset *= -1;
 
@@ -876,14 +876,14 @@ namespace iWatermarkProWinApp
 
                         // An edited text is drawn from its tags resolved for the previewed image,
                         // as the runs do before ApplyWaterMark.
-                        if (tmpIWATERMARKS[i] is TextWatermarkModel textModel)
+                        if (sortedWatermarks[i] is TextWatermarkModel textModel)
                         {
-                            textModel.WatermarkActualText = WatermarkTagValues.GetWatermarkTextString(mainViewModel.MainImageReader, textModel.WatermarkText, sourceImageRelativePath);
+                            textModel.WatermarkActualText = WatermarkTagValues.GetWatermarkTextString(mainViewModel.MainImageReader, textModel.WatermarkText, sourceImagePath);
                         }
 
                         // Each watermark draws on the result of the previous one, so the sort
                         // order sets the stacking.
-                        resultImage = tmpIWATERMARKS[i].ApplyWaterMark(resultImage, sourceImageRelativePath);
+                        resultImage = sortedWatermarks[i].ApplyWaterMark(resultImage, sourceImagePath);
                     }
                 }
 

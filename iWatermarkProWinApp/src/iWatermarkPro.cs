@@ -291,7 +291,7 @@ namespace iWatermarkProWinApp
                 }
             }
 
-            var watermarkToApply = new List<IWatermarkBaseModel>();
+            var loadedWatermarks = new List<IWatermarkBaseModel>();
             // Each watermark is reloaded from its saved file, so the job uses a fresh model. A file
             // that fails to load is logged and named to the user; one that returns null is dropped.
             foreach (var wtData in SelectedWatermarks)
@@ -304,7 +304,7 @@ namespace iWatermarkProWinApp
 
                     //Add WatermarkData to the list
                     if (newWatermarkData != null)
-                        watermarkToApply.Add(newWatermarkData);
+                        loadedWatermarks.Add(newWatermarkData);
                 }
                 catch (Exception ex)
                 {
@@ -319,7 +319,7 @@ namespace iWatermarkProWinApp
 
             // After sorting, watermarksToApply[0].Name is used in naming the output. An empty
             // selection would make that index throw, and the outer catch would then report it.
-            var watermarksToApply = SortWatermarksToApply(watermarkToApply);
+            var watermarksToApply = SortWatermarksToApply(loadedWatermarks);
 
             //Check for Only Stegomark
             var onlyStegoMark = false;
@@ -390,13 +390,13 @@ namespace iWatermarkProWinApp
                 {
                 }
 
-                string outputFilepath = GetOutputFileLocation(currenItemInfo, watermarksToApply[0].Name,
+                string outputFolderPath = GetOutputFileLocation(currenItemInfo, watermarksToApply[0].Name,
                     imageReader.model, imageReader.make, imageReader.lensmodel, DateTime.Now.ToString("yyyy-MM-dd"),
                     DateTime.Now.ToString("HH-mm-ss"), false);
 
                 // An empty location means no usable output folder, so the user is asked to set
                 // one.
-                if (outputFilepath == null || outputFilepath == string.Empty)
+                if (outputFolderPath == null || outputFolderPath == string.Empty)
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                         MessageBox.Show(MainWindow.main,
@@ -413,7 +413,7 @@ namespace iWatermarkProWinApp
                 // The duplicate prompt is shown again unless the user chose an "All" answer or
                 // Stop. _overwriteOutput is static, so a previous "All" answer carries into later
                 // calls until it is reset elsewhere.
-                if (File.Exists(Path.Combine(outputFilepath, newFileName)))
+                if (File.Exists(Path.Combine(outputFolderPath, newFileName)))
                 {
                     if (_overwriteOutput == OverwriteOutputChoice.Unknown ||             // First Time Duplicate Found
                         _overwriteOutput == OverwriteOutputChoice.Replace ||               // You selected Replace on previous prompt
@@ -428,14 +428,14 @@ namespace iWatermarkProWinApp
                     if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                     {
                         LogManager.GetInstance()
-                            .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFilepath, newFileName),
+                            .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, newFileName),
                                 LogMessageTypes.Warning, PersistentProps.IsWritingFilesLog);
                         return;
                     }
 
                     if (_overwriteOutput == OverwriteOutputChoice.Stop)
                     {
-                        LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFilepath,
+                        LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath,
                                 newFileName),
                             LogMessageTypes.Warning, PersistentProps.IsWritingFilesLog);
                         return;
@@ -444,7 +444,7 @@ namespace iWatermarkProWinApp
                     if (_overwriteOutput == OverwriteOutputChoice.NoReplaceAll)
                     {
                         LogManager.GetInstance()
-                            .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFilepath, newFileName),
+                            .GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, newFileName),
                                 LogMessageTypes.Warning, PersistentProps.IsWritingFilesLog);
                         return;
                     }
@@ -456,7 +456,7 @@ namespace iWatermarkProWinApp
                         {
                             // A failed delete is ignored. The later save then meets the existing
                             // file.
-                            File.Delete(Path.Combine(outputFilepath, newFileName));
+                            File.Delete(Path.Combine(outputFolderPath, newFileName));
                         }
                         catch
                         {
@@ -477,8 +477,8 @@ namespace iWatermarkProWinApp
                 // The size after optional resizing and before any watermark is recorded.
                 // Watermarks may extend the canvas, and the image is scaled back to this size when
                 // resizing is off.
-                int steg_width = source.PixelWidth;
-                int steg_height = source.PixelHeight;
+                int originalImageSourceWidth = source.PixelWidth;
+                int originalImageSourceHeight = source.PixelHeight;
                 string outputFilePreview = null;
                 StegomarkWatermarkModel steganographyRegionWatermark = null;
 
@@ -546,7 +546,7 @@ namespace iWatermarkProWinApp
                 // would otherwise change the output dimensions.
                 if (PersistentProps.IsResizeImagesEnabled == false)
                 {
-                    source = source.ResizeImage(new Size(steg_width, steg_height), source.DpiX, source.DpiY);
+                    source = source.ResizeImage(new Size(originalImageSourceWidth, originalImageSourceHeight), source.DpiX, source.DpiY);
                 }
 
                 //Apply Unregistered Watermark logic here.
@@ -558,14 +558,14 @@ namespace iWatermarkProWinApp
                 {
                     //Create Thumbnail and Save in sub directory
                     CreateThumbnailImages(imageReader, source, sourceFilePath,
-                        outputFilepath, newFileName, watermarksToApply[0].Name,
+                        outputFolderPath, newFileName, watermarksToApply[0].Name,
                         currenItemInfo, PersistentProps.IsAddNonDefinedProfile,
                         PersistentProps.IsAddDefinedProfile);
                 }
 
                 if (source != null)
                 {
-                    var outputFilePath = Path.Combine(outputFilepath, newFileName);
+                    var outputFilePath = Path.Combine(outputFolderPath, newFileName);
 
                     //Handle Hidden Steganography Region
                     var tempraryOutputPath = string.Empty;

@@ -140,19 +140,19 @@ namespace iWatermarkProWinApp.Models
             {
                 var dictionary = resources[i];
                 if (dictionary.Source == null) continue;
-                var strTest = dictionary.Source.OriginalString;
+                var sourcePath = dictionary.Source.OriginalString;
                 Trace.WriteLine(i + " OriginalString: ", dictionary.Source.OriginalString);
 
                 // Matches both the base Fonts.xaml and any size file already swapped in, so
                 // switching sizes again replaces the previous one.
-                if (strTest != null && ((strTest.EndsWith("component/Styles/Fonts.xaml", System.StringComparison.OrdinalIgnoreCase))
-                                        || (strTest.EndsWith(FontsSizeFiles[0], System.StringComparison.OrdinalIgnoreCase))
-                                        || (strTest.EndsWith(FontsSizeFiles[1], System.StringComparison.OrdinalIgnoreCase))
-                                        || (strTest.EndsWith(FontsSizeFiles[2], System.StringComparison.OrdinalIgnoreCase))
-                                        || (strTest.EndsWith(FontsSizeFiles[3], System.StringComparison.OrdinalIgnoreCase))
-                                        || (strTest.EndsWith(FontsSizeFiles[4], System.StringComparison.OrdinalIgnoreCase))))
+                if (sourcePath != null && ((sourcePath.EndsWith("component/Styles/Fonts.xaml", System.StringComparison.OrdinalIgnoreCase))
+                                        || (sourcePath.EndsWith(FontsSizeFiles[0], System.StringComparison.OrdinalIgnoreCase))
+                                        || (sourcePath.EndsWith(FontsSizeFiles[1], System.StringComparison.OrdinalIgnoreCase))
+                                        || (sourcePath.EndsWith(FontsSizeFiles[2], System.StringComparison.OrdinalIgnoreCase))
+                                        || (sourcePath.EndsWith(FontsSizeFiles[3], System.StringComparison.OrdinalIgnoreCase))
+                                        || (sourcePath.EndsWith(FontsSizeFiles[4], System.StringComparison.OrdinalIgnoreCase))))
                 {
-                    Trace.WriteLine("***** Removing style : ", strTest);
+                    Trace.WriteLine("***** Removing style : ", sourcePath);
                     // The new dictionary is inserted at the same index to keep its place in the
                     // lookup order of the merged dictionaries.
                     resources.RemoveAt(i);

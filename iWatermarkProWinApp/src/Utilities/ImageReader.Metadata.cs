@@ -32,7 +32,7 @@ namespace iWatermarkProWinApp.Utilities
                 return;
             }
             EXIFIFD0Directory = directories.OfType<ExifIfd0Directory>().FirstOrDefault();
-            EXIFDirectoryBase = directories.OfType<ExifSubIfdDirectory>().FirstOrDefault();
+            EXIFSubIfdDirectory = directories.OfType<ExifSubIfdDirectory>().FirstOrDefault();
             IPTCDirectory = directories.OfType<IptcDirectory>().FirstOrDefault();
             ICCDirectory = directories.OfType<IccDirectory>().FirstOrDefault();
             GpsDirectory gps = directories.OfType<GpsDirectory>().FirstOrDefault();
@@ -187,7 +187,7 @@ namespace iWatermarkProWinApp.Utilities
         private string Exif(int tag)
         {
             string value = Describe(EXIFIFD0Directory, tag);
-            return value != string.Empty ? value : Describe(EXIFDirectoryBase, tag);
+            return value != string.Empty ? value : Describe(EXIFSubIfdDirectory, tag);
         }
 
         private static string Describe(Directory directory, int tag)

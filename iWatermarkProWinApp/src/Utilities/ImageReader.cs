@@ -23,7 +23,7 @@ namespace iWatermarkProWinApp.Utilities
         private string _imagePath;
         public Density Actualdensity;
         public ImageColorSpaceConverter ColorSpaceConverter;
-        private ExifDirectoryBase EXIFDirectoryBase;
+        private ExifDirectoryBase EXIFSubIfdDirectory;
         private ExifIfd0Directory EXIFIFD0Directory;
         private IptcDirectory IPTCDirectory;
         private IccDirectory ICCDirectory;

@@ -993,12 +993,12 @@ namespace iWatermarkProWinApp.ViewModels
         /// mode as running. False disables both and sets both running flags. Both button captions
         /// return to their idle text either way.
         /// </summary>
-        private void OnEnableDisableProcessButton(Boolean obj)
+        private void OnEnableDisableProcessButton(Boolean canExecute)
         {
-            IsProcessSelectionEnabled = obj;
-            IsProcessBatchEnabled = obj;
-            IsProcessingBatch = !obj;
-            IsProcessingSelection = !obj;
+            IsProcessSelectionEnabled = canExecute;
+            IsProcessBatchEnabled = canExecute;
+            IsProcessingBatch = !canExecute;
+            IsProcessingSelection = !canExecute;
             ProcessBatchBtnText = globalDefines.ProcessBatchButtonText;
             ProcessOneBtnText = globalDefines.ProcessOneButtonText;
         }
@@ -1223,8 +1223,8 @@ namespace iWatermarkProWinApp.ViewModels
                     iWatermarkPro.LoadInputFilesFolders(files);
                     // Publishes a one-based current position after loading, or 0 when no files
                     // were accepted.
-                    int imageIndex = MainWindow._sourceImageFilesList.Count > 0 ? MainWindow.imageIndex + 1 : 0;
-                    _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(imageIndex, MainWindow._sourceImageFilesList.Count));
+                    int imagePosition = MainWindow._sourceImageFilesList.Count > 0 ? MainWindow.imageIndex + 1 : 0;
+                    _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(imagePosition, MainWindow._sourceImageFilesList.Count));
                     iWatermarkPro.LoadSelectedWatermark(iWatermarkPro.SelectedWatermarks);
                     iWatermarkPro.PublishCanExecuteWatermarkJob();
                     // The strip is filled last, after the source list has grown, so new files

@@ -153,7 +153,7 @@ namespace iWatermarkProWinApp.ViewModels
         {
             await Task.Run(() =>
                     {
-                        SendToken();
+                        SendTicket();
                     });
         }
 
@@ -162,12 +162,12 @@ namespace iWatermarkProWinApp.ViewModels
         /// settings, each part separated by blank lines; an empty part still leaves its line
         /// breaks.
         /// </summary>
-        private void SendToken()
+        private void SendTicket()
         {
             try
             {
-                string settings = string.Empty;
-                string sys_settings = string.Empty;
+                string systemDetails = string.Empty;
+                string appSettings = string.Empty;
                 // Only the listed system entries are kept; each name is compared with the
                 // localized resource text, so the match follows the current culture's wording.
                 if (Feedback.IsOSDetails)
@@ -180,45 +180,45 @@ namespace iWatermarkProWinApp.ViewModels
                         {
                             // Each matched entry becomes one line, for example "OS  Windows 10"
                             // followed by a newline.
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("OSPlatoform", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("OSVersion", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("CPU", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("GPU", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("PrimaryMemory", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                         if (info.Name.Equals(MainWindow.main.gResx.GetString("PhysicalMemory", Thread.CurrentThread.CurrentCulture)))
                         {
-                            settings = settings + info.Name + "  " + info.Value;
-                            settings = settings + Environment.NewLine;
+                            systemDetails = systemDetails + info.Name + "  " + info.Value;
+                            systemDetails = systemDetails + Environment.NewLine;
                         }
                     }
                 }
                 if (Feedback.IsAppSettings)
                 {
                     // The watermark type comes from the last selected watermark, if one is selected.
-                    sys_settings = "Registered User:  " + globalDefines.isRegistered.ToString() + Environment.NewLine +
+                    appSettings = "Registered User:  " + globalDefines.isRegistered.ToString() + Environment.NewLine +
                         "Filtering Enabled:  " + iWatermarkPro.mainViewModel.IsFilterEnabled.ToString() + Environment.NewLine +
                         "Renaming Enabled:  " + iWatermarkPro.mainViewModel.IsRenameEnabled.ToString() + Environment.NewLine +
                         "Resize Enabled:  " + iWatermarkPro.mainViewModel.IsResizeEnabled.ToString() + Environment.NewLine +
@@ -227,13 +227,13 @@ namespace iWatermarkProWinApp.ViewModels
                         "Watermark Type:" + iWatermarkPro.SelectedWatermarks.Last().Type.ToString() + Environment.NewLine);
                 }
                 string description = Feedback.Comments + Environment.NewLine + Environment.NewLine +
-                    settings + Environment.NewLine + sys_settings + Environment.NewLine;
+                    systemDetails + Environment.NewLine + appSettings + Environment.NewLine;
 
 
 
                 // Key, address, subject and tags come from global constants, so every ticket goes
                 // to the same account with the same subject and tags.
-                FreshdeskService fs = new FreshdeskService(globalDefines.Freshdesk_Key, new Uri(globalDefines.Freshdesk_URL));
+                FreshdeskService freshdeskService = new FreshdeskService(globalDefines.Freshdesk_Key, new Uri(globalDefines.Freshdesk_URL));
 
                 CreateTicketInfo cti = new CreateTicketInfo
                 {
@@ -268,12 +268,12 @@ namespace iWatermarkProWinApp.ViewModels
                         attachment.Content = reader.BaseStream;
                         attachment.FileName = Path.GetFileName(full_path);
                         attachments.Add(attachment);
-                        fs.CreateTicketWithAttachment(request, attachments.AsEnumerable());
+                        freshdeskService.CreateTicketWithAttachment(request, attachments.AsEnumerable());
                     }
                 }
                 else
                 {
-                    fs.CreateTicket(request);
+                    freshdeskService.CreateTicket(request);
 
                     // The thank-you message is shown only on the path without an attachment.
                     MessageBox.Show("Thanks for your feedback about iWatermark Pro 2", globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);

@@ -252,10 +252,10 @@ namespace iWatermarkProWinApp.ViewModels
         /// Applies the enable flag published from anywhere, including this page's own toggle, so
         /// setting the same value again is harmless.
         /// </summary>
-        private void OnToggleEnableFilter(bool obj)
+        private void OnToggleEnableFilter(bool isEnabled)
         {
-            Trace.WriteLine($"EnableFilterEvent Received in FilterViewModel OldValue: {Filter.IsFilerImagesEnabled}" + " NewValue: " + obj.ToString());
-            Filter.IsFilerImagesEnabled = obj;
+            Trace.WriteLine($"EnableFilterEvent Received in FilterViewModel OldValue: {Filter.IsFilerImagesEnabled}" + " NewValue: " + isEnabled.ToString());
+            Filter.IsFilerImagesEnabled = isEnabled;
         }
 
         /// <summary>

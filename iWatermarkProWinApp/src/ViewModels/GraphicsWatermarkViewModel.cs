@@ -350,16 +350,16 @@ namespace iWatermarkProWinApp.ViewModels
         #region Private methods
         private void OnBackgroundColorChange(object obj)
         {
-            Brush solidColorBrush = ColorDialogEx.Show(BackgroundColor);
+            Brush pickedBrush = ColorDialogEx.Show(BackgroundColor);
             // Only a SolidColorBrush result is accepted; any other result keeps the current
             // colour.
-            BackgroundColor = solidColorBrush as SolidColorBrush ?? BackgroundColor;
+            BackgroundColor = pickedBrush as SolidColorBrush ?? BackgroundColor;
         }
 
         private void OnBorderColorChange(object obj)
         {
-            Brush solidColorBrush = ColorDialogEx.Show(BorderColor);
-            BorderColor = solidColorBrush as SolidColorBrush ?? BorderColor;
+            Brush pickedBrush = ColorDialogEx.Show(BorderColor);
+            BorderColor = pickedBrush as SolidColorBrush ?? BorderColor;
         }
 
         /// <summary>

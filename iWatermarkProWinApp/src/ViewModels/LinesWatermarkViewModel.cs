@@ -42,12 +42,12 @@ namespace iWatermarkProWinApp.ViewModels {
         }
 
         private void OnBackgroundColorChange(object obj) {
-            // Assumes the model is a LinesWatermarkModel; any other model makes mod null and the
+            // Assumes the model is a LinesWatermarkModel; any other model makes linesModel null and the
             // dialog call fails.
-            var mod = (this.Model as LinesWatermarkModel);
-            Brush brush = ColorDialogEx.Show(mod.BackgroundColor);
+            var linesModel = (this.Model as LinesWatermarkModel);
+            Brush brush = ColorDialogEx.Show(linesModel.BackgroundColor);
             // A non-solid brush, or no brush from the dialog, keeps the current colour.
-            mod.BackgroundColor = (brush as SolidColorBrush) ?? mod.BackgroundColor;
+            linesModel.BackgroundColor = (brush as SolidColorBrush) ?? linesModel.BackgroundColor;
         }
     }
 }

@@ -1033,9 +1033,9 @@ namespace iWatermarkProWinApp.ViewModels
 		/// (3, 10) displays "3 of 10". The selected watermarks are reloaded so they are drawn onto
 		/// the newly loaded image.
 		/// </summary>
-		private void OnImageLoad(Tuple<int, int> obj)
+		private void OnImageLoad(Tuple<int, int> positionAndCount)
         {
-            CenterImageText = string.Format("{0} of {1}",obj.Item1, obj.Item2);
+            CenterImageText = string.Format("{0} of {1}",positionAndCount.Item1, positionAndCount.Item2);
             iWatermarkPro.LoadSelectedWatermark(iWatermarkPro.SelectedWatermarks);
         }
 
@@ -1045,9 +1045,9 @@ namespace iWatermarkProWinApp.ViewModels
         /// itself. It does not set IsWatermarkEnabled; it only shows or hides the last selected
         /// watermark, or passes null when nothing is selected.
         /// </summary>
-        private void OnToggleApplyWatermarkInEditor(bool obj)
+        private void OnToggleApplyWatermarkInEditor(bool isEnabled)
         {
-            iWatermarkPro.ShowWatermarkInEditor(iWatermarkPro.SelectedWatermarks.LastOrDefault(), obj);
+            iWatermarkPro.ShowWatermarkInEditor(iWatermarkPro.SelectedWatermarks.LastOrDefault(), isEnabled);
         }
 
         /// <summary>
@@ -1055,28 +1055,28 @@ namespace iWatermarkProWinApp.ViewModels
         /// When the event came from this view model's own setter, the two values already match and
         /// the assignment does nothing.
         /// </summary>
-        private void OnToggleEnableFilter(bool obj)
+        private void OnToggleEnableFilter(bool isEnabled)
         {
-            System.Diagnostics.Trace.WriteLine("EnableFilterEvent Received in MainWindowViewModel OldValue: "+ IsFilterEnabled + " New Value: " + obj.ToString());
-            IsFilterEnabled = obj;
+            System.Diagnostics.Trace.WriteLine("EnableFilterEvent Received in MainWindowViewModel OldValue: "+ IsFilterEnabled + " New Value: " + isEnabled.ToString());
+            IsFilterEnabled = isEnabled;
         }
 
-        private void OnToggleEnableResize(bool obj)
+        private void OnToggleEnableResize(bool isEnabled)
         {
-            Trace.WriteLine("EnableResizeEvent Received in MainWindowViewModel value: " + obj.ToString());
-            IsResizeEnabled = obj;
+            Trace.WriteLine("EnableResizeEvent Received in MainWindowViewModel value: " + isEnabled.ToString());
+            IsResizeEnabled = isEnabled;
         }
 
-        private void OnToggleEnableRename(bool obj)
+        private void OnToggleEnableRename(bool isEnabled)
         {
-            Trace.WriteLine("EnableRenameEvent Received in MainWindowViewModel value: " + obj.ToString());
-            IsRenameEnabled = obj;
+            Trace.WriteLine("EnableRenameEvent Received in MainWindowViewModel value: " + isEnabled.ToString());
+            IsRenameEnabled = isEnabled;
         }
 
-        private void OnToggleEnableThumbnail(bool obj)
+        private void OnToggleEnableThumbnail(bool isEnabled)
         {
-            Trace.WriteLine("EnableThumbnailEvent Received in MainWindowViewModel value: " + obj.ToString());
-            IsThumbnailsEnabled = obj;
+            Trace.WriteLine("EnableThumbnailEvent Received in MainWindowViewModel value: " + isEnabled.ToString());
+            IsThumbnailsEnabled = isEnabled;
         }
 
         #endregion Event Subscriptions
@@ -1465,14 +1465,14 @@ namespace iWatermarkProWinApp.ViewModels
                         iWatermarkPro.LoadSelectedWatermark(iWatermarkPro.SelectedWatermarks);
 
                         // The index is zero-based and the text is one-based: index 2 in a list of
-                        // 10 gives len 3 and "3 of 10". The list is known to be non-empty here, so
+                        // 10 gives imagePosition 3 and "3 of 10". The list is known to be non-empty here, so
                         // the 0 branch is never taken.
-                        int len = MainWindow._sourceImageFilesList.Count() > 0 ? MainWindow.imageIndex + 1 : 0;
-                        CenterImageText = string.Format("{0} of {1}", len, MainWindow._sourceImageFilesList.Count());
+                        int imagePosition = MainWindow._sourceImageFilesList.Count() > 0 ? MainWindow.imageIndex + 1 : 0;
+                        CenterImageText = string.Format("{0} of {1}", imagePosition, MainWindow._sourceImageFilesList.Count());
                         // This view model also subscribes to this event, so OnImageLoad runs as
                         // well: it writes the same text again and reloads the selected watermarks
                         // a second time.
-                        _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(len, MainWindow._sourceImageFilesList.Count()));
+                        _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(imagePosition, MainWindow._sourceImageFilesList.Count()));
                     }
                 }
             }
@@ -1511,9 +1511,9 @@ namespace iWatermarkProWinApp.ViewModels
                         SourceImage = MainImageReader.LoadImage().ToBitmapSource();
                         iWatermarkPro.LoadSelectedWatermark(iWatermarkPro.SelectedWatermarks);
 
-                        int len = MainWindow._sourceImageFilesList.Count() > 0 ? MainWindow.imageIndex + 1 : 0;
-                        CenterImageText = string.Format("{0} of {1}", len, MainWindow._sourceImageFilesList.Count());
-                        _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(len, MainWindow._sourceImageFilesList.Count()));
+                        int imagePosition = MainWindow._sourceImageFilesList.Count() > 0 ? MainWindow.imageIndex + 1 : 0;
+                        CenterImageText = string.Format("{0} of {1}", imagePosition, MainWindow._sourceImageFilesList.Count());
+                        _eventAgreegator.GetEvent<ImagesLoadMessageEvent>().Publish(new Tuple<int, int>(imagePosition, MainWindow._sourceImageFilesList.Count()));
 
                         System.Windows.Input.Mouse.OverrideCursor = null;
                     }

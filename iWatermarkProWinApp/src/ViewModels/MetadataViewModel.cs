@@ -236,23 +236,23 @@ namespace iWatermarkProWinApp.ViewModels
 
                     // If no row has this ID, the next line throws on null and the catch skips the
                     // whole update.
-                    var guid = Metadata.IPTCXMPList.Where(x => x.ID == id).FirstOrDefault();
+                    var changedRow = Metadata.IPTCXMPList.Where(x => x.ID == id).FirstOrDefault();
 
                     // Choosing a country refills the state and city pick lists from the newly
                     // chosen country value.
-                    if (guid.IPTCcoreKey == "CountryPrimaryLocationName")
+                    if (changedRow.IPTCcoreKey == "CountryPrimaryLocationName")
                     {
-                        var pm2 = Metadata.IPTCXMPList.Where(x => x.IPTCcoreKey == "Province/State").FirstOrDefault();
-                        if (pm2 != null)
+                        var stateRow = Metadata.IPTCXMPList.Where(x => x.IPTCcoreKey == "Province/State").FirstOrDefault();
+                        if (stateRow != null)
                         {
-                            pm2.IPTCStringList = Models.CountriesStatesCities.GetStatesList(guid.IPTCvalue);
+                            stateRow.IPTCStringList = Models.CountriesStatesCities.GetStatesList(changedRow.IPTCvalue);
 
 
                         }
-                        var pm3 = Metadata.IPTCXMPList.Where(x => x.IPTCcoreKey == "City").FirstOrDefault();
-                        if (pm3 != null)
+                        var cityRow = Metadata.IPTCXMPList.Where(x => x.IPTCcoreKey == "City").FirstOrDefault();
+                        if (cityRow != null)
                         {
-                            pm3.IPTCStringList = Models.CountriesStatesCities.GetCitiesList(guid.IPTCvalue);
+                            cityRow.IPTCStringList = Models.CountriesStatesCities.GetCitiesList(changedRow.IPTCvalue);
                         }
                     }
 

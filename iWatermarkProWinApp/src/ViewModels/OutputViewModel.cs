@@ -226,10 +226,10 @@ namespace iWatermarkProWinApp.ViewModels
         }
 
         //event raised when the output format is changed
-        private void OnChangeOutputFormat(int obj)
+        private void OnChangeOutputFormat(int outputFormat)
         {
             // The incoming int must be a valid Formats value; the cast does no range check.
-            Output.SelectedOutputFormat = (Models.OutputImageFormat.Formats)obj;
+            Output.SelectedOutputFormat = (Models.OutputImageFormat.Formats)outputFormat;
         }
 
         // For Reset to Default command from the hamburger menu window

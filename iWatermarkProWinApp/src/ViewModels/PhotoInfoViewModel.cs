@@ -209,9 +209,9 @@ namespace iWatermarkProWinApp.ViewModels
         /// Handles a load announced elsewhere; this instance is also subscribed, so it receives its
         /// own publish and refills the same fields a second time.
         /// </summary>
-        private void OnImageLoad(Tuple<int, int> obj)
+        private void OnImageLoad(Tuple<int, int> position)
         {
-            PhotoInfo.ImageIndex = string.Format("{0} of {1}", obj.Item1, obj.Item2);
+            PhotoInfo.ImageIndex = string.Format("{0} of {1}", position.Item1, position.Item2);
             PhotoInfo.SourceImage = iWatermarkPro.mainViewModel.SourceImage;
             PhotoInfo.ImageName = Path.GetFileName(iWatermarkPro.mainViewModel.MainImageReader.sourceImagePath);
             PhotoInfo.ImageModificationDate = iWatermarkPro.mainViewModel.MainImageReader.modificationTime;

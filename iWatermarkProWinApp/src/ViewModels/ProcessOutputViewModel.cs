@@ -134,7 +134,7 @@ namespace iWatermarkProWinApp.ViewModels
             _applicationMessageEventToken = _eventAgreegator.GetEvent<ApplicationMessageEvent>().Subscribe(OnApplicationMessage);
         }
 
-        private void OnProcessWatermark(WatermarkProcessEventPayload obj)
+        private void OnProcessWatermark(WatermarkProcessEventPayload payload)
         {
             try
             {
@@ -143,16 +143,16 @@ namespace iWatermarkProWinApp.ViewModels
                     // Float division never throws DivideByZeroException, so the catch below is not
                     // reached; with Total 0 the result is infinity or NaN, and the int cast gives
                     // an undefined value. For example, 3 of 8 gives 37.5 and is truncated to 37.
-                    ProcessStatus = ((int)((float)obj.CurrentCount / (float)obj.Total * 100.0f));
+                    ProcessStatus = ((int)((float)payload.CurrentCount / (float)payload.Total * 100.0f));
                 }
                 catch(DivideByZeroException e)
                 {
                     LogManager.GetInstance().GoLogMessage(e.Message, ILogManager.LogLevels.Warning, BaseViewModel.PersistentProps.IsWritingFilesLog);
                 }
-                StatusMessage = obj.CurrentCount.ToString() + " image(s) processed";
-                if (!string.IsNullOrWhiteSpace(obj.ThumbnailPath))
+                StatusMessage = payload.CurrentCount.ToString() + " image(s) processed";
+                if (!string.IsNullOrWhiteSpace(payload.ThumbnailPath))
                 {
-                    iWatermarkProWinApp.Utilities.ImageReader thumbReader = new iWatermarkProWinApp.Utilities.ImageReader(obj.ThumbnailPath);
+                    iWatermarkProWinApp.Utilities.ImageReader thumbReader = new iWatermarkProWinApp.Utilities.ImageReader(payload.ThumbnailPath);
                     // The bitmap is frozen so it can be read on a thread other than the one that
                     // created it; progress events may arrive from a worker thread.
                     BitmapSource bitmap = thumbReader.getImage().ToBitmapSource();
@@ -163,13 +163,13 @@ namespace iWatermarkProWinApp.ViewModels
                 {
                     ProcessedImage = null;
                 }
-                ImagePath = obj.ImagePath;
+                ImagePath = payload.ImagePath;
 
                 // The thumbnail is deleted once it has been loaded into memory, so each temporary
                 // file is used only once.
-                if (File.Exists(obj.ThumbnailPath))
+                if (File.Exists(payload.ThumbnailPath))
                 {
-                    File.Delete(obj.ThumbnailPath);
+                    File.Delete(payload.ThumbnailPath);
                 }
             }
             catch
@@ -178,9 +178,9 @@ namespace iWatermarkProWinApp.ViewModels
             }
         }
 
-        private void OnApplicationMessage(ApplicationMessageEventPayload obj)
+        private void OnApplicationMessage(ApplicationMessageEventPayload payload)
         {
-            ProcessingText = obj.Message;
+            ProcessingText = payload.Message;
             // Start and end of a run are found by substring, so any message containing "Started"
             // resets the progress to 0 and shows the ring.
             if (ProcessingText.Contains("Started"))

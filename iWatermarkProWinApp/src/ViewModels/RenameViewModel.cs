@@ -244,22 +244,22 @@ namespace iWatermarkProWinApp.ViewModels
         /// This also runs for this instance's own publishes, so the flag is often set to the value
         /// it already has.
         /// </summary>
-        private void OnToggleEnableRename(bool obj)
+        private void OnToggleEnableRename(bool isEnabled)
         {
-            Trace.WriteLine($"EnableRenameEvent Received in RenameViewModel OldValue: {Rename.IsRenameImagesEnabled} NewValue: " + obj.ToString());
-            Rename.IsRenameImagesEnabled = obj;
-            SetRenameText(obj);
+            Trace.WriteLine($"EnableRenameEvent Received in RenameViewModel OldValue: {Rename.IsRenameImagesEnabled} NewValue: " + isEnabled.ToString());
+            Rename.IsRenameImagesEnabled = isEnabled;
+            SetRenameText(isEnabled);
         }
 
         /// <summary>
         /// Casting an int outside the enum range does not throw. The catch only logs what the
         /// setter throws, at Info level.
         /// </summary>
-        private void OnChangeOutputFormat(int obj)
+        private void OnChangeOutputFormat(int outputFormat)
         {
             try
             {
-                Rename.SelectedOutputFormat = (OutputImageFormat.Formats)obj;
+                Rename.SelectedOutputFormat = (OutputImageFormat.Formats)outputFormat;
             }
             catch (Exception ex)
             {
@@ -271,9 +271,9 @@ namespace iWatermarkProWinApp.ViewModels
         /// When renaming is on, the saved pattern is shown; when it is off, the name stays
         /// unchanged. Every call publishes the preview text, even when it has not changed.
         /// </summary>
-        private void SetRenameText(bool obj)
+        private void SetRenameText(bool isRenameEnabled)
         {
-            if (obj)
+            if (isRenameEnabled)
             {
                 Rename.RenameText = PersistentProps.FileNamePattern;
             }

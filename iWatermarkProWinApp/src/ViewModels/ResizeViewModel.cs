@@ -206,10 +206,10 @@ namespace iWatermarkProWinApp.ViewModels
         #endregion Constructors
 
         #region Private Methods
-        private void OnToggleEnableResize(bool obj)
+        private void OnToggleEnableResize(bool isEnabled)
         {
-            Trace.WriteLine($"EnableResizeEvent Received in ResizeViewModel OldValue: {Resize.IsResizeImagesEnabled} NewValue: " + obj.ToString());
-            Resize.IsResizeImagesEnabled = obj;
+            Trace.WriteLine($"EnableResizeEvent Received in ResizeViewModel OldValue: {Resize.IsResizeImagesEnabled} NewValue: " + isEnabled.ToString());
+            Resize.IsResizeImagesEnabled = isEnabled;
         }
 
         /// <summary>

@@ -131,17 +131,17 @@ namespace iWatermarkProWinApp.ViewModels
                 if (openFileDialog.ShowDialog() == true)
                 {
                     // Open the selected file to read.
-                    var filePath = openFileDialog.FileNames;
+                    var fileNames = openFileDialog.FileNames;
                     // Only the first name is used. The dialog is left single-select, so there is
                     // exactly one.
-                    StegoViewer.InputPath = filePath[0];
+                    StegoViewer.InputPath = fileNames[0];
 
                     // InputPath is set first because both ImageReader and the Reveal CanExecute
                     // check read it. The preview comes from that same file.
-                    ImageReader img = new ImageReader(StegoViewer.InputPath);
+                    ImageReader imageReader = new ImageReader(StegoViewer.InputPath);
 
                     //Show source image
-                    StegoViewer.SourceImage = img.getImage().ToBitmapSource();
+                    StegoViewer.SourceImage = imageReader.getImage().ToBitmapSource();
                 }
                 #endregion
             },
@@ -154,7 +154,7 @@ namespace iWatermarkProWinApp.ViewModels
                 // no message, and the output is left as it was.
                 try
                 {
-                    Stegomark s = new Stegomark();
+                    Stegomark stegomark = new Stegomark();
 
                     // An empty password is replaced by the fallback the embedding uses. It is
                     // written back into the model, so it also fills the field for later reveals.
@@ -165,7 +165,7 @@ namespace iWatermarkProWinApp.ViewModels
 
                     // recover text within picture; null when the image holds no text for this
                     // password
-                    var hiddenText = s.RecoverText(StegoViewer.InputPassword, StegoViewer.InputPath);
+                    var hiddenText = stegomark.RecoverText(StegoViewer.InputPassword, StegoViewer.InputPath);
                     if (hiddenText == null)
                     {
                         MessageBox.Show(globalDefines.gResx.GetString("BadPassword", Thread.CurrentThread.CurrentCulture),

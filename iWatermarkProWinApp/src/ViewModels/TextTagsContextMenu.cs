@@ -56,7 +56,7 @@ namespace iWatermarkProWinApp.ViewModels
         /// </summary>
         static MenuItem GetMenuItem(DirectoryInfo directory, bool setTagHandler = true)
         {
-            MenuItem _item = new MenuItem();
+            MenuItem menuItem = new MenuItem();
 
             //Get all files in directory
             //Filter files based on supported extensions
@@ -73,8 +73,8 @@ namespace iWatermarkProWinApp.ViewModels
                 //if files match pattern in specified directories
                 if(fInfo.Length > 0)
                 {
-                    _item.Items.Add(GetMenuItem(d, fInfo, setTagHandler));
-                    _item.Header = directory.Name;
+                    menuItem.Items.Add(GetMenuItem(d, fInfo, setTagHandler));
+                    menuItem.Header = directory.Name;
                 }
                 else
                 {
@@ -82,41 +82,41 @@ namespace iWatermarkProWinApp.ViewModels
                     // caller passed.
                     if (d.Name == "Metadata")
                     {
-                        _item.Items.Add(GetMenuItem(d, true));
-                        _item.Header = d.Name;
+                        menuItem.Items.Add(GetMenuItem(d, true));
+                        menuItem.Header = d.Name;
                     }
                     else
                     {
-                        _item.Items.Add(GetMenuItem(d, setTagHandler));
-                        _item.Header = d.Name;
+                        menuItem.Items.Add(GetMenuItem(d, setTagHandler));
+                        menuItem.Header = d.Name;
                     }
                 }
             }
 
-            return _item;
+            return menuItem;
         }
 
         static MenuItem GetMenuItem(DirectoryInfo directory, FileInfo[] fInfo, bool setTagHandler)
         {
-            MenuItem _item = new MenuItem();
-            _item.Header = directory.Name;
+            MenuItem menuItem = new MenuItem();
+            menuItem.Header = directory.Name;
 
-            MenuItem[] miArr = new MenuItem[fInfo.Length];
+            MenuItem[] fileMenuItems = new MenuItem[fInfo.Length];
 
             var subDirs = directory.GetDirectories();
             // Subfolders are added before this folder's files. A subfolder with no supported files
             // directly inside is skipped, whatever it holds deeper down.
             if (subDirs.Length > 0)
             {
-                foreach (var _subDir in subDirs)
+                foreach (var subDir in subDirs)
                 {
                     //if directory has supported files get array of supported files
-                    var subFileInfo = _subDir.EnumerateFiles().Where(f => globalDefines.SupportedTextExtensions.Contains(f.Extension.ToLower())).ToArray();
+                    var subFileInfo = subDir.EnumerateFiles().Where(f => globalDefines.SupportedTextExtensions.Contains(f.Extension.ToLower())).ToArray();
 
                     //if files match pattern on speified directories
                     if (subFileInfo.Length > 0)
                     {
-                        _item.Items.Add(GetMenuItem(_subDir, subFileInfo, setTagHandler));
+                        menuItem.Items.Add(GetMenuItem(subDir, subFileInfo, setTagHandler));
                     }
                 }
             }
@@ -125,15 +125,15 @@ namespace iWatermarkProWinApp.ViewModels
             {
                 for (int i = 0; i < fInfo.Length; i++)
                 {
-                    miArr[i] = new MenuItem();
+                    fileMenuItems[i] = new MenuItem();
 
                     //Attach properties to the MenuItem
-                    miArr[i].Tag = fInfo[i].FullName;
+                    fileMenuItems[i].Tag = fInfo[i].FullName;
                     if (setTagHandler) {
-                        miArr[i].SetBinding(MenuItem.CommandProperty, new Binding("TagsMenuItemCommand"));
+                        fileMenuItems[i].SetBinding(MenuItem.CommandProperty, new Binding("TagsMenuItemCommand"));
                         // The item itself is the command parameter, so the handler reads the file
                         // path from Tag.
-                        miArr[i].SetBinding(MenuItem.CommandParameterProperty, new Binding { RelativeSource = new RelativeSource(RelativeSourceMode.Self) });
+                        fileMenuItems[i].SetBinding(MenuItem.CommandParameterProperty, new Binding { RelativeSource = new RelativeSource(RelativeSourceMode.Self) });
                     }
                     //Set file contents as MenuItem Header(Display Text)
                     string rtfTxt = String.Empty;
@@ -141,44 +141,44 @@ namespace iWatermarkProWinApp.ViewModels
                     // The RichTextBox parses the RTF so the header shows its plain text without
                     // markup.
                     using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
-                    miArr[i].Header = rtfCtrl.Text.ToString();
+                    fileMenuItems[i].Header = rtfCtrl.Text.ToString();
 
                     // Separators go before the seventh and ninth entries, so the grouping follows
                     // the file enumeration order.
                     if (i == 6 || i == 8)
                     {
-                        _item.Items.Add(new Separator());
+                        menuItem.Items.Add(new Separator());
                     }
 
                     //Add MenuItems to the parent MenuItem
-                    _item.Items.Add(miArr[i]);
+                    menuItem.Items.Add(fileMenuItems[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < fInfo.Length; i++)
                 {
-                    miArr[i] = new MenuItem();
+                    fileMenuItems[i] = new MenuItem();
 
                     //Attach properties to the MenuItem
-                    miArr[i].Tag = fInfo[i].FullName;
+                    fileMenuItems[i].Tag = fInfo[i].FullName;
                     if (setTagHandler)
                     {
-                        miArr[i].SetBinding(MenuItem.CommandProperty, new Binding("TagsMenuItemCommand"));
-                        miArr[i].SetBinding(MenuItem.CommandParameterProperty, new Binding { RelativeSource = new RelativeSource(RelativeSourceMode.Self) });
+                        fileMenuItems[i].SetBinding(MenuItem.CommandProperty, new Binding("TagsMenuItemCommand"));
+                        fileMenuItems[i].SetBinding(MenuItem.CommandParameterProperty, new Binding { RelativeSource = new RelativeSource(RelativeSourceMode.Self) });
                     }
                     //Set file contents as MenuItem Header(Display Text)
                     string rtfTxt = String.Empty;
                     rtfTxt = File.ReadAllText(fInfo[i].FullName);
                     using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
-                    miArr[i].Header = rtfCtrl.Text.ToString();
+                    fileMenuItems[i].Header = rtfCtrl.Text.ToString();
 
                     //Add MenuItems to the parent MenuItem
-                    _item.Items.Add(miArr[i]);
+                    menuItem.Items.Add(fileMenuItems[i]);
                 }
             }
 
-            return _item;
+            return menuItem;
         }
     }
 }

@@ -210,23 +210,23 @@ namespace iWatermarkProWinApp.ViewModels {
         }
 
         private void OnTextColorChange(object obj) {
-            var mod = (this.Model as TextWatermarkModel);
-            Brush brush = ColorDialogEx.Show(mod.TextColor);
+            var textModel = (this.Model as TextWatermarkModel);
+            Brush brush = ColorDialogEx.Show(textModel.TextColor);
             // Only a solid brush is taken; otherwise the text colour stays as it was.
-            mod.TextColor = (brush as SolidColorBrush) ?? mod.TextColor;
+            textModel.TextColor = (brush as SolidColorBrush) ?? textModel.TextColor;
         }
         private void OnDropShadowColorChange(object obj) {
-            var mod = (this.Model as TextWatermarkModel);
-            Brush brush = ColorDialogEx.Show(mod.DropshadowColor);
-            mod.DropshadowColor = (brush as SolidColorBrush) ?? mod.DropshadowColor;
+            var textModel = (this.Model as TextWatermarkModel);
+            Brush brush = ColorDialogEx.Show(textModel.DropshadowColor);
+            textModel.DropshadowColor = (brush as SolidColorBrush) ?? textModel.DropshadowColor;
         }
         private void ExecuteAddNewString(string str) {
             // Caret is saved first because setting WatermarkText can move the bound caret.
             int prev = this.CaretIndex;
-            TextWatermarkModel mod = this.Model as TextWatermarkModel;
+            TextWatermarkModel textModel = this.Model as TextWatermarkModel;
             // Insert throws if CaretIndex is beyond the text length. Example: text "Photo", caret
             // 5, "©" gives "Photo©".
-            mod.WatermarkText = mod?.WatermarkText.Insert(this.CaretIndex, str);
+            textModel.WatermarkText = textModel?.WatermarkText.Insert(this.CaretIndex, str);
             // Moves the caret past the inserted text; with caret 5 and a two-character new line
             // the caret becomes 7.
             this.CaretIndex = prev + str.Length;

@@ -81,18 +81,18 @@ namespace iWatermarkProWinApp.ViewModels
                 NotifyPropertyChanged(nameof(this.SetOutputFolderPathCommand));
             }
         }
-        private ICommand _exploreOutputFolderPath;
+        private ICommand _exploreOutPutFolderPathCommand;
         public ICommand ExploreOutPutFolderPathCommand
         {
             get
             {
-                return _exploreOutputFolderPath;
+                return _exploreOutPutFolderPathCommand;
             }
             set
             {
-                if (object.Equals(_exploreOutputFolderPath, value))
+                if (object.Equals(_exploreOutPutFolderPathCommand, value))
                     return;
-                _exploreOutputFolderPath = value;
+                _exploreOutPutFolderPathCommand = value;
                 NotifyPropertyChanged(nameof(this.ExploreOutPutFolderPathCommand));
             }
         }
@@ -247,15 +247,15 @@ namespace iWatermarkProWinApp.ViewModels
         /// <summary>
         /// Also receives this view model's own publish; setting the same value again is harmless.
         /// </summary>
-        private void OnToggleEnableThumbnail(bool obj)
+        private void OnToggleEnableThumbnail(bool isEnabled)
         {
-            Trace.WriteLine($"EnableThumbnailEvent Received in ThumbnailViewModel OldValue: {Thumbnail.IsThumbnailImagesEnabled} NewValue: " + obj);
-            Thumbnail.IsThumbnailImagesEnabled = obj;
+            Trace.WriteLine($"EnableThumbnailEvent Received in ThumbnailViewModel OldValue: {Thumbnail.IsThumbnailImagesEnabled} NewValue: " + isEnabled);
+            Thumbnail.IsThumbnailImagesEnabled = isEnabled;
         }
 
-        private void OnThumbnailsFolderChange(string obj)
+        private void OnThumbnailsFolderChange(string folderPath)
         {
-            Thumbnail.ThumbnailOutputFoldePath = obj;
+            Thumbnail.ThumbnailOutputFoldePath = folderPath;
         }
 
         #region Drag & drop

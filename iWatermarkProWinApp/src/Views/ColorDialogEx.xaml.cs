@@ -41,8 +41,8 @@ namespace iWatermarkProWinApp.Views
         {
             ColorDialogEx dlg = new ColorDialogEx(color);
 
-            bool? re = dlg.ShowDialog();
-            if (re.HasValue && re.Value)
+            bool? dialogResult = dlg.ShowDialog();
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 ColorDialogExViewModel vm = dlg.DataContext as ColorDialogExViewModel;
                 if (vm != null)

@@ -39,7 +39,7 @@ namespace iWatermarkProWinApp.Views
     /// </summary>
     private static RenamePage _instance = null;
     private Button _buttonControl;
-    private Button _clickCB;
+    private Button _pressedButton;
     private Point _point;
 
     // Create an instance of the EventAggregator
@@ -109,22 +109,22 @@ namespace iWatermarkProWinApp.Views
 
       foreach (var s in strs)
       {
-        var datevalue = s.Split(']');
-        string datestr = datevalue[0];
+        var tokenParts = s.Split(']');
+        string token = tokenParts[0];
 
         // The extension token gets a "." label in front, so "[FileName][FileExt]" displays as
         // FileName . FileExt.
-        if (datestr == "FileExt")
+        if (token == "FileExt")
         {
-          var textexta = new TextBlock {Text = ".", FontSize = 20};
-          var textContainer = new InlineUIContainer(textexta, MyRichTextBox.CaretPosition)
+          var dotLabel = new TextBlock {Text = ".", FontSize = 20};
+          var textContainer = new InlineUIContainer(dotLabel, MyRichTextBox.CaretPosition)
           {
             BaselineAlignment = BaselineAlignment.Center,
           };
           MyRichTextBox.CaretPosition = textContainer.ElementEnd;
-          var button = new Button { Content = datestr };
+          var button = new Button { Content = token };
                     button.PreviewMouseLeftButtonDown +=
-                        B_PreviewMouseLeftButtonDown;
+                        PatternButton_PreviewMouseLeftButtonDown;
 
                     var buttonContainer = new InlineUIContainer(button, MyRichTextBox.CaretPosition)
           {
@@ -135,9 +135,9 @@ namespace iWatermarkProWinApp.Views
         }
         else
         {
-          var button = new Button { Content = datestr };
+          var button = new Button { Content = token };
                     button.PreviewMouseLeftButtonDown +=
-                        B_PreviewMouseLeftButtonDown;
+                        PatternButton_PreviewMouseLeftButtonDown;
 
                     var buttonContainer = new InlineUIContainer(button, MyRichTextBox.CaretPosition)
           {
@@ -153,16 +153,16 @@ namespace iWatermarkProWinApp.Views
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    void B_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+    void PatternButton_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
       try
       {
         if (e.LeftButton == MouseButtonState.Pressed)
         {
-          _clickCB = (Button)sender;
+          _pressedButton = (Button)sender;
           // The button itself is the drag payload; MyRichTextBox_PreviewDragOver finds it by its
           // Button type.
-          DragDrop.DoDragDrop(_clickCB, _clickCB, DragDropEffects.Move);
+          DragDrop.DoDragDrop(_pressedButton, _pressedButton, DragDropEffects.Move);
           e.Handled = true;
         }
       }
@@ -180,7 +180,7 @@ namespace iWatermarkProWinApp.Views
     {
        var pattern = PersistentProps.FileNamePattern;
       string result = string.Empty;
-      bool IsInserted = true;
+      bool insertPending = true;
       int countindex = 0;
       // The loop stops one character early, so a '[' in the last position is never counted.
       for (int i = 0; i < pattern.Length - 1; i++)
@@ -189,10 +189,10 @@ namespace iWatermarkProWinApp.Views
           countindex++;
         if (index + 1 == countindex)
         {
-          if (IsInserted)
+          if (insertPending)
           {
             result = pattern.Insert(i, "[" + name + "]");
-            IsInserted = false;
+            insertPending = false;
             break;
           }
         }
@@ -232,7 +232,7 @@ namespace iWatermarkProWinApp.Views
       if (_clickIndex == -1)
         return;
 
-      if (_clickCB == null)
+      if (_pressedButton == null)
         return;
 
       try
@@ -253,11 +253,11 @@ namespace iWatermarkProWinApp.Views
 
               // Only removes the token when its text matches the dragged button. The length
               // removed is the name plus its two brackets.
-              if (!_clickCB.Content.ToString().Equals(pattern.Substring(i + 1, _clickCB.Content.ToString().Length)))
+              if (!_pressedButton.Content.ToString().Equals(pattern.Substring(i + 1, _pressedButton.Content.ToString().Length)))
               {
                 break;
               }
-              result = pattern.Remove(i, _clickCB.Content.ToString().Length + 2);
+              result = pattern.Remove(i, _pressedButton.Content.ToString().Length + 2);
               break;
             }
 
@@ -280,7 +280,7 @@ namespace iWatermarkProWinApp.Views
       finally
       {
          // Cleared so a later drop with no drag in progress does nothing.
-         _clickCB = null;
+         _pressedButton = null;
       }
 
     }
@@ -364,30 +364,30 @@ namespace iWatermarkProWinApp.Views
 
                 myrichtextbox.CaretPosition = myrichtextbox.GetPositionFromPoint(_point, true);
 
-                TextRange end = new TextRange(MyRichTextBox.Document.ContentStart,
+                TextRange fullRange = new TextRange(MyRichTextBox.Document.ContentStart,
                 MyRichTextBox.Document.ContentEnd);
-                int endlen = end.Text.Length;
+                int fullLength = fullRange.Text.Length;
 
-                TextRange start = new TextRange(MyRichTextBox.Document.ContentStart,
+                TextRange beforeCaretRange = new TextRange(MyRichTextBox.Document.ContentStart,
                 MyRichTextBox.CaretPosition);
-                int startlen = start.Text.Length;
+                int beforeCaretLength = beforeCaretRange.Text.Length;
 
                 // Insertion is refused in the last four characters, which keeps new tokens ahead
                 // of the extension.
-                if (startlen <= (endlen - 4))
+                if (beforeCaretLength <= (fullLength - 4))
                 {
                     var button = new Button { Content = _controlName, Width = _buttonControl.Width };
                     button.PreviewMouseLeftButtonDown +=
-                        B_PreviewMouseLeftButtonDown;
+                        PatternButton_PreviewMouseLeftButtonDown;
 
                     new InlineUIContainer(button, myrichtextbox.CaretPosition)
                     {
                         BaselineAlignment = BaselineAlignment.Center,
                     };
 
-                    // startlen counts the buttons before the caret, which is the token index
+                    // beforeCaretLength counts the buttons before the caret, which is the token index
                     // UpdateRenamingControls expects.
-                    UpdateRenamingControls(startlen, _controlName);
+                    UpdateRenamingControls(beforeCaretLength, _controlName);
                 }
                 else
                 {
@@ -417,9 +417,9 @@ namespace iWatermarkProWinApp.Views
         {
           var button = (Button) sender;
 
-          // Setting _clickCB lets a drop on the wrap panel work, but it only removes something if
+          // Setting _pressedButton lets a drop on the wrap panel work, but it only removes something if
           // the button text matches the token at _clickIndex.
-          _clickCB = (Button) sender;
+          _pressedButton = (Button) sender;
           DragDrop.DoDragDrop(button, button, DragDropEffects.Copy);
           e.Handled = true;
         }

@@ -27,13 +27,13 @@ namespace iWatermarkProWinApp.Views
     {
       get
       {
-        var teststr = FileName;
-        if (!teststr.ToLower().EndsWith(".iwk4"))
+        var fileName = FileName;
+        if (!fileName.ToLower().EndsWith(".iwk4"))
         {
-          teststr += ".iwk4";
+          fileName += ".iwk4";
         }
 
-        return teststr;
+        return fileName;
       }
     }
 
@@ -44,13 +44,13 @@ namespace iWatermarkProWinApp.Views
     {
       get
       {
-        var teststr = FileName;
-        if (teststr.ToLower().EndsWith(".iwk4"))
+        var fileName = FileName;
+        if (fileName.ToLower().EndsWith(".iwk4"))
         {
-          teststr = teststr.Substring(0, teststr.Length - ".iwk4".Length);
+          fileName = fileName.Substring(0, fileName.Length - ".iwk4".Length);
         }
 
-        return teststr;
+        return fileName;
       }
     }
 

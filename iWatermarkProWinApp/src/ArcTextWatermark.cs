@@ -139,7 +139,7 @@ namespace iWatermarkProWinApp
 
             // Walks backwards from the last character while the angle grows, so the text reads in
             // order around the circle.
-            for (int i = (int)textLength - 1; i >= 0; i--)
+            for (int i = text.Length - 1; i >= 0; i--)
             {
                 string curChar = new string(text[i], 1);
 

@@ -666,7 +666,7 @@ namespace iWatermarkProWinApp
         {
             // Default output goes to a folder named after the message-box title inside the user's
             // Pictures folder.
-            return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures).ToString(), iWatermarkProMessageBoxTitle);
+            return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures), iWatermarkProMessageBoxTitle);
         }
         public static string GetTempFolderFullyQualifiedPath()
         {

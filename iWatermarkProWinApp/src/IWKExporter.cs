@@ -474,9 +474,9 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteWhitespace("\r\n");
             xmlWriter.WriteElementString("key", "locationUnits");
             xmlWriter.WriteWhitespace("\r\n");
-            // Any unit other than the zero value is written as 1, so the file only ever carries
+            // Any unit other than Percentage is written as 1, so the file only ever carries
             // the codes 0 and 1.
-            xmlWriter.WriteElementString("integer", ((uint)element.LocationUnit == 0X00000000 ? 0 : 1).ToString());
+            xmlWriter.WriteElementString("integer", (element.LocationUnit == WatermarkItem.LocationUnits.Percentage ? 0 : 1).ToString());
         }
 
         private void AddLocationOffsets(PListWriter xmlWriter, WatermarkItem element)

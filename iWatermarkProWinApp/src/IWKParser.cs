@@ -97,8 +97,8 @@ namespace iWatermarkProWinApp
             // and may be set again from nested dicts, where the later value wins.
             for (i = 0; i < elements.Count(); i = i + 2)
             {
-                XElement key = ((XElement)elements.ElementAt(i));
-                XElement value = ((XElement)elements.ElementAt((i + 1)));
+                XElement key = elements.ElementAt(i);
+                XElement value = elements.ElementAt((i + 1));
 
                 string keyXml = key.ToString();
 
@@ -182,7 +182,7 @@ namespace iWatermarkProWinApp
                     case "bool":
                         // A bool element must contain "True" or "False" in any letter case,
                         // because bool.Parse is used.
-                        return bool.Parse(((string)val.Value));
+                        return bool.Parse(val.Value);
 
                     case "string":
                         return val.Value;
@@ -194,7 +194,7 @@ namespace iWatermarkProWinApp
                         return Int32.Parse(val.Value);
 
                     case "real":
-                        return float.Parse(((string)val.Value), System.Globalization.CultureInfo.InvariantCulture);
+                        return float.Parse(val.Value, System.Globalization.CultureInfo.InvariantCulture);
 
                     case "true":
                         return true;
@@ -217,7 +217,7 @@ namespace iWatermarkProWinApp
                         return  emptyItem;
  
                     case "array":
-                        IEnumerable<XElement> objarry = (IEnumerable<XElement>)val.Elements();
+                        IEnumerable<XElement> objarry = val.Elements();
                         return ParseArrayWatermarkItems(objarry);
 
                     default:
@@ -243,8 +243,8 @@ namespace iWatermarkProWinApp
                 // null.
                 for (i = 0; i < elements.Count(); i += 2)
                 {
-                    var key = ((XElement)elements.ElementAt(i));
-                    var value = ((XElement)elements.ElementAt((i + 1)));
+                    var key = elements.ElementAt(i);
+                    var value = elements.ElementAt((i + 1));
 
                     if ((key.ToString() == "<key>imbedded</key>"))
                     {
@@ -268,7 +268,7 @@ namespace iWatermarkProWinApp
         {
             if ((val.Name.ToString() == "array"))
             {
-                return this.ParseEmbeddedData(((IEnumerable<XElement>)val.Elements()));
+                return this.ParseEmbeddedData(val.Elements());
             }
             else
             {
@@ -633,7 +633,7 @@ namespace iWatermarkProWinApp
 
                                 else if ((keyXml == "<key>outlineColorRGBA</key>"))
                                 {
-                                    watermarkItem.OutlineColor = ((System.Windows.Media.Color)(this.GetColor(((string)(dict[keyn.Value])))));
+                                    watermarkItem.OutlineColor = (this.GetColor(((string)(dict[keyn.Value]))));
                                 }
 
                                 else if ((keyXml == "<key>outlineThickness</key>"))
@@ -649,7 +649,7 @@ namespace iWatermarkProWinApp
                                     isRepeat = System.Convert.ToBoolean(dict[keyn.Value]);
                                     if ((isRepeat == true))
                                     {
-                                        watermarkItem.Position = (WatermarkLocation.Options)((int)(WatermarkLocation.Options.RepeatToCover));
+                                        watermarkItem.Position = WatermarkLocation.Options.RepeatToCover;
                                     }
                                 }
                                 else if ((keyXml == "<key>tileGap_iOS</key>"))
@@ -676,7 +676,7 @@ namespace iWatermarkProWinApp
                                 }
                                 else if ((keyXml == "<key>scaleType</key>"))
                                 {
-                                    watermarkItem.ScaleOrientation = (GetScaleOrientation((int)((int)(dict[keyn.Value]))));
+                                    watermarkItem.ScaleOrientation = (GetScaleOrientation((int)(dict[keyn.Value])));
                                 }
                                 else if ((keyXml == "<key>string_RTF</key>"))
                                 {
@@ -704,11 +704,11 @@ namespace iWatermarkProWinApp
                                 }
                                 else if ((keyXml == "<key>textFontStyle</key>")) 
                                 {
-                                    watermarkItem.fontStyle = GetFontStyle((int)((int)(dict[("textFontStyle")])));
+                                    watermarkItem.fontStyle = GetFontStyle((int)(dict[("textFontStyle")]));
                                 }
                                 else if ((keyXml == "<key>CGBlendMode</key>"))
                                 {
-                                    watermarkItem.BlendModes = GetBlendMode((int)((int)(dict[keyn.Value])));
+                                    watermarkItem.BlendModes = GetBlendMode((int)(dict[keyn.Value]));
                                 }
                                 else if ((keyXml == "<key>graphicsHeight</key>")) 
                                 {

@@ -131,7 +131,7 @@ namespace iWatermarkProWinApp
                 // been launched if there was no file to open.  So log a message.
                 if (createdNew)
                 {
-                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its information was eliminated before reaching at this instance.", 9, (bool)PersistentProps.IsGeneralLog);
+                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its information was eliminated before reaching at this instance.", 9, PersistentProps.IsGeneralLog);
                     return IntPtr.Zero;
                 }
 

@@ -57,7 +57,7 @@ namespace iWatermarkProWinApp
                 Stegomark _stegoMark = new Stegomark();
 
                 // Check image for stegomark capabelitites
-                int messageLength = (int)_stegoMark.AnalyzeImageForMaxMsgLength(_imageSourcePath);
+                int messageLength = _stegoMark.AnalyzeImageForMaxMsgLength(_imageSourcePath);
 
                 // not enough message length
                 if (messageLength < txt.Length) return StegoMarkingState.text_length_exceed;

@@ -70,7 +70,7 @@ namespace iWatermarkProWinApp
             FontSize = Math.Min(999, _model.FontSize);
             // In percent mode the size is a percentage of the shorter image side: 10 on a 2000 x
             // 1500 image gives 150.
-            double tempFontSize = _model.IsPixelMode ? FontSize : ((FontSize / 100) * Math.Min((double)SourceImage.Width, (double)SourceImage.Height));
+            double tempFontSize = _model.IsPixelMode ? FontSize : ((FontSize / 100) * Math.Min(SourceImage.Width, SourceImage.Height));
             double multipleToApplyToDimensions = 1;
             if (_model.SelectedScaling!= WatermarkScaling.Options.Actual)
             {
@@ -212,8 +212,8 @@ namespace iWatermarkProWinApp
                         }
 
                         IsDropShadowEnable = true;
-                        DropShadowOffset = (int)7;
-                        DropShadowAngle = (int)330;
+                        DropShadowOffset = 7;
+                        DropShadowAngle = 330;
                         break;
                     }
                 case iWatermarkProWinApp.Models.TextEffects.Options.BlackShadow:
@@ -225,7 +225,7 @@ namespace iWatermarkProWinApp
                         }
                         IsDropShadowEnable = true;
                         DropShadowOffset = 7;
-                        DropShadowAngle = (int)45;
+                        DropShadowAngle = 45;
                         DropShadowColor = System.Windows.Media.Colors.Black;
                         break;
                     }
@@ -238,8 +238,8 @@ namespace iWatermarkProWinApp
                         }
 
                         IsDropShadowEnable = true;
-                        DropShadowOffset = (int)7;
-                        DropShadowAngle = (int)45;
+                        DropShadowOffset = 7;
+                        DropShadowAngle = 45;
                         DropShadowColor = System.Windows.Media.Colors.White;
                         break;
                     }
@@ -264,8 +264,8 @@ namespace iWatermarkProWinApp
                             UpdatedTextColor = UpdatedTextColor.Inverse();
                         }
                         IsDropShadowEnable = true;
-                        DropShadowOffset = (int)7;
-                        DropShadowAngle = (int)330;
+                        DropShadowOffset = 7;
+                        DropShadowAngle = 330;
                         break;
                     }
                 case iWatermarkProWinApp.Models.TextEffects.Options.Engraved:
@@ -276,8 +276,8 @@ namespace iWatermarkProWinApp
                             UpdatedTextColor = UpdatedTextColor.Inverse();
                         }
                         IsDropShadowEnable = true;
-                        DropShadowOffset = (int)7;
-                        DropShadowAngle = (int)315;
+                        DropShadowOffset = 7;
+                        DropShadowAngle = 315;
                         break;
                     }
                 case iWatermarkProWinApp.Models.TextEffects.Options.EngravedBackground:
@@ -288,8 +288,8 @@ namespace iWatermarkProWinApp
                             UpdatedTextColor = UpdatedTextColor.Inverse();
                         }
                         IsDropShadowEnable = true;
-                        DropShadowOffset = (int)7;
-                        DropShadowAngle = (int)315;
+                        DropShadowOffset = 7;
+                        DropShadowAngle = 315;
                         break;
                     }
                     #endregion BackdroundShaded Text Settings
@@ -520,8 +520,8 @@ namespace iWatermarkProWinApp
             DropShadowAngle = this._model.DropShadowAngle;
             DropShadowOffset = this._model.ShadowOffset;
             ColorInveresed = false;
-            OffsetX = (float)_model.OffsetXLocation;
-            OffsetY = (float)_model.OffsetYLocation;
+            OffsetX = _model.OffsetXLocation;
+            OffsetY = _model.OffsetYLocation;
             // Glyph fill for the Embossed and Engraved background effects.
             BackgroundBrush = new ImageBrush(sourceImage);
             try

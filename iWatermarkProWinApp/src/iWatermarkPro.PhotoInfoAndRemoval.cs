@@ -219,10 +219,10 @@ namespace iWatermarkProWinApp
             {
                 // reload default image
                 mainViewModel.MainImageReader = new Utilities.ImageReader(globalDefines.GetDefaultImageFullyQualifiedPath());
-                // The loaded image is cast to an 8-bit-per-channel Magick image before conversion
-                // to a WPF bitmap. This cast depends on what ImageReader.LoadImage returns for the
+                // The loaded image, an 8-bit-per-channel Magick image, is converted to a WPF
+                // bitmap. The result depends on what ImageReader.LoadImage returns for the
                 // default image.
-                mainViewModel.SampleImage = ((IMagickImage<byte>)mainViewModel.MainImageReader.LoadImage()).ToBitmapSource();
+                mainViewModel.SampleImage = mainViewModel.MainImageReader.LoadImage().ToBitmapSource();
                 // Source and sample point at the same bitmap while the default image is shown.
                 mainViewModel.SourceImage = mainViewModel.SampleImage;
 
@@ -290,7 +290,7 @@ namespace iWatermarkProWinApp
 
                     // reload default image
                     mainViewModel.MainImageReader = new Utilities.ImageReader(globalDefines.GetDefaultImageFullyQualifiedPath());
-                    mainViewModel.SampleImage = ((IMagickImage<byte>)mainViewModel.MainImageReader.LoadImage()).ToBitmapSource();
+                    mainViewModel.SampleImage = mainViewModel.MainImageReader.LoadImage().ToBitmapSource();
                     mainViewModel.SourceImage = mainViewModel.SampleImage;
 
                     // reload the selected watermark from the main list
@@ -346,10 +346,10 @@ namespace iWatermarkProWinApp
                         {
                             try
                             {
-                                // The hard cast assumes every selected item derives from
-                                // WatermarkBaseModel. Any other IWatermarkBaseModel throws here,
-                                // and the inner catch skips that item.
-                                if (((Models.WatermarkBaseModel)item).Type == WatermarkTypes.ios_GRAPHIC)
+                                // Type is read through IWatermarkBaseModel, so no item needs to
+                                // derive from WatermarkBaseModel. Anything that throws here goes to
+                                // the inner catch, which shows the FailedDelete message for it.
+                                if (item.Type == WatermarkTypes.ios_GRAPHIC)
                                 {
                                     var graphicsWatermarkModel = item as Models.GraphicsWatermarkModel;
                                     // A graphic watermark also owns an embedded image stored under

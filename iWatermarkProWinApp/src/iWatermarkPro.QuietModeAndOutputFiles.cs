@@ -660,7 +660,7 @@ namespace iWatermarkProWinApp
                 {
                     // In automatic mode, output goes to the user's Pictures folder under a folder
                     // named after the message box title, and the chosen output folder is ignored.
-                    outputFileLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures).ToString()
+                    outputFileLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures)
                         , globalDefines.iWatermarkProMessageBoxTitle);
                 }
                 else

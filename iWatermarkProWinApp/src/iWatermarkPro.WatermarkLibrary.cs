@@ -513,7 +513,7 @@ namespace iWatermarkProWinApp
                 //editing windows with empty information.
                 mainViewModel.FramePage = new TextWatermarkPage(new TextWatermarkViewModel(newTextWatermark,
                     UpdateWatermarks));
-                _textWatermark = new TextWatermark(newTextWatermark as TextWatermarkModel);
+                _textWatermark = new TextWatermark(newTextWatermark);
 
                 var exporter = new IWKExporter();
                 exporter.SaveInFile(newTextWatermark);
@@ -623,7 +623,7 @@ namespace iWatermarkProWinApp
                 //editing windows with empty information.
                 mainViewModel.FramePage = new GraphicsWatermarkPage(new GraphicsWatermarkViewModel(newGraphicsWatermark,
                     UpdateWatermarks));
-                _graphicsWatermark = new GraphicsWatermark(newGraphicsWatermark as GraphicsWatermarkModel);
+                _graphicsWatermark = new GraphicsWatermark(newGraphicsWatermark);
 
                 var exporter = new IWKExporter();
                 exporter.SaveInFile(newGraphicsWatermark);
@@ -869,7 +869,7 @@ namespace iWatermarkProWinApp
 
                             }
 
-                            resultImage = ExtendProcessingImagebyHeightNew(resultImage, (int)offset);
+                            resultImage = ExtendProcessingImagebyHeightNew(resultImage, offset);
 
 
                         }

@@ -268,7 +268,6 @@ namespace iWatermarkProWinApp
 
         static private void StartSelectedProcessing(DragDropImageInfo currenItemInfo)
         {
-            var path = currenItemInfo.ImageFullyQualifiedPath;
             // When thumbnails are enabled but the size is invalid, the user is told and processing
             // continues without thumbnails.
             bool isValidthumb = false;
@@ -369,7 +368,7 @@ namespace iWatermarkProWinApp
 
             try
             {
-                var sourceFilePath = path;
+                var sourceFilePath = currenItemInfo.ImageFullyQualifiedPath;
                 if (!sourceFilePath.IsValidExistingFile())
                 {
                     LogManager.GetInstance().GoLogMessage("Image Source Error unreadable input: " + sourceFilePath,

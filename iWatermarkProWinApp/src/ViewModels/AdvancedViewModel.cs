@@ -305,7 +305,7 @@ namespace iWatermarkProWinApp.ViewModels
                     // If the log folder is missing, the user gets a localized message and no
                     // folder is opened.
                     LogManager.GetInstance().GoLogMessage("Log files does not exists.", LogManager.LogLevel.INFORMATION, BaseViewModel.PersistentProps.IsGeneralLog);
-                    System.Windows.MessageBox.Show((string)MainWindow.main.gResx.GetString("LogFileNotExist", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show(MainWindow.main.gResx.GetString("LogFileNotExist", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
             }
@@ -378,7 +378,7 @@ namespace iWatermarkProWinApp.ViewModels
                     LogManager.GetInstance().GoLogMessage("Backup of Input file folder do not exist", LogManager.LogLevel.INFORMATION, BaseViewModel.PersistentProps.IsGeneralLog);
                     // This message is a fixed English string, unlike the log and library messages,
                     // which come from the localized resources.
-                    System.Windows.MessageBox.Show((string)"Backup files folder do not exist", globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show("Backup files folder do not exist", globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             }
             catch (Exception ex)
@@ -435,7 +435,7 @@ namespace iWatermarkProWinApp.ViewModels
                 {
                     LogManager.GetInstance().GoLogMessage("Library files does not exists.", LogManager.LogLevel.INFORMATION, BaseViewModel.PersistentProps.IsGeneralLog);
                     // The message text comes from the resource set for the current thread culture.
-                    System.Windows.MessageBox.Show((string)MainWindow.main.gResx.GetString("LibraryFileNotExist", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                    System.Windows.MessageBox.Show(MainWindow.main.gResx.GetString("LibraryFileNotExist", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
             }

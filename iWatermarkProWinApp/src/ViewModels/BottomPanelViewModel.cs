@@ -758,7 +758,7 @@ namespace iWatermarkProWinApp.ViewModels
                          Mouse.OverrideCursor = Cursors.Wait;
                          // With automatic output, Explorer opens the folder named after the
                          // message-box title inside the user's Pictures folder.
-                         Process.Start(globalDefines.WindowsExplorerApp, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures).ToString(), globalDefines.iWatermarkProMessageBoxTitle));
+                         Process.Start(globalDefines.WindowsExplorerApp, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), globalDefines.iWatermarkProMessageBoxTitle));
                          Mouse.OverrideCursor = Cursors.Arrow;
                      }
                      else

@@ -258,7 +258,7 @@ namespace iWatermarkProWinApp.ViewModels
 
                     // Looks up the row by ID but indexes by position, so this assumes each row's
                     // ID equals its index in the list.
-                    IPTCListContainer.UpdateSettingsIPTCGridCellValue(id, Metadata.IPTCXMPList[(int)obj].IPTCvalue);
+                    IPTCListContainer.UpdateSettingsIPTCGridCellValue(id, Metadata.IPTCXMPList[id].IPTCvalue);
                 }
                 catch
                 {

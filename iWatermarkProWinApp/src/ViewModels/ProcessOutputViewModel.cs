@@ -143,7 +143,7 @@ namespace iWatermarkProWinApp.ViewModels
                     // Float division never throws DivideByZeroException, so the catch below is not
                     // reached; with Total 0 the result is infinity or NaN, and the int cast gives
                     // an undefined value. For example, 3 of 8 gives 37.5 and is truncated to 37.
-                    ProcessStatus = ((int)((float)payload.CurrentCount / (float)payload.Total * 100.0f));
+                    ProcessStatus = ((int)((float)payload.CurrentCount / payload.Total * 100.0f));
                 }
                 catch(DivideByZeroException e)
                 {

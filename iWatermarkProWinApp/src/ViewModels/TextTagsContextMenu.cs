@@ -141,7 +141,7 @@ namespace iWatermarkProWinApp.ViewModels
                     // The RichTextBox parses the RTF so the header shows its plain text without
                     // markup.
                     using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
-                    fileMenuItems[i].Header = rtfCtrl.Text.ToString();
+                    fileMenuItems[i].Header = rtfCtrl.Text;
 
                     // Separators go before the seventh and ninth entries, so the grouping follows
                     // the file enumeration order.
@@ -171,7 +171,7 @@ namespace iWatermarkProWinApp.ViewModels
                     string rtfTxt = String.Empty;
                     rtfTxt = File.ReadAllText(fInfo[i].FullName);
                     using var rtfCtrl = new System.Windows.Forms.RichTextBox() { Rtf = rtfTxt };
-                    fileMenuItems[i].Header = rtfCtrl.Text.ToString();
+                    fileMenuItems[i].Header = rtfCtrl.Text;
 
                     //Add MenuItems to the parent MenuItem
                     menuItem.Items.Add(fileMenuItems[i]);

@@ -239,7 +239,7 @@ namespace iWatermarkProWinApp.ViewModels {
         }
         private void OnOpenBorderDetailsMenu(object obj) {
             // The border page binds to this object through IBorderDetailViewModel.
-            new BorderDetailPage((IBorderDetailViewModel)this).Show();
+            new BorderDetailPage(this).Show();
         }
         private void OnBackgroundColorChange(object obj) {
             Brush brush = ColorDialogEx.Show(this.BackgroundColor);

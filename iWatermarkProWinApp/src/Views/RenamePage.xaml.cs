@@ -419,7 +419,7 @@ namespace iWatermarkProWinApp.Views
 
           // Setting _pressedButton lets a drop on the wrap panel work, but it only removes something if
           // the button text matches the token at _clickIndex.
-          _pressedButton = (Button) sender;
+          _pressedButton = button;
           DragDrop.DoDragDrop(button, button, DragDropEffects.Copy);
           e.Handled = true;
         }

@@ -1129,19 +1129,19 @@ namespace iWatermarkProWinApp
             MagickFormat oif;
             switch (Properties.iWatermarkProWinApp.Default.outputImageFormat)
             {
-                case 0:
+                case (int)OutputImageFormat.Formats.JPEG:
                     oif = MagickFormat.Jpg;
                     break;
-                case 1:
+                case (int)OutputImageFormat.Formats.PNG:
                     oif = MagickFormat.Png;
                     break;
-                case 2:
+                case (int)OutputImageFormat.Formats.TIFF:
                     oif = MagickFormat.Tiff;
                     break;
-                case 3:
+                case (int)OutputImageFormat.Formats.BMP:
                     oif = MagickFormat.Bmp;
                     break;
-                case 4:
+                case (int)OutputImageFormat.Formats.PSD:
                     oif = MagickFormat.Psd;
                     break;
                 default:

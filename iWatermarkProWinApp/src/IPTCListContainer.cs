@@ -100,7 +100,7 @@ namespace iWatermarkProWinApp
                 }
                 catch (Exception e)
                 {
-                    LogManager.GetInstance().GoLogMessage("Error reading the saved IPTC/XMP set '" + SetFilePath + "': " + e.Message, 3, true);
+                    LogManager.GetInstance().GoLogMessage("Error reading the saved IPTC/XMP set '" + SetFilePath + "': " + e.Message, globalDefines.pLogStatus.WRITE_IPTC_LOG, true);
                 }
             }
             string country = _iptcList.Find(row => row.IPTCcoreKey == "CountryPrimaryLocationName").IPTCvalue;

@@ -114,7 +114,7 @@ namespace iWatermarkProWinApp
             }
             catch (MagickException ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error while converting to original color space. Detail:\n\t" + PersistentProps.outputFolderPath + " ,Exception Details: " + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error while converting to original color space. Detail:\n\t" + PersistentProps.outputFolderPath + " ,Exception Details: " + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
             }
         }
         /// <summary>
@@ -156,7 +156,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error: Adding Color Profile to Image" + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error: Adding Color Profile to Image" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                 return magickImage ;
             }
         }
@@ -233,7 +233,7 @@ namespace iWatermarkProWinApp
             }
             catch (MagickException ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error: Adding Color Profile to Image" + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error: Adding Color Profile to Image" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
             }
             return image;
         }
@@ -263,11 +263,11 @@ namespace iWatermarkProWinApp
                 }
 
 
-                LogManager.GetInstance().GoLogMessage("-->" + outputFilePath + (addNonDefinedProfile ? ", add profile if not defined" : "" ) + (removeOldAddNewProfile? ", replaced profile":""), 4, (PersistentProps.IsWritingFilesLog && PersistentProps.IsGeneralLog) ? true : false);
+                LogManager.GetInstance().GoLogMessage("-->" + outputFilePath + (addNonDefinedProfile ? ", add profile if not defined" : "" ) + (removeOldAddNewProfile? ", replaced profile":""), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, (PersistentProps.IsWritingFilesLog && PersistentProps.IsGeneralLog) ? true : false);
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error: Save image (src:" + sourceFilePath + ") in native color format" + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error: Save image (src:" + sourceFilePath + ") in native color format" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                 throw;
             }
         }
@@ -287,9 +287,9 @@ namespace iWatermarkProWinApp
                 string extension = null;
                 if (_format != MagickFormat.Null)
                 {
-                    // Setting value 5 keeps the source file extension even when a format was
+                    // Setting value Orignal keeps the source file extension even when a format was
                     // passed in.
-                    if (PersistentProps.outputImageFormat == 5)
+                    if (PersistentProps.outputImageFormat == (int)Models.OutputImageFormat.Formats.Orignal)
                     {
                         extension = Path.GetExtension(sourceFilePath).ToLower();
                     }
@@ -412,7 +412,7 @@ namespace iWatermarkProWinApp
                 }
                 catch (Exception ex)
                 {
-                    LogManager.GetInstance().GoLogMessage("Error: Adding IPTC data to image" + ex.Message, 4, true);
+                    LogManager.GetInstance().GoLogMessage("Error: Adding IPTC data to image" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                 }
 
                 // The software tag is added even when metadata copying is off; Add throws if the
@@ -427,7 +427,7 @@ namespace iWatermarkProWinApp
             }
             catch (MagickException ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error: Converting image to original color space" + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error: Converting image to original color space" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                 throw;
             }
         }
@@ -464,7 +464,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error: Adding Profile To Preview Image" + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Error: Adding Profile To Preview Image" + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                 return sourceImage;
             }
         }

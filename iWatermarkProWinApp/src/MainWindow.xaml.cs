@@ -131,7 +131,7 @@ namespace iWatermarkProWinApp
                 // been launched if there was no file to open.  So log a message.
                 if (createdNew)
                 {
-                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its information was eliminated before reaching at this instance.", 9, PersistentProps.IsGeneralLog);
+                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its information was eliminated before reaching at this instance.", globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                     return IntPtr.Zero;
                 }
 
@@ -176,7 +176,7 @@ namespace iWatermarkProWinApp
                     // the app exited.  This shouldn't happend but if it does then
                     // log a message.
 
-                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its mapped file is locked.", 9, true);
+                    LogManager.GetInstance().GoLogMessage("User tried to open a registered file but its mapped file is locked.", globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                 }
 
                 // Released even when the map was missing, so a waiting second instance is not left

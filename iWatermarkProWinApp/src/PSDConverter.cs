@@ -63,7 +63,7 @@ namespace iWatermarkProWinApp
 
             convertArguments += " \"" + outputImagePath + "\"";
 
-            LogManager.GetInstance().GoLogMessage("PSD Convert Command:\n\t" + convertArguments, 4, true);
+            LogManager.GetInstance().GoLogMessage("PSD Convert Command:\n\t" + convertArguments, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
             return convertArguments;
         }
 

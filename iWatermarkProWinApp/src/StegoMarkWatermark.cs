@@ -111,27 +111,27 @@ namespace iWatermarkProWinApp
                             break;
                         }
                     case StegoMarkingState.empty_content:
-                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Text or password is not specified.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Text or password is not specified.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("PasswordEmpty", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                     case StegoMarkingState.empty_password:
-                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. No password provided.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. No password provided.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("NoPassword", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                     case StegoMarkingState.text_length_exceed:
-                        LogManager.GetInstance().GoLogMessage("Error Applying stegomark on image '" + outputImagePath + "'. Text Length Exceeded the possible limit for image.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error Applying stegomark on image '" + outputImagePath + "'. Text Length Exceeded the possible limit for image.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("TextLengthExceed", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                     case StegoMarkingState.short_password:
-                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Password length is short.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Password length is short.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("PasswordLenghtShort", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                     case StegoMarkingState.corrupt_image_format:
-                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Image format is not supported.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Image format is not supported.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("FormatNotSported", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                     default:
-                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Unknown error.", 10, true);
+                        LogManager.GetInstance().GoLogMessage("Error applying stegomark on image '" + outputImagePath + "'. Unknown error.", globalDefines.pLogStatus.WRITE_WATERMARKLAYOUT_LOG, true);
                         MessageBox.Show(globalDefines.gResx.GetString("Errorstegomark", Thread.CurrentThread.CurrentCulture) + outputImagePath + globalDefines.gResx.GetString("UnknownError", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
                 }

@@ -116,7 +116,7 @@ namespace iWatermarkProWinApp
                 {
                     LogManager.GetInstance().GoLogMessage(e.Message +
                         "Aborted stegomark processing: Source File =" + _imageSourcePath +
-                        "OutPut File = " + _outputImagePath, 4, true);
+                        "OutPut File = " + _outputImagePath, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
 
                 }
             }

@@ -153,7 +153,7 @@ namespace iWatermarkProWinApp
                 case "ab.phone1":
                     return Properties.iWatermarkProWinApp.Default.Phone;
                 default:
-                    LogManager.GetInstance().GoLogMessage("AddressBook metadata support is not implemented. Returning blank text for tag " + tag, 3, true);
+                    LogManager.GetInstance().GoLogMessage("AddressBook metadata support is not implemented. Returning blank text for tag " + tag, globalDefines.pLogStatus.WRITE_IPTC_LOG, true);
                     return String.Empty;
 
             }
@@ -278,7 +278,7 @@ namespace iWatermarkProWinApp
             }//try
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error occured while retrieving metadata tag " + tag + "\n" + ex.Message, 3, true);
+                LogManager.GetInstance().GoLogMessage("Error occured while retrieving metadata tag " + tag + "\n" + ex.Message, globalDefines.pLogStatus.WRITE_IPTC_LOG, true);
             }
 
             return attributeValue;

@@ -61,7 +61,7 @@ namespace iWatermarkProWinApp
                 }
                 catch (Exception e)
                 {
-                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + watermark.WatermarkFileFullPath + "'. Error details: " + e.Message, 4, true);
+                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + watermark.WatermarkFileFullPath + "'. Error details: " + e.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         return MessageBox.Show(MainWindow.main, gResx.GetString("ErrorLoadingWatermark", Thread.CurrentThread.CurrentCulture) + Path.GetFileName(watermark.WatermarkFileFullPath) + "'.",
@@ -70,7 +70,7 @@ namespace iWatermarkProWinApp
                 }
                 
             }
-            LogManager.GetInstance().GoLogMessage("Starting processing " + imageListToProcess.Count.ToString() + " records", 4, PersistentProps.IsWritingFilesLog);
+            LogManager.GetInstance().GoLogMessage("Starting processing " + imageListToProcess.Count.ToString() + " records", globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
             // The first entry of the sorted list names the output folder and thumbnails, so at
             // least one watermark must load. With an empty list, every image fails inside the
             // per-image catch.
@@ -96,9 +96,9 @@ namespace iWatermarkProWinApp
                 return;
             }
 
-            // A stegomark is only allowed with output format 0, which is the format the
+            // A stegomark is only allowed with output format JPG, which is the format the
             // StegomarksupportJPG message refers to.
-            if (stegomarkWatermarksCount == 1 && PersistentProps.outputImageFormat != 0)
+            if (stegomarkWatermarksCount == 1 && PersistentProps.outputImageFormat != (int)OutputImageFormatEnum.JPG)
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
@@ -117,11 +117,11 @@ namespace iWatermarkProWinApp
             if (!globalDefines.isRegistered && !PersistentProps.IsActivated)
             {
                 UnregisteredWatermarkItem = CreateUnregisteredWatermark();
-                LogManager.GetInstance().GoLogMessage("Unregistered version of iWatermark Pro 2, Default watermark will apply", 4, PersistentProps.IsWritingFilesLog);
+                LogManager.GetInstance().GoLogMessage("Unregistered version of iWatermark Pro 2, Default watermark will apply", globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
             }
             else
             {
-                LogManager.GetInstance().GoLogMessage("Registered version of iWatermark Pro 2", 4, PersistentProps.IsWritingFilesLog);
+                LogManager.GetInstance().GoLogMessage("Registered version of iWatermark Pro 2", globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
             }
             foreach (DragDropImageInfo SelectedImage in imageListToProcess)
             {
@@ -136,12 +136,12 @@ namespace iWatermarkProWinApp
                     string _sourceImagePath = SelectedImage.ImageFolder + "\\" + SelectedImage.ImageFileNameOnly;
                     if (!StringExtensions.IsValidExistingFile(_sourceImagePath))
                     {
-                        LogManager.GetInstance().GoLogMessage("Image Source Error unreadable input: " + _sourceImagePath, 4, PersistentProps.IsWritingFilesLog);
+                        LogManager.GetInstance().GoLogMessage("Image Source Error unreadable input: " + _sourceImagePath, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
                         continue;
                     }
                     ImageReader imageReader = new ImageReader(_sourceImagePath);
                     BitmapSource bmpSrc = imageReader.LoadImage().ToBitmapSource();
-                    LogManager.GetInstance().GoLogMessage("Processing: " + _sourceImagePath, 4, PersistentProps.IsWritingFilesLog);
+                    LogManager.GetInstance().GoLogMessage("Processing: " + _sourceImagePath, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
                     try
                     {
                         // If the backup fails, the image is skipped, so an image is never
@@ -189,19 +189,19 @@ namespace iWatermarkProWinApp
                             }
                             if (_overwriteOutput == OverwriteOutputChoice.NoReplace)
                             {
-                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
                                 continue; 
                             }
                             if (_overwriteOutput == OverwriteOutputChoice.Stop)
                             {
-                                LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                LogManager.GetInstance().GoLogMessage("Aborted processing: " + Path.Combine(outputFolderPath, watermarkedFileName), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
                                 // The other parallel tasks stop too.
                                 tokenSource?.Cancel();
                                 return; 
                             }
                             if (_overwriteOutput == OverwriteOutputChoice.NoReplaceAll)
                             {
-                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), 4, PersistentProps.IsWritingFilesLog);
+                                LogManager.GetInstance().GoLogMessage("Skipped Replacig: " + Path.Combine(outputFolderPath, watermarkedFileName), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog);
                                 continue; 
                             }
                             // If the delete fails, that is ignored and the save later writes over the
@@ -319,10 +319,10 @@ namespace iWatermarkProWinApp
                         else
                         {
                             tempraryOutputPath = outputFilePath;
-                            // Output format 5 cannot be used for RAW sources. Such an image is
+                            // Output format RAW cannot be used for RAW sources. Such an image is
                             // skipped without saving and without a progress event, although its
                             // sequence number has already been used.
-                            if (PersistentProps.outputImageFormat == 5)
+                            if (PersistentProps.outputImageFormat == (int)OutputImageFormatEnum.RAW)
                             {
                                 if (globalDefines._supportedSourceRAWImagesExtensions.Contains(Path.GetExtension(_sourceImagePath).ToLower()))
                                 {
@@ -377,7 +377,7 @@ namespace iWatermarkProWinApp
                         image.Read(previewSource.ToByteArray());
                         image.Write(fullPathToTemporaryThumbnailFile, MagickFormat.Jpeg);
                         image.Dispose();
-                        LogManager.GetInstance().GoLogMessage($"Image Dispose: #({bmpSrc.GetHashCode().ToString()})", 12, true);
+                        LogManager.GetInstance().GoLogMessage($"Image Dispose: #({bmpSrc.GetHashCode().ToString()})", globalDefines.pLogStatus.WRITE_DEBUGINFO_LOG, true);
 
                         // The progress total is the main window's full source list, not the list
                         // passed to this batch.
@@ -393,7 +393,7 @@ namespace iWatermarkProWinApp
                 {   
                     // The log records the configured output folder, not the image that failed.
                     // Processing continues with the next image after the message.
-                    LogManager.GetInstance().GoLogMessage("Error while applying watermark. Detail:\n\t" + PersistentProps.outputFolderPath + " ,Exception Details: " + e.Message, 4, true);
+                    LogManager.GetInstance().GoLogMessage("Error while applying watermark. Detail:\n\t" + PersistentProps.outputFolderPath + " ,Exception Details: " + e.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         return MessageBox.Show(MainWindow.main, gResx.GetString("FailedApplyWatermark", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Hand);

@@ -128,7 +128,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -201,7 +201,7 @@ namespace iWatermarkProWinApp
                 Mouse.OverrideCursor = Cursors.Arrow;
 
                 LogManager.GetInstance().GoLogMessage("Input " + MainWindow._sourceImageFilesList.Count.ToString() +
-                                " images selected for processing", 9, PersistentProps.IsGeneralLog);
+                                " images selected for processing", globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
             }
 
             //Set Caption with number of files and whether image filter is applied or not.
@@ -520,13 +520,13 @@ namespace iWatermarkProWinApp
                 catch (OutOfMemoryException outOfMemoryEx)
                 {
                     LogManager.GetInstance().GoLogMessage("Out of memory while loading image file '" + filePath +
-                        "'. Error detail is:\n\t" + outOfMemoryEx.Message, 9, true);
+                        "'. Error detail is:\n\t" + outOfMemoryEx.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                     return false;
                 }
                 catch (Exception e)
                 {
                     LogManager.GetInstance().GoLogMessage("Error occured while loading image file '" + filePath +
-                        "'. Error detail is:\n\t" + e.Message, 9, true);
+                        "'. Error detail is:\n\t" + e.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                     return false;
                 }
 
@@ -603,7 +603,7 @@ namespace iWatermarkProWinApp
                     decoder = null;
                     if (img != null)
                     {
-                        LogManager.GetInstance().GoLogMessage("Image Dispose: #(" + img.GetHashCode().ToString() + ")", 12, PersistentProps.IsGeneralLog);
+                        LogManager.GetInstance().GoLogMessage("Image Dispose: #(" + img.GetHashCode().ToString() + ")", globalDefines.pLogStatus.WRITE_DEBUGINFO_LOG, PersistentProps.IsGeneralLog);
                     }
                 }
             }
@@ -648,7 +648,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
             return false;
         }
@@ -673,7 +673,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error creating list in LoadInputFolder. Error Details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error creating list in LoadInputFolder. Error Details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             foreach (String path in filesAndDirectoriesArray)
@@ -733,7 +733,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error getting files list from folder'" + folder + "'. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error getting files list from folder'" + folder + "'. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             // A missing or unreadable watermarks folder, or one with no matching files, loads
@@ -755,7 +755,7 @@ namespace iWatermarkProWinApp
                 }
                 catch (Exception ex)
                 {
-                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + wmkFile + "'. Error details: " + ex.Message, 9, true);
+                    LogManager.GetInstance().GoLogMessage("Error loading watermark file '" + wmkFile + "'. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                     // A file that fails to parse is offered for deletion. If the user declines,
                     // the file stays and fails again on the next load.
                     MessageBoxResult dr = MessageBox.Show(MainWindow.main.gResx.GetString("ErrorLoadingWatermark", Thread.CurrentThread.CurrentCulture) +
@@ -862,13 +862,13 @@ namespace iWatermarkProWinApp
                     }
                     else
                     {
-                        LogManager.GetInstance().GoLogMessage("INFO: Could not find selected watermark file '" + watermarkFile + "'. Either it is renamed or not existant.", 9, true);
+                        LogManager.GetInstance().GoLogMessage("INFO: Could not find selected watermark file '" + watermarkFile + "'. Either it is renamed or not existant.", globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                     }
                 }
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage(ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage(ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             if (filePathsList.Count == 0)
@@ -903,7 +903,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error creating duplicating watermark, Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error creating duplicating watermark, Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                 MessageBox.Show(gResx.GetString("ErrorDuplicate", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return null;
@@ -956,7 +956,7 @@ namespace iWatermarkProWinApp
                     new List<WatermarkItem> { copyItem }, 
                     watermarkInfo.Name);
 
-                LogManager.GetInstance().GoLogMessage("Duplicate of watermark is created: " + Path.GetFileName(destinationFileName), 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Duplicate of watermark is created: " + Path.GetFileName(destinationFileName), globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
 
                 // The model is reloaded from disk so that what goes into AllWatermarks is the
                 // saved file.
@@ -973,7 +973,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Exception creating duplicate watermark. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Exception creating duplicate watermark. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                 MessageBox.Show(gResx.GetString("ErrorDuplicate", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return null;

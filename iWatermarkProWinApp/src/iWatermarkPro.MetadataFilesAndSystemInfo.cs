@@ -52,7 +52,7 @@ namespace iWatermarkProWinApp
                         chosenFilePath = Path.GetFullPath(dlg.FileName);
                         if (Path.GetExtension(chosenFilePath).Equals(globalDefines.IWMKMetaSetExtension, StringComparison.OrdinalIgnoreCase))
                         {
-                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
+                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
                             // A metadata set file takes this XML route, any other file is read as
                             // an image. The result replaces iptcList, and that is what the caller
                             // gets back.
@@ -60,9 +60,9 @@ namespace iWatermarkProWinApp
                         }
                         else if (chosenFilePath.IsValidExistingFile())
                         {
-                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
+                            LogManager.GetInstance().GoLogMessage("Start importing IPTC/EXIF metadata information from file: " + chosenFilePath, globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
                             IWKMetadataImportExport.Instance.populateImageInformation(chosenFilePath, PersistentProps.IPTCXMPMetadataRange);         
-                            LogManager.GetInstance().GoLogMessage("Successfully imported IPTC/EXIF metadata information from file: " + chosenFilePath, 3, PersistentProps.IsIPTCLog);
+                            LogManager.GetInstance().GoLogMessage("Successfully imported IPTC/EXIF metadata information from file: " + chosenFilePath, globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
                         }
                         // Runs on whichever branch was taken, including when neither branch ran,
                         // so the values held in iptcList are kept either way. Its rows are the
@@ -71,7 +71,7 @@ namespace iWatermarkProWinApp
                     }
                     catch (Exception e)
                     {
-                        LogManager.GetInstance().GoLogMessage("The File does not contain valid metadata information '" + chosenFilePath + "'. Error details: "+ e.Message, 3, true);
+                        LogManager.GetInstance().GoLogMessage("The File does not contain valid metadata information '" + chosenFilePath + "'. Error details: "+ e.Message, globalDefines.pLogStatus.WRITE_IPTC_LOG, true);
                         MessageBox.Show(MainWindow.main.gResx.GetString("InvalidMetadata", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK);
                     }
                 }
@@ -80,7 +80,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                 return null;
             }
         }
@@ -118,7 +118,7 @@ namespace iWatermarkProWinApp
                         PersistentProps.Save();
 
                         string metadataFile = Path.GetFullPath(saveFileDialog.FileName);
-                        LogManager.GetInstance().GoLogMessage("Start exporting IPTC/EXIF metadata information to file: " + metadataFile, 3, PersistentProps.IsIPTCLog);
+                        LogManager.GetInstance().GoLogMessage("Start exporting IPTC/EXIF metadata information to file: " + metadataFile, globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
 
                         //// export XML 
                         string[] strValues = new string[39];
@@ -143,17 +143,17 @@ namespace iWatermarkProWinApp
 
                         // Slots that were never filled stay null when the array is handed over.
                         IWKMetadataImportExport.Instance.exportToXML(saveFileDialog.FileName, PersistentProps.IPTCXMPMetadataRange, strValues);
-                        LogManager.GetInstance().GoLogMessage("Successfully exported IPTC/EXIF metadata information to file: " + metadataFile, 3, PersistentProps.IsIPTCLog);
+                        LogManager.GetInstance().GoLogMessage("Successfully exported IPTC/EXIF metadata information to file: " + metadataFile, globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
                     }
                 }
                 else
                 {
-                    LogManager.GetInstance().GoLogMessage("Cancelled exporting IPTC/EXIF metadata information to file", 3, PersistentProps.IsIPTCLog);
+                    LogManager.GetInstance().GoLogMessage("Cancelled exporting IPTC/EXIF metadata information to file", globalDefines.pLogStatus.WRITE_IPTC_LOG, PersistentProps.IsIPTCLog);
                 }
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
         }
@@ -186,7 +186,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -212,7 +212,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -239,7 +239,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -255,7 +255,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -268,7 +268,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -282,7 +282,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             try
@@ -309,13 +309,13 @@ namespace iWatermarkProWinApp
                     }
                     catch (Exception ex)
                     {
-                        LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                        LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                     }
                 }
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
 
             #region OS information
@@ -343,7 +343,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
             #endregion
 

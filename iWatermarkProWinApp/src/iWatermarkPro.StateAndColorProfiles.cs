@@ -264,7 +264,7 @@ namespace iWatermarkProWinApp
                     // profile adjustments.
                     MagickImage underProcessMagickImage = new MagickImage(bitmapSource.ToByteArray());
                     underProcessMagickImage = iWatermarkPro.mainViewModel.MainImageReader.ColorSpaceConverter.colorProfileAdjustments(underProcessMagickImage, iWatermarkPro.PersistentProps.IsAddNonDefinedProfile, iWatermarkPro.PersistentProps.IsAddDefinedProfile);
-                    underProcessMagickImage.Write(outImageStream, (MagickFormat)113);
+                    underProcessMagickImage.Write(outImageStream, MagickFormat.Jpeg);
                     BitmapImage returnedImage = new BitmapImage();
                     returnedImage.BeginInit();
                     // OnLoad makes EndInit read the whole stream, so the image no longer depends

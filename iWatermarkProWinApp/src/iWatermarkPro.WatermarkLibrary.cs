@@ -65,13 +65,13 @@ namespace iWatermarkProWinApp
                         return false;
                     }
                     LogManager.GetInstance().GoLogMessage("Old watermark is replaced from new watermark: " + Path.GetFileNameWithoutExtension(watermarkIWK), 
-                        9, PersistentProps.IsGeneralLog);
+                        globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                     return true;
                 }
                 else
                 {
                     LogManager.GetInstance().GoLogMessage("Old watermark replacement cancelled" + Path.GetFileNameWithoutExtension(watermarkIWK), 
-                        9, PersistentProps.IsGeneralLog);
+                        globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                     // Null signals that the user cancelled, as opposed to a failure.
                     return null;
                 }
@@ -114,7 +114,7 @@ namespace iWatermarkProWinApp
                             try
                             {
                                 File.Delete(watermarkBaseModel.WatermarkFileFullPath);
-                                LogManager.GetInstance().GoLogMessage("Watermark deleted: " + watermarkBaseModel.Name, 9, PersistentProps.IsGeneralLog || PersistentProps.IsEditorsLog);
+                                LogManager.GetInstance().GoLogMessage("Watermark deleted: " + watermarkBaseModel.Name, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog || PersistentProps.IsEditorsLog);
                                 AllWatermarks.Remove(watermarkBaseModel);
                                 // Returning right after Remove matters: continuing the foreach
                                 // over a modified collection would throw.
@@ -124,7 +124,7 @@ namespace iWatermarkProWinApp
                             {
                                 // A failed delete leaves the list entry in place, so the list
                                 // still matches what is on disk.
-                                LogManager.GetInstance().GoLogMessage("Failed to delete file '" + watermarkBaseModel.WatermarkFileFullPath + "'. Error details: " + error.Message, 9, true);
+                                LogManager.GetInstance().GoLogMessage("Failed to delete file '" + watermarkBaseModel.WatermarkFileFullPath + "'. Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                                 MessageBox.Show(gResx.GetString("FailedDelete", System.Threading.Thread.CurrentThread.CurrentCulture) + watermarkBaseModel.WatermarkFileFullPath, globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                                 return;
                             }
@@ -208,7 +208,7 @@ namespace iWatermarkProWinApp
                         }
                         catch (Exception error)
                         {
-                            LogManager.GetInstance().GoLogMessage("Failed to export watermark ''. Error details: " + error.Message, 9, true);
+                            LogManager.GetInstance().GoLogMessage("Failed to export watermark ''. Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                             MessageBox.Show(MainWindow.main.gResx.GetString("FailedExport", System.Threading.Thread.CurrentThread.CurrentCulture) + "'.\n" +
                                 error.Message, globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                         }
@@ -217,7 +217,7 @@ namespace iWatermarkProWinApp
                 else
                 {
                     // When the dialog is cancelled, FileName is still the suggested joined name.
-                    LogManager.GetInstance().GoLogMessage("Export cancelled: '" + Path.GetFileNameWithoutExtension(saveFileDialog.FileName), 9, PersistentProps.IsGeneralLog);
+                    LogManager.GetInstance().GoLogMessage("Export cancelled: '" + Path.GetFileNameWithoutExtension(saveFileDialog.FileName), globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 }
             }
             catch { }
@@ -279,7 +279,7 @@ namespace iWatermarkProWinApp
             // The log entry is written only when there was something to remove.
             if (!String.IsNullOrEmpty(PersistentProps.inputFilesFoldersCollection))
             {
-                LogManager.GetInstance().GoLogMessage("Input images removed and UI is updated accordingly.", 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Input images removed and UI is updated accordingly.", globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
             }
             PersistentProps.inputFilesFoldersCollection = string.Empty;
             PersistentProps.Save();
@@ -308,7 +308,7 @@ namespace iWatermarkProWinApp
                     {
                         item.IsReadOnly = !item.IsReadOnly;
                         UpdateLockingInformationInIWKFile(item);
-                        LogManager.GetInstance().GoLogMessage("Watermark " + item.Name + " is " + (item.IsReadOnly ? "Locked." : "Unlocked."), 9, PersistentProps.IsGeneralLog);
+                        LogManager.GetInstance().GoLogMessage("Watermark " + item.Name + " is " + (item.IsReadOnly ? "Locked." : "Unlocked."), globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                     }
                     catch { }
 
@@ -337,7 +337,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Failed to update watermark. Error Detail: " + error.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Failed to update watermark. Error Detail: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
                 MessageBox.Show(MainWindow.main.gResx.GetString("FailedUpdateWatermark", System.Threading.Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
@@ -523,7 +523,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
 
@@ -557,7 +557,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
         }
@@ -589,7 +589,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
         }
@@ -633,7 +633,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
 
@@ -677,7 +677,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
         }
@@ -709,7 +709,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
 
@@ -743,7 +743,7 @@ namespace iWatermarkProWinApp
             }
             catch (Exception error)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, 9, PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + error.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, PersistentProps.IsGeneralLog);
                 return null;
             }
 

@@ -145,7 +145,7 @@ namespace iWatermarkProWinApp
                 PersistentProps.comboBoxSizingOptionSelectedIndex == 4)
             {
                 //Reset Height to 50 pixels beacuse Input Height Value is less than 15 pixels
-                if (PersistentProps.ResizeImageWithinHeight < 15)
+                if (PersistentProps.ResizeImageWithinHeight < globalDefines.defaultMinHeight)
                 {
                     if (MessageBox.Show(gResx.GetString("HeightValue", Thread.CurrentThread.CurrentCulture) +
                                         PersistentProps.ResizeImageWithinHeight +
@@ -172,7 +172,7 @@ namespace iWatermarkProWinApp
                 PersistentProps.comboBoxSizingOptionSelectedIndex == 5)
             {
                 //Reset Width to 50 pixels beacuse Input Width Value is less than 15 pixels
-                if (PersistentProps.ResizeImageWithinWidth < 15)
+                if (PersistentProps.ResizeImageWithinWidth < globalDefines.defaultMinWidth)
                 {
                     if (MessageBox.Show(gResx.GetString("WidthValue", Thread.CurrentThread.CurrentCulture) +
                                         PersistentProps.ResizeImageWithinWidth +
@@ -199,7 +199,7 @@ namespace iWatermarkProWinApp
                 PersistentProps.comboBoxSizingOptionSelectedIndex == 3)
             {
                 //Reset Height and Width to 50 pixels when the Input Value is less than 15 pixels
-                if (PersistentProps.ResizeImageWithinHeight < 15)
+                if (PersistentProps.ResizeImageWithinHeight < globalDefines.defaultMinHeight)
                 {
                     if (MessageBox.Show(gResx.GetString("HeightValue", Thread.CurrentThread.CurrentCulture) +
                                         PersistentProps.ResizeImageWithinHeight +
@@ -225,7 +225,7 @@ namespace iWatermarkProWinApp
                 if (!proceed)
                     return false;
 
-                if (PersistentProps.ResizeImageWithinWidth < 15)
+                if (PersistentProps.ResizeImageWithinWidth < globalDefines.defaultMinWidth)
                 {
                     if (MessageBox.Show(gResx.GetString("WidthValue", Thread.CurrentThread.CurrentCulture) +
                                         PersistentProps.ResizeImageWithinWidth +

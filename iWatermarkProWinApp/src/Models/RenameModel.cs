@@ -134,7 +134,7 @@ namespace iWatermarkProWinApp.Models
                 PersistentProps.outputImageFormat = (int)_selectedOutputFormat;
                 // Format number 5 gets an empty extension instead of one derived from the enum
                 // name, e.g. a format named Png becomes "png" or "PNG".
-                if (PersistentProps.outputImageFormat != 5)
+                if (PersistentProps.outputImageFormat != (int)OutputImageFormat.Formats.Orignal)
                 {
                     if (IsLowerCaseExtension)
                         FileExtension = _selectedOutputFormat.ToString().ToLower();

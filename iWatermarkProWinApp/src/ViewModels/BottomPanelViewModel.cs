@@ -1098,7 +1098,7 @@ namespace iWatermarkProWinApp.ViewModels
 
                     // With setting 4 or 6 (clear after processing), the processed file leaves both
                     // the source list and the strip.
-                    if (PersistentProps.inputFolderSettingEnum == 4 || PersistentProps.inputFolderSettingEnum == 6)
+                    if (PersistentProps.inputFolderSettingEnum == (int)Models.InputFolderEnum.ImagesDrag || PersistentProps.inputFolderSettingEnum == (int)Models.InputFolderEnum.MyPicturesLibrary)
                     {
                         iWatermarkPro.RemoveSelectedInputFile(imageIndex);
                         ImageList.RemoveAt(SelectIndex);

@@ -141,7 +141,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -283,7 +283,7 @@ namespace iWatermarkProWinApp.ViewModels
             {
                 // Any failure, including a send error or an unreadable watermark file, is only
                 // logged; the user sees no message.
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
     }

@@ -268,11 +268,11 @@ namespace iWatermarkProWinApp.ViewModels
             Filter.IsFilesNameEnabled = false;
             Filter.FilesNameContains = "DSC";
             Filter.IsFilesLargerEnabled = false;
-            Filter.LargerFilesSize = 2048;
+            Filter.LargerFilesSize = globalDefines.filesLargerSize;
             // Both size limits are read in this unit, so 2048 means 2048 KB.
             Filter.SelectedSizeOption = FilterFileSize.Sizes.KB;
             Filter.IsFilesSmallerEnabled = false;
-            Filter.SmallerFilesSize = 30720;
+            Filter.SmallerFilesSize = globalDefines.filesSmallerSize;
             Filter.IsJPEGImagesEnabled = true;
             Filter.IsRAWImagesEnabled = true;
             Filter.IsTIFFImagesEnabled = true;

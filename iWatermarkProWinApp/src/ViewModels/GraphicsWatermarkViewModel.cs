@@ -387,7 +387,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, BaseViewModel.PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, BaseViewModel.PersistentProps.IsGeneralLog);
             }
         }
         /// <summary>
@@ -416,7 +416,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, BaseViewModel.PersistentProps.IsGeneralLog);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, BaseViewModel.PersistentProps.IsGeneralLog);
             }
         }
         #endregion

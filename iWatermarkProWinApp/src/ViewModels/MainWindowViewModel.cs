@@ -1268,7 +1268,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1280,7 +1280,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1292,7 +1292,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1304,7 +1304,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error on #. Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1321,7 +1321,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1345,7 +1345,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1361,7 +1361,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1377,7 +1377,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1393,7 +1393,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
 
@@ -1434,7 +1434,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Exception updating iWatermarkpro  " + ex.Message, 4, true);
+                LogManager.GetInstance().GoLogMessage("Exception updating iWatermarkpro  " + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
             }
         }
 
@@ -1478,7 +1478,7 @@ namespace iWatermarkProWinApp.ViewModels
             }
             catch (Exception ex)
             {
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
             finally
             {
@@ -1522,7 +1522,7 @@ namespace iWatermarkProWinApp.ViewModels
             catch (Exception ex)
             {
                 System.Windows.Input.Mouse.OverrideCursor = null;
-                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, 9, true);
+                LogManager.GetInstance().GoLogMessage("Error details: " + ex.Message, globalDefines.pLogStatus.WRITE_GENERAL_LOG, true);
             }
         }
         #endregion

@@ -240,7 +240,7 @@ namespace iWatermarkProWinApp.ViewModels
             Output.IsLowerCaseExtension = true;
             Output.IsUseJPEGProgressive = true;
             // Default quality is 65.
-            Output.ImageQuality = 65;
+            Output.ImageQuality = globalDefines.defaultQualityValue;
             Output.SelectedOutputFormat = Models.OutputImageFormat.Formats.JPEG;
             // The output path is re-read from settings rather than reset, so a reset keeps the
             // chosen folder.

@@ -305,11 +305,11 @@ namespace iWatermarkProWinApp.ViewModels
             // reset ui
             Rename.PrefixText = string.Empty;
             Rename.SuffixText = string.Empty;
-            Rename.CounterText = 1;
+            Rename.CounterText = globalDefines.defaultCounterValue;
             Rename.FileExtension = globalDefines.defaultImageExtension;
             Rename.SelectedOutputFormat = OutputImageFormat.Formats.JPEG;
             // The default quality is 65.
-            Rename.Quality = 65;
+            Rename.Quality = globalDefines.defaultQualityValue;
             Rename.IsLowerCaseExtension = false;
             Rename.IsUseJPEGProgressive = false;
             Rename.IsCopyInputCreationDate = false;

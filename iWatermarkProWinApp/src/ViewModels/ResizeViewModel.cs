@@ -222,8 +222,8 @@ namespace iWatermarkProWinApp.ViewModels
             Resize.SelectedResizingPreset = Resize.ResizingPresets[0];
             Resize.SelectedResizingOption = globalDefines.sizingOptionFitWidthAndHeightInBox;
             // The default box is 1024 x 768.
-            Resize.ResizeImageWithinWidth = 1024;
-            Resize.ResizeImageWithinHeight = 768;
+            Resize.ResizeImageWithinWidth = globalDefines.resizeImageWithinWidthDefault;
+            Resize.ResizeImageWithinHeight = globalDefines.resizeImageWithinHeightDefault;
             Resize.IsResampleImagesResolutionEnabled = false;
             Resize.SelectedResizingResampleResolution = ResampleResolutions.DPI96;
 

@@ -316,10 +316,10 @@ namespace iWatermarkProWinApp.ViewModels
         {
             Thumbnail.IsThumbnailImagesEnabled = false;
             Thumbnail.ThumbnailImagesExtension = "thumb";
-            Thumbnail.ThumbnailImagesWidth = 256;
-            Thumbnail.ThumbnailImagesHeight = 256;
+            Thumbnail.ThumbnailImagesWidth = globalDefines.thumbnailDefaultWidth;
+            Thumbnail.ThumbnailImagesHeight = globalDefines.thumbnailDefaultHeight;
             Thumbnail.SelectedThumbnailOutputFormat = "JPEG";
-            Thumbnail.ThumbnailImagesQuality = 65;
+            Thumbnail.ThumbnailImagesQuality = globalDefines.thumbnailDefaultQuality;
             Thumbnail.IsUseSeparateFolderForThumbnails = false;
             Thumbnail.ThumbnailOutputFoldePath = string.Empty;
 

@@ -59,7 +59,7 @@ namespace iWatermarkProWinApp
             Pen penBackground = new Pen(new SolidColorBrush(((SolidColorBrush)_model.BackgroundColor).Color.ApplyOpacity(_model.Opacity)), textheight);
             if (_model.IsBackgroundColor)
             {
-                //3. One more overloads of DrawEllipse class accepts pen as the second parameter.
+                // The background ring is drawn as an ellipse stroked with a pen as thick as the text.
                 drawingContext.DrawEllipse(new SolidColorBrush(Colors.Transparent), penBackground, new Point(Location.X + center.X, Location.Y + center.Y), radius, radius);
             }
             Color textColor = (_model.TextColor as SolidColorBrush).Color;
@@ -194,7 +194,7 @@ namespace iWatermarkProWinApp
                 if(_model.SelectedTextEffect == Models.TextEffects.Options.EmbossedBackground|| _model.SelectedTextEffect == Models.TextEffects.Options.EngravedBackground)
                 {                    
                     // Glyph is painted with the source image itself, so text shows the photo
-                    // beneath at the offset shadow.
+                    // beneath.
                     drawingContext.DrawText(new FormattedText(curChar, System.Globalization.CultureInfo.CurrentCulture,
                     FlowDirection.LeftToRight, new Typeface(new FontFamily(_model.SelectedFont), FontStyle,
                                            FontWeight, FontStretches.Normal), FontSize, BackgroundBrush, 96), new Point(textOffsetX, textOffsetY));

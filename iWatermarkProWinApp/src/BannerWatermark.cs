@@ -200,7 +200,7 @@ namespace iWatermarkProWinApp {
                     // Outline effects draw only the stroked outline; the filled text branch below
                     // skips them.
                     if (_model.SelectedTextEffect == TextEffects.Options.Outlined || _model.SelectedTextEffect == TextEffects.Options.InverseOutline) {
-                        DrawOutlineText(text, new System.Windows.Point(TextXlocation + 0, TextYlocation + 0), new System.Windows.Point(TextXlocation + 0, TextYlocation + 0), drawingContext, UpdatedTextColor);
+                        DrawOutlineText(text, new System.Windows.Point(TextXlocation, TextYlocation), new System.Windows.Point(TextXlocation, TextYlocation), drawingContext, UpdatedTextColor);
                     }
                     if (_model.SelectedTextEffect == TextEffects.Options.Normal || _model.SelectedTextEffect == TextEffects.Options.Inverse) {
                         // Inverse never gets a drop shadow here, and Normal gets one only when the
@@ -263,7 +263,7 @@ namespace iWatermarkProWinApp {
                     }
 
                     if (_model.SelectedTextEffect == TextEffects.Options.Outlined || _model.SelectedTextEffect == TextEffects.Options.InverseOutline) {
-                        DrawOutlineText(text, new System.Windows.Point(0 + 0, 0 + 0), new System.Windows.Point(0 + 0, 0 + 0), drawingContext, UpdatedTextColor);
+                        DrawOutlineText(text, new System.Windows.Point(0, 0), new System.Windows.Point(0, 0), drawingContext, UpdatedTextColor);
                     }
                     if (_model.SelectedTextEffect == TextEffects.Options.Normal || _model.SelectedTextEffect == TextEffects.Options.Inverse) {
                         if (_model.SelectedTextEffect == TextEffects.Options.Normal && IsDropShadowEnable) {

@@ -179,7 +179,7 @@ namespace iWatermarkProWinApp {
         protected double GetScaleFactor(BitmapSource bitmapSource) {
             // Calculate Scale        
             try {
-                double ScaleFactor = 0.0f;
+                double ScaleFactor = 0.0;
                 switch (_model.SelectedScaling) {
                     case iWatermarkProWinApp.Models.WatermarkScaling.Options.Horizontal:
                         double widthwithpadding = _model.Padding * 2 + _model.BorderThickness * 2;
@@ -193,7 +193,7 @@ namespace iWatermarkProWinApp {
                         ScaleFactor = (SourceImage.Height / (bitmapSource.Height + heightwithpadding));
                         break;
                 }
-                // With scaling None the factor stays 0, so callers only use it when scaling is
+                // With scaling Actual the factor stays 0, so callers only use it when scaling is
                 // selected.
                 return ((ScaleFactor) * _model.ScaleSize) / 100.0;
             }

@@ -123,7 +123,7 @@ namespace iWatermarkProWinApp
                     {
                         // If a helper throws, the error is logged for that element and the loop
                         // moves on, so the other elements are still saved.
-                        LogManager.GetInstance().GoLogMessage($"Failed to save an element '" + item.Name + "' of watermark '" + watermarkName + "' to file '" + fileName + "'. Error details: " + e.Message, EventType.ERROR, isDisplayPopupMessage: true);
+                        LogManager.GetInstance().GoLogMessage("Failed to save an element '" + item.Name + "' of watermark '" + watermarkName + "' to file '" + fileName + "'. Error details: " + e.Message, EventType.ERROR, isDisplayPopupMessage: true);
                     }
                 }
 
@@ -184,7 +184,7 @@ namespace iWatermarkProWinApp
                     wmkFileName = Guid.NewGuid().ToString();
                     string relativePath = null;
 
-                    //File might not be existing on the disk, skip it if its the case
+                    //File might have no path, skip it if its the case
                     if (!string.IsNullOrEmpty(wmitem.FileFullyQualifiedName))
                     {
                         using (MagickImage image = new MagickImage(wmitem.FileFullyQualifiedName))
@@ -1076,8 +1076,8 @@ namespace iWatermarkProWinApp
             xmlWriter.WriteElementString("string", spwd);
         }
         /// <summary>
-        /// The enum's numeric value is what goes into the file, so reordering the BlendModes
-        /// members changes the codes in saved files.
+        /// The enum's numeric value is what goes into the file; the BlendingMode members have
+        /// explicit codes, so reordering them does not change saved files.
         /// </summary>
         private int GetBlendModeCode(WatermarkItem wm)
         {
@@ -1245,7 +1245,7 @@ namespace iWatermarkProWinApp
                     {
                         // In this path, a failure in an element also shows a message box for that
                         // item before the loop goes on.
-                        LogManager.GetInstance().GoLogMessage("Failed to save an element '" + item.Name + "' of watermark '" + "" + "' to file '" + fileName + "'. Error details: " + e.Message, EventType.ERROR, isDisplayPopupMessage: true);
+                        LogManager.GetInstance().GoLogMessage("Failed to save an element '" + item.Name + "' of watermark '' to file '" + fileName + "'. Error details: " + e.Message, EventType.ERROR, isDisplayPopupMessage: true);
                         MessageBox.Show("Failed to save watermark '" + item.Name + "' to file '" + fileName + "'.",
                                  globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                     }

@@ -73,7 +73,7 @@ namespace iWatermarkProWinApp
             return this.MyWatermarkItem;
         }
 
-        // The methods below parse low level items in the dictionary, initializing the correct datatypes
+        // The method below parses top level items in the dictionary, initializing the correct datatypes
         private void ParseTopLevel(IWKParser dict, IEnumerable<XElement> elements)
         {
             // This function parses the top level of the iWK file's XML document, caring about only the current property(child node in XML)
@@ -809,13 +809,13 @@ namespace iWatermarkProWinApp
         private System.Windows.Media.Color GetColor(string colorString)
         {
             // Watermarks have colors listed in a normalized sense. The following lines convert them back to usable colors.
-            byte red = (byte)Math.Round(((float.Parse((colorString.Substring(5, 8)), System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) * 255));
             // Each component is a fraction from 0 to 1, scaled to a byte and rounded, so a colour
             // saved with six decimals comes back as it was: 2/255 is written 0.007843, and
             // 0.007843 * 255 = 1.99997 gives 2 again.
-            byte green = (byte)Math.Round(float.Parse(((colorString)).Substring(14, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
-            byte blue = (byte)Math.Round(float.Parse(((colorString)).Substring(23, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
-            byte alpha = (byte)Math.Round(float.Parse(((colorString)).Substring(32, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte red = (byte)Math.Round(float.Parse(colorString.Substring(5, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte green = (byte)Math.Round(float.Parse(colorString.Substring(14, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte blue = (byte)Math.Round(float.Parse(colorString.Substring(23, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
+            byte alpha = (byte)Math.Round(float.Parse(colorString.Substring(32, 8), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) * 255);
             // FromArgb takes alpha first, although the file stores alpha last.
             return System.Windows.Media.Color.FromArgb(alpha, red, green, blue);
         }
@@ -958,7 +958,7 @@ namespace iWatermarkProWinApp
                 // a doubled slash.
                 winPath = winPath.Replace("//", "/");
 
-                // Convert all slashes to backslashes.
+                // Convert doubled backslashes to forward slashes.
                 winPath = winPath.Replace("\\\\", "/");
                 // Every forward slash becomes a backslash. For example "~/Pictures/a.png" becomes
                 // "\Pictures\a.png".

@@ -44,7 +44,7 @@ namespace iWatermarkProWinApp
             catch (Exception ex)
             {
                 LogManager.GetInstance().GoLogMessage("Error while get image color context. Detail:\n\t" + sourceImagePath + " ,Exception Details: " + ex.Message, globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
-                LogManager.GetInstance().GoLogMessage(string.Format("\nStackTrace ---\n{0}", ex.StackTrace, ex.Source), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
+                LogManager.GetInstance().GoLogMessage(string.Format("\nStackTrace ---\n{0}", ex.StackTrace), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, true);
             }
             finally
             {

@@ -263,7 +263,7 @@ namespace iWatermarkProWinApp
                 }
 
 
-                LogManager.GetInstance().GoLogMessage("-->" + outputFilePath + (addNonDefinedProfile ? ", add profile if not defined" : "" ) + (removeOldAddNewProfile? ", replaced profile":""), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, (PersistentProps.IsWritingFilesLog && PersistentProps.IsGeneralLog) ? true : false);
+                LogManager.GetInstance().GoLogMessage("-->" + outputFilePath + (addNonDefinedProfile ? ", add profile if not defined" : "" ) + (removeOldAddNewProfile? ", replaced profile":""), globalDefines.pLogStatus.WRITE_WRITEFILE_LOG, PersistentProps.IsWritingFilesLog && PersistentProps.IsGeneralLog);
             }
             catch (Exception ex)
             {
@@ -319,8 +319,8 @@ namespace iWatermarkProWinApp
                         converted.Format = MagickFormat.Jpeg;
                         break;
                     case ".png":
-                        //Convert Quality from (1 -- 100) to (1 -- 10)
-                        //WinUI Silder Control also calculate values in this manner e.g. 1-10 but save it as 0-1
+                        //Convert Quality from (1 -- 100) to PNG compression (100 - tens of Quality, e.g. 65 -> 40)
+                        //Quality below 10 gives 90 and Quality 100 gives 0
                         //To keep ui and backend values in sync follow the same approach
 
                         if (_imageQuality < 10)

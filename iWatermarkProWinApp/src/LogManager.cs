@@ -142,7 +142,7 @@ namespace iWatermarkProWinApp
         }
 
         /// <summary>
-        /// Takes any of the level enums the callers pass (declared at the end of this file); the
+        /// Takes any of the level enums the callers pass (declared in and after this class); the
         /// value of each level is the log category it is written under. The popup shows the
         /// message to the user whether or not it is logged.
         /// </summary>

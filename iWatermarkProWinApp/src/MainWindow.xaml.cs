@@ -63,7 +63,7 @@ namespace iWatermarkProWinApp
             LicenseCheck.CheckRegistration();
             Title = PersistentProps.AppName.ToString();
             main = this;
-            /// Resource manager to be used by WPF controls.
+            // Resource manager to be used by WPF controls.
             gResx = new ResourceManager("iWatermarkProWinApp.Properties.Resources", Assembly.GetExecutingAssembly());
             PersistentProps.currentWorkingDirectory = System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
             // Stores the folder of the running executable, and saves it at once so other code

@@ -31,7 +31,7 @@ namespace iWatermarkProWinApp
             // empty collection, never null.
             ObservableCollection<PhotoInfoValue> photoInformation = new ObservableCollection<PhotoInfoValue>();
 
-            // save values inside model
+            // fill the returned list
             if (mainViewModel.MainImageReader.focallenin35mmfilm != null && mainViewModel.MainImageReader.focallenin35mmfilm != string.Empty)
             {
                 // A reader field that holds a value maps to exactly one row here. A resource key

@@ -464,7 +464,7 @@ namespace iWatermarkProWinApp
                     // This is a case-insensitive substring test on the file name without its
                     // extension. For example, "Beach_01.jpg" passes with "beach". A blank search
                     // string leaves the test passed.
-                    isTestPassed = (System.IO.Path.GetFileNameWithoutExtension(filePath).ToLower().Contains(PersistentProps.filesNameContains.ToLower())) ? true : false;
+                    isTestPassed = (System.IO.Path.GetFileNameWithoutExtension(filePath).ToLower().Contains(PersistentProps.filesNameContains.ToLower()));
                 }
             }
 

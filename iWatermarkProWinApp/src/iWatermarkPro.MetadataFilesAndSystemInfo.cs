@@ -376,8 +376,7 @@ namespace iWatermarkProWinApp
             {
                 string _RTFHeader = @"{\rtf1\ansi\ansicpg1252\cocoartf1561\cocoasubrtf400 {\fonttbl\f0\fswiss\fcharset0 Helvetica;\f1\fswiss\fcharset0 ArialMT;} {\colortbl;\red255\green255\blue255;\red217\green11\blue5;} {*\expandedcolortbl;;\cssrgb\c0\c0\c0;} \margl1440\margr1440\vieww10800\viewh8400\viewkind0 \deftab720 \pard\pardeftab720\partightenfactor0";
                 string _RTFBold = @"\f0\b\fs24\cf0\expnd0\expndtw0\kerning0";
-                // Ends the bold title. A '\0' here would cut the RTF short wherever the clipboard
-                // reads it as a C string.
+                // Ends the bold title.
                 string _RTFBoldOff = @"\b0";
                 string _tab = '\t'.ToString();
                 string _newLine = '\n'.ToString();

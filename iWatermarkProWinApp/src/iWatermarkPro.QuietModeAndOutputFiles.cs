@@ -20,8 +20,8 @@ namespace iWatermarkProWinApp
         /// <summary>
         /// Runs the whole batch without the main screen: loads the one watermark file, checks the
         /// output folder, then watermarks and saves each source image in turn. One file's failure
-        /// is logged and the loop moves on. processedImageCount is written on exit, and on early
-        /// returns it stays 0.
+        /// is logged and the loop moves on. processedImageCount is updated as files are processed,
+        /// and the early returns before the loop leave it 0.
         /// </summary>
         public static void StartProcessingQuietMode(
             string watermarkFilePath, 
@@ -483,7 +483,7 @@ namespace iWatermarkProWinApp
                         {
                             processedImageCount = fileCount;
 
-                            // if only 1 stego mark, then we embed it onto the image file that is generated in the SaveOutputImageInNativeFormat
+                            // if only 1 stego mark (and no unregistered mark), then we embed it from the source image file, not the one generated in the SaveOutputImageInNativeFormat
                             // if multiple, then we need to embed the stego mark from the generated output image
                             var stegoSourcePath = onlyStegoMark && appFreeLicenseWatermark == null ? theinputFile : tempFilePath;
 
@@ -883,7 +883,7 @@ namespace iWatermarkProWinApp
                         Directory.CreateDirectory(PersistentProps.ThumbnailFolderPath);
                     }
 
-                    outputThumbnailsLocation = Path.Combine(PersistentProps.ThumbnailFolderPath, formatedOutputName); ;
+                    outputThumbnailsLocation = Path.Combine(PersistentProps.ThumbnailFolderPath, formatedOutputName);
                 }
                 else
                 {

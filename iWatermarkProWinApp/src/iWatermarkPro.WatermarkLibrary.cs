@@ -245,16 +245,16 @@ namespace iWatermarkProWinApp
         {
             switch (PersistentProps.inputFolderSettingEnum)
             {
-                case 1:// inputFilesFolderSetting:
+                case 1:// remember input
                     LoadInputFilesFolders();
                     break;
-                case 2://inputFilesFileSetting:
+                case 2://clear input on startup
                     ClearInputFilesListAndUpdateUI(gResx.GetString("NoInputYet", System.Threading.Thread.CurrentThread.CurrentCulture));
                     break;
-                case 4: // inputFilesFolderSubFoldersSetting:
+                case 4: // clear input after processing
                     LoadInputFilesFolders();
                     break;
-                case 6://inputFilesClipboardSetting:
+                case 6://clear input on startup and after processing
                     ClearInputFilesListAndUpdateUI();
                     break;
                 default:
@@ -424,7 +424,7 @@ namespace iWatermarkProWinApp
             // This is cleared after the preview, because loading a watermark is not an edit, even
             // if building the view models raised UpdateWatermarks.
             _unSavedChanges = false;
-        } // LoadSelectedWatermark( 
+        } // LoadSelectedWatermark
 
         /// <summary>
         /// Shows the source image in the editor with one watermark drawn on it. With a null model,
@@ -822,8 +822,8 @@ namespace iWatermarkProWinApp
             {
                 return;
             }
-            // This is set before the early return, so edits count as unsaved even when no preview
-            // is drawn.
+            // This is set before the preview check's early return, so edits count as unsaved
+            // even when no preview is drawn.
             _unSavedChanges = true;
             if (!PersistentProps.ApplyWatermarkInEditor || SelectedWatermarks.Count == 0)
             {

@@ -3,8 +3,7 @@ namespace iWatermarkProWinApp.Models
     /// <summary>
     /// Advanced panel options. Each value is its stored setting: a setter writes and saves it at
     /// once, so the processing and logging code, which reads the settings, follows the panel.
-    /// Where a name differs from its setting's, the setting is the one the reset handler pairs it
-    /// with.
+    /// Some names differ from their settings' names.
     /// </summary>
     class AdvancedModel : BaseModel
     {

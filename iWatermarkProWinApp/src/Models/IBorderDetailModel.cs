@@ -10,11 +10,11 @@ namespace iWatermarkProWinApp.Models
         Brush BorderColor { get; set; }
         int BorderCornerRadius { get; set; }
         int BorderThickness { get; set; }
+        int Padding { get; set; }
+
         /// <summary>
         /// IsPixelMode decides which unit the sizes above are read in.
         /// </summary>
-        int Padding { get; set; }
-
         bool IsPixelMode { get; set; }
 
         #endregion

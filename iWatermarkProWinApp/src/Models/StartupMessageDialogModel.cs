@@ -46,7 +46,7 @@ namespace iWatermarkProWinApp.Models
                 if (_isDontShowAgain == value) return;
                 _isDontShowAgain = value;
                 OnPropertyChanged(PropertyNames.IsDontShowAgain);
-                // The hide choice goes to the app's own settings, not PersistentProps, and is
+                // The hide choice is written to the settings and is
                 // saved at once on every change.
                 global::iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.IsDontShowAgain = _isDontShowAgain;
                 global::iWatermarkProWinApp.Properties.iWatermarkProWinApp.Default.Save();

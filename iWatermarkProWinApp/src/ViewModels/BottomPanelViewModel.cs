@@ -1209,7 +1209,7 @@ namespace iWatermarkProWinApp.ViewModels
                         !PersistentProps.isGIFFilterEnabled && !PersistentProps.isPSDFilterEnabled && !PersistentProps.isPNGFilterEnabled &&
                         !PersistentProps.isTIFFFilterEnabled && !PersistentProps.isHEICFilterEnabled && !PersistentProps.isWebPFilterEnabled)
                     {
-                        MessageBox.Show(MainWindow.main.gResx.GetString($"InputImageFilter", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show(MainWindow.main.gResx.GetString("InputImageFilter", Thread.CurrentThread.CurrentCulture), globalDefines.iWatermarkProMessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                         //If no filter choice available, select JPEG as default
                         PersistentProps.isJPEGFilterEnabled = true;
                         PersistentProps.Save();

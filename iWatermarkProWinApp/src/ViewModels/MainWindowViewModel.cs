@@ -38,11 +38,10 @@ namespace iWatermarkProWinApp.ViewModels
         private bool _isThumbnailsEnabled = false;
         private bool _isRenameEnabled = false;
 
-        // The image helper that strips EXIF data, the temp folder (ending in a separator, as file
-        // names are appended to it) and the editor's preview file in that folder.
+        // The image helper that strips EXIF data and the temp folder (ending in a separator, as file
+        // names are appended to it).
         public NativeProcessor nativeProcessor = new NativeProcessor();
         public string tempPath = globalDefines.GetTempFolderFullyQualifiedPath() + Path.DirectorySeparatorChar;
-        public string tempFileName_WMIOPreview = Path.Combine(globalDefines.GetTempFolderFullyQualifiedPath(), "WMIOPreview.png");
 
         #region Commands
         private ICommand _watermarkCommand;

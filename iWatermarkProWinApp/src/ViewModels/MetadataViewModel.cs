@@ -122,7 +122,7 @@ namespace iWatermarkProWinApp.ViewModels
         }
 
 
-        //command to change text values of the items in the pm grid
+        //command to change text values of the items in the IPTC grid
         private ICommand _saveIPTCValuesCommand;
         public ICommand SaveIPTCValuesCommand
         {

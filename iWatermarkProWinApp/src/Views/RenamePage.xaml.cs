@@ -42,7 +42,7 @@ namespace iWatermarkProWinApp.Views
     private Button _pressedButton;
     private Point _point;
 
-    // Create an instance of the EventAggregator
+    // Shared event aggregator
     private static IEventAggregator _eventAgreegator = global::iWatermarkPro.Core.EventAggregatorManager.Get();
     /// <summary>
     /// Static so a new window can drop the previous window's subscription before adding its own,

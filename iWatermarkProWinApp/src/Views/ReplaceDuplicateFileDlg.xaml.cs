@@ -18,7 +18,7 @@ namespace iWatermarkProWinApp.Views
     OverwriteOutputChoice _choice;
     bool _applyToAll;
 
-    // Create an instance of the EventAggregator
+    // Shared event aggregator
     static readonly IEventAggregator _eventAgreegator = EventAggregatorManager.Get();
 
     private ReplaceDuplicateFileDlg()
